@@ -1,0 +1,61 @@
+using Battleships.Cannons;
+using Battleships.Cannons.Controllers;
+using Battleships.Modes;
+using Battleships.Players;
+using Gamemaker;
+using Gamemaker.Player;
+using Gamemaker.StatisticInRound;
+using Helpers;
+using UniRx;
+using UnityEngine;
+using EngineCore = Battleships.Cannons.Controllers.EngineCore;
+using Object = UnityEngine.Object;
+
+namespace Battleships.Baza
+{
+    public class BazaController
+    {
+        public bool IsActive { get; set; }
+
+        /// <summary>
+        /// Only toggles the flag. It is not wired to any detector yet.
+        /// </summary>
+        private void Activate(bool state)
+        {
+            IsActive = state;
+        }
+
+        private DetectorLandingDisaster detectorLanding;
+
+        /// <summary>
+        /// Empty marker component type nested in the controller.
+        /// </summary>
+        public class DetectorLandingDisaster : MonoBehaviour
+        {
+            
+        }
+
+        BazaSnapshot     snapshot;
+        Baza             render;
+        
+
+        private void StartDetector()
+        {
+            
+        }
+        
+        private void StopDetector()
+        {
+            
+        }
+    }
+
+    /// <summary>
+    /// Minimal state for a base: its health value and the team that owns it.
+    /// </summary>
+    public class BazaSnapshot
+    {
+        public float         health;
+        public TeamSnapshot ownerTeam;
+    }
+}

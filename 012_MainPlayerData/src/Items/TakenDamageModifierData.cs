@@ -1,0 +1,10 @@
+namespace MainPlayerData.Items
+{
+    /// <summary>
+    /// damageAbsorption starts at zero on a new instance.
+    /// </summary>
+    public class TakenDamageModifierData : ModifierData
+    {
+        public float damageAbsorption;
+    }
+}

@@ -1,0 +1,13 @@
+namespace MainPlayerData.Notifications
+{
+    /// <summary>
+    /// Values are implicit from 0, so reordering changes the stored numbers.
+    /// </summary>
+    public enum NotificationType
+    {
+        News,
+        Sale,
+        Tips,
+        Tutorial,
+    }
+}

@@ -1,0 +1,10 @@
+namespace StateMachine
+{
+    /// <summary>
+    /// Base type for events passed to the active state through SendEvent.
+    /// </summary>
+    public class SMEvent
+    {
+        public SMEvent() {}
+    }
+}

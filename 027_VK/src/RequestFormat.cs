@@ -1,0 +1,8 @@
+/// <summary>
+/// Формат запроса
+/// </summary>
+public enum RequestFormat
+{
+    XML,
+    JSON
+}
