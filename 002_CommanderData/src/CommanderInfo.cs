@@ -21,7 +21,7 @@ namespace CommanderData
     }
 
     //информация о герое
-    public class CommanderInfo : User.PersonalInfo
+    public class CommanderInfo : MainPlayerData.User.PersonalInfo
     {
         /// <summary>
         /// Counters kept per commander and stored as one JSON text through StatsJson; an empty

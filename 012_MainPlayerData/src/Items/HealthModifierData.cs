@@ -1,3 +1,5 @@
+using System;
+
 namespace MainPlayerData.Items
 {
     public class HealthModifierData : ModifierData
