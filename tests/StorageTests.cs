@@ -54,3 +54,25 @@ public class StorageTests
 		Assert.Equal((2, 0.5f, "red", 3), (troop.ID, troop.health, troop.owner, troop.Territory));
 	}
 }
+
+public class JsonTextTests
+{
+	public class Shape { public string name; }
+	public class Circle : Shape { public float radius; }
+	public class Scene { public List<Shape> shapes; }
+
+	[Fact]
+	public void ObjectsRoundTripWithTheirTypeNames()
+	{
+		using (var serializer = new JSonSimpleTextSerializer())
+		{
+			string text = serializer.Serialize(new Scene { shapes = new List<Shape> { new Circle { name = "c", radius = 2 }, new Shape { name = "s" } } });
+			Assert.Contains("\"$type\"", text);
+			var scene = serializer.Deserialize<Scene>(text);
+			Assert.Equal(2f, Assert.IsType<Circle>(scene.shapes[0]).radius);
+			Assert.IsType<Shape>(scene.shapes[1]);
+			var stream = new System.IO.MemoryStream(System.Text.Encoding.UTF8.GetBytes(text));
+			Assert.Equal("c", serializer.Deserialize<Scene>(stream).shapes[0].name);
+		}
+	}
+}

@@ -13,6 +13,10 @@ namespace MathSystem
 		[ProtoMember(1)]
 		public float[] vector;
 
+		private Vect3()
+		{
+		}
+
 		public Vect3(float x, float y, float z)
 		{
 			// Element order is x, y, z; readers index this array by position.
@@ -25,6 +29,10 @@ namespace MathSystem
 	{
 		[ProtoMember(1)]
 		public float[] quaternion;
+
+		private Quant()
+		{
+		}
 
 		public Quant(float x, float y, float z, float w)
 		{
@@ -42,6 +50,10 @@ namespace MathSystem
 		public float width;
 		[ProtoMember(3)]
 		public float height;
+
+		private Container()
+		{
+		}
 
 		public Container(Vect3 center, float width, float height)
 		{

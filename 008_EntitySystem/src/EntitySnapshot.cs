@@ -20,6 +20,11 @@ namespace EntitySystem
     {
         protected SnapshotBase snapshot;
 
+        public EntitySnapshot(SnapshotBase snapshot)
+        {
+            this.snapshot = snapshot;
+        }
+
         public int ID { get { return snapshot.id;} }
         public string KindID { get { return snapshot.kindID;} }
         public byte State { get { return snapshot.state; } }

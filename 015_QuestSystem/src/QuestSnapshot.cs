@@ -40,12 +40,11 @@ namespace QuestSystem
             }
             set
             {
-                // An empty or null value does not return early, so Unpack is still called with it
-                // and overrides the null.
+                // An empty or null value stands for no rewards.
                 if (value == null || value.Length == 0)
                     Reward = null;
-
-                Reward = Packer.Unpack<List<string>>(value);
+                else
+                    Reward = Packer.Unpack<List<string>>(value);
             }
         }
 
@@ -62,12 +61,11 @@ namespace QuestSystem
             }
             set
             {
-                // A null value throws here; an empty array still reaches Unpack, which decides the
-                // result.
-                if (value.Length == 0)
+                // A null or empty value gives an empty list.
+                if (value == null || value.Length == 0)
                     Parameters = new List<Parameter>();
-
-                Parameters = Packer.Unpack<List<Parameter>>(value);
+                else
+                    Parameters = Packer.Unpack<List<Parameter>>(value);
             }
         }
 

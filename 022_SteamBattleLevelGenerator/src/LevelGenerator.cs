@@ -153,7 +153,7 @@ namespace SteamBattleLevelGenerator
                                 }
                             }
 
-                            if (i + 2 < sumListObjectsCount)
+                            if (i + 2 < sumListObjectsCount || complexity == 0)
                             {
                                 foreach (var item in listObjects)
                                 {

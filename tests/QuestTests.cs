@@ -1,0 +1,62 @@
+using System.Collections.Generic;
+using System.Linq.Expressions;
+using QuestSystem;
+using Xunit;
+
+public class QuestTests
+{
+	static Condition Rule(QuestStatus stage, ExpressionType expr, string name, string type, string amount) =>
+		new Condition { Stage = stage, Expr = expr, Parameter = new Parameter { Name = name, Type = type, Amount = amount } };
+
+	static QuestData Data() => new QuestData
+	{
+		QuestDataID = "q1",
+		QuestConditions = new List<Condition>
+		{
+			Rule(QuestStatus.Issued, ExpressionType.Equal, "map", "String", "harbour"),
+			Rule(QuestStatus.Completed, ExpressionType.GreaterThan, "kills", "Integer", "2"),
+			Rule(QuestStatus.Failed, ExpressionType.GreaterThan, "deaths", "Double", "1.5"),
+		}
+	};
+
+	[Fact]
+	public void ParametersMoveAQuestFromNoneToIssuedToCompleted()
+	{
+		var quest = new Quest("u1", Data());
+		Assert.Equal(3, quest.QuestSnapshot.Parameters.Count);
+		Assert.Equal(QuestStatus.None, quest.UpdateParameter("kills", 5));
+		Assert.Equal(QuestStatus.Issued, quest.UpdateParameter("map", "harbour"));
+		Assert.Equal(QuestStatus.Issued, quest.UpdateParameter("unknown", 1));
+		Assert.Equal(QuestStatus.Completed, quest.UpdateParameter("kills", 1));
+		Assert.Equal("6", quest.QuestSnapshot.Parameters.Find(p => p.Name == "kills").Amount);
+	}
+
+	[Fact]
+	public void AnIssuedQuestFailsOnItsFailRuleOrWhenClosedUnfinished()
+	{
+		var quest = new Quest("u1", Data());
+		quest.UpdateParameter("map", "harbour");
+		Assert.Equal(QuestStatus.Issued, quest.UpdateParameter("deaths", 1.0));
+		Assert.Equal(QuestStatus.Failed, quest.UpdateParameter("deaths", 1.0));
+
+		var closed = new Quest("u2", Data());
+		closed.UpdateParameter("map", "harbour");
+		Assert.Equal(QuestStatus.Failed, closed.Close().Status);
+		Assert.False(new Quest("u3", new QuestData { QuestDataID = "none", QuestConditions = new List<Condition>() }).Verification(QuestStatus.Completed));
+	}
+
+	[Fact]
+	public void SnapshotKeepsRewardsAndParametersPacked()
+	{
+		var snapshot = new QuestSnapshot { Reward = new List<string> { "gold:10" }, Parameters = new List<Parameter> { new Parameter { Name = "kills", Amount = "3", Type = "Integer" } } };
+		var stored = new QuestSnapshot { RewardsProtobuf = snapshot.RewardsProtobuf, ParametersProtobuf = snapshot.ParametersProtobuf };
+		Assert.Equal(new List<string> { "gold:10" }, stored.Reward);
+		Assert.Equal("3", stored.Parameters[0].Amount);
+
+		stored.RewardsProtobuf = null;
+		stored.ParametersProtobuf = null;
+		Assert.Null(stored.Reward);
+		Assert.Empty(stored.Parameters);
+		Assert.Empty(new QuestSnapshot().RewardsProtobuf);
+	}
+}
