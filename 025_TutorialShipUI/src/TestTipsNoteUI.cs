@@ -8,7 +8,7 @@ using UnityEngine.UI;
 using UniRx;
 using UniRx.Triggers;
 using UnityEngine.SceneManagement;
-using Helpers.TaskManager;
+using TaskManager;
 namespace TutorialShip.UI
 {
     /// <summary>

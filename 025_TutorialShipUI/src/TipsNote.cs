@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 using DG.Tweening;
-using Helpers.Localization;
+using UISystem;
 
 namespace TutorialShip.UI
 {

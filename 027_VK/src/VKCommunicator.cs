@@ -45,9 +45,10 @@ public class VKCommunicator : MonoBehaviour {
 	public void OnGetParams(string ParamData) {
 		string[] Tokens = ParamData.Split('=');
 		Params.Add(Tokens[0], Tokens[1]);
-		// This runs on every pair. The lookups throw until api_url, api_id, viewer_url, secret and
-		// sid have all been stored.
-		VKReq.Init(Params["api_url"], Params["api_id"], Params["viewer_url"], RequestFormat.XML, Params["secret"], "", Params["sid"]);
+		// Init runs once: when the last of the five parameters that it takes arrives.
+		string[] needed = { "api_url", "api_id", "viewer_id", "secret", "sid" };
+		if (System.Array.IndexOf(needed, Tokens[0]) >= 0 && System.Array.TrueForAll(needed, Params.ContainsKey))
+			VKReq.Init(Params["api_url"], Params["api_id"], Params["viewer_id"], RequestFormat.XML, Params["secret"], "", Params["sid"]);
 	}
 	
 	public void OnErrorCallback(string ParamData) {

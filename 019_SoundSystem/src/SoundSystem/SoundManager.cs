@@ -53,6 +53,7 @@ namespace SoundSystem
             var e = new SoundEntity();
             entities.Add(e);
             e.Initialize += OnEntityInitialize;
+            e.Remove += OnEntityDestroy;
             return e;
         }
 

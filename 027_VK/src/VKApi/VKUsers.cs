@@ -47,8 +47,8 @@ namespace VK.VKApi
             // Only the first useDomains element counts. If it is omitted or false, the list goes
             // under "uids"; if it is true, the list goes under "domains".
             string _params = (useDomains.Length == 0 || (useDomains.Length != 0 && useDomains[0] == false) ? "uids:" : "domains:") + users +
-                (fields == UsrFields.EMPTY ? "" : (";fields:" + fields.ToString().Replace(" ", ""))) +
-                (nameCase == NameCase.EMPTY ? "" : ";name_case:" + nameCase);
+                (fields == UsrFields.Default ? "" : (";fields:" + fields.ToString().Replace(" ", ""))) +
+                (nameCase == NameCase.nom_Default ? "" : ";name_case:" + nameCase);
             JSCore.Api("getProfiles", _params, str.Substring(0, str.IndexOf('(')));
         }
 
@@ -75,8 +75,8 @@ namespace VK.VKApi
             // The parameters are built exactly as in GetProfiles. The two methods differ only in
             // the remote method name, "users.get".
             string _params = (useDomains.Length == 0 || (useDomains.Length != 0 && useDomains[0] == false) ? "uids:" : "domains:") + users +
-                (fields == UsrFields.EMPTY ? "" : (";fields:" + fields.ToString().Replace(" ", ""))) +
-                (nameCase == NameCase.EMPTY ? "" : ";name_case:" + nameCase);
+                (fields == UsrFields.Default ? "" : (";fields:" + fields.ToString().Replace(" ", ""))) +
+                (nameCase == NameCase.nom_Default ? "" : ";name_case:" + nameCase);
             JSCore.Api("users.get", _params, str.Substring(0, str.IndexOf('(')));
         }
 

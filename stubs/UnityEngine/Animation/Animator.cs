@@ -1,0 +1,118 @@
+// Stand-in for Unity's Animator (Mecanim): parameters, the playing state and its time, speed; no state graph is run, so a state changes only by Play/CrossFade.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public class RuntimeAnimatorController : Object
+	{
+		public AnimationClip[] animationClips = new AnimationClip[0];
+		// The controller's state-machine behaviours (authored on the controller asset in Unity).
+		public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+	}
+
+	public abstract class StateMachineBehaviour : ScriptableObject
+	{
+		public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+		public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+	}
+
+	public struct AnimatorStateInfo
+	{
+		internal string name;
+		internal float elapsed, stateLength, stateSpeed;
+		public bool IsName(string name) { return this.name == name; }
+		public int shortNameHash { get { return Animator.StringToHash(name); } }
+		public int fullPathHash { get { return Animator.StringToHash("Base Layer." + name); } }
+		public float length { get { return stateLength; } }
+		public float speed { get { return stateSpeed; } }
+		public float normalizedTime { get { return stateLength > 0f ? elapsed / stateLength : 0f; } }
+	}
+
+	public class Animator : Behaviour
+	{
+		// A list rather than a dictionary, so that Instantiate gives a clone its own parameters.
+		readonly List<KeyValuePair<string, object>> parameters = new List<KeyValuePair<string, object>>();
+		static readonly Dictionary<int, string> names = new Dictionary<int, string>();
+		string state;
+		float stateTime;
+		public float speed = 1f;
+		public bool applyRootMotion;
+		public RuntimeAnimatorController runtimeAnimatorController;
+
+		// A stable hash of a name (Unity uses CRC32; callers only compare hashes with each other).
+		public static int StringToHash(string name)
+		{
+			unchecked
+			{
+				int h = (int)2166136261;
+				foreach (char c in name ?? "") h = (h ^ c) * 16777619;
+				return h;
+			}
+		}
+
+		T Get<T>(string name) { return parameters.Find(p => p.Key == name).Value is T t ? t : default(T); }
+		void Set(string name, object value)
+		{
+			int i = parameters.FindIndex(p => p.Key == name);
+			if (i < 0) parameters.Add(new KeyValuePair<string, object>(name, value));
+			else parameters[i] = new KeyValuePair<string, object>(name, value);
+		}
+		public void SetTrigger(string name) { Set(name, true); }
+		public void ResetTrigger(string name) { Set(name, false); }
+		public void SetBool(string name, bool value) { Set(name, value); }
+		public bool GetBool(string name) { return Get<bool>(name); }
+		public void SetFloat(string name, float value) { Set(name, value); }
+		public float GetFloat(string name) { return Get<float>(name); }
+		public void SetInteger(string name, int value) { Set(name, value); }
+		public int GetInteger(string name) { return Get<int>(name); }
+
+		AnimatorStateInfo Info()
+		{
+			float len = 1f;
+			if (runtimeAnimatorController != null)
+				foreach (var clip in runtimeAnimatorController.animationClips)
+					if (clip != null && clip.name == state) len = clip.length;
+			return new AnimatorStateInfo { name = state, elapsed = stateTime, stateLength = len, stateSpeed = speed };
+		}
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return Info(); }
+		public bool IsInTransition(int layerIndex) { return false; }
+
+		public T GetBehaviour<T>() where T : StateMachineBehaviour { var all = GetBehaviours<T>(); return all.Length > 0 ? all[0] : null; }
+		public T[] GetBehaviours<T>() where T : StateMachineBehaviour
+		{
+			var found = new List<T>();
+			if (runtimeAnimatorController != null)
+				foreach (var b in runtimeAnimatorController.behaviours) if (b is T t) found.Add(t);
+			return found.ToArray();
+		}
+
+		// Leaves the current state (OnStateExit) and enters the named one (OnStateEnter) at the given normalized time.
+		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
+		{
+			if (string.IsNullOrEmpty(stateName)) return;
+			names[StringToHash(stateName)] = stateName;
+			var behaviours = GetBehaviours<StateMachineBehaviour>();
+			if (state != null && stateName != state) foreach (var b in behaviours) b.OnStateExit(this, Info(), 0);
+			bool enter = stateName != state || !float.IsNegativeInfinity(normalizedTime);
+			state = stateName;
+			stateTime = 0f;
+			if (!float.IsNegativeInfinity(normalizedTime)) stateTime = normalizedTime * Info().length;
+			if (enter) foreach (var b in behaviours) b.OnStateEnter(this, Info(), 0);
+		}
+		public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
+		{
+			if (names.TryGetValue(stateNameHash, out var n)) Play(n, layer, normalizedTime);
+		}
+		public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity) { Play(stateName, layer, normalizedTime); }
+
+		void Update()
+		{
+			if (state == null) return;
+			stateTime += Time.deltaTime * speed;
+			foreach (var b in GetBehaviours<StateMachineBehaviour>()) b.OnStateUpdate(this, Info(), 0);
+		}
+	}
+}
