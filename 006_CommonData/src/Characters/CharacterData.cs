@@ -1,4 +1,6 @@
+using System;
 using Common.Data.Characters.Soldiers;
+using MainPlayerData.Characters;
 using RTS;
 using UnityEngine;
 

@@ -1,4 +1,5 @@
 using System;
+using MainPlayerData.Characters;
 
 namespace Common.Data.Characters
 {

@@ -1,4 +1,5 @@
 using Common.Data.Characters;
+using MainPlayerData.Characters;
 
 namespace Common.Data.Items
 {

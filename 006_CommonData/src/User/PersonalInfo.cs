@@ -1,5 +1,6 @@
 using System;
 using Common.Data.Characters.Soldiers;
+using MainPlayerData.Characters;
 using UnityEngine;
 
 namespace Common.Data.User

@@ -1,4 +1,7 @@
 using Common.Data.Items;
+using IModifier = MainPlayerData.Items.IModifier;
+using IModifierAgent = MainPlayerData.Items.IModifierAgent;
+using IModifierFactory = MainPlayerData.Items.IModifierFactory;
 using RTS;
 using UnityEngine;
 

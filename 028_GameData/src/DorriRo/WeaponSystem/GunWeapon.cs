@@ -3,10 +3,8 @@ using StateMachine;
 using Common;
 using Common.Data.Weapons;
 using Common.Data.Characters;
-using Common.Extensions;
 using GameData.DomainObjects.StateSettings;
 using GameData.DomainObjects.WeaponSystem;
-using WeaponSystem.Analyzers;
 
 namespace DorriRo.WeaponSystem
 {

@@ -1,4 +1,4 @@
-using Common.Data.Items;
+using MainPlayerData.Items;
 using Common.Data.Weapons;
 
 namespace DorriRo.WeaponSystem

@@ -133,11 +133,11 @@ namespace DorriRo.WeaponSystem
             /// </summary>
             protected override void CheckTransition()
             {
-                if ((this.i.Actions & WeaponAction.PRIMARY_ACTION) != WeaponAction.EMPTY)
+                if ((this.i.Actions & WeaponAction.Fire) != WeaponAction.EMPTY)
                 {
                     this.SM.Transit(WeaponStateType.Firing);
                 }
-                else if (this.i.FireMode == WeaponFireMode.ALT_FIRE)
+                else if (this.i.FireMode == WeaponFireMode.Continuous)
                 {
                     this.SM.Transit(WeaponStateType.Firing);
                 }

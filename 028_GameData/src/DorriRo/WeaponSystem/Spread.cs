@@ -1,7 +1,5 @@
 using UnityEngine;
-using Common.Content;
 using Common.Data.Characters;
-using Common.Extensions;
 using GameData.DomainObjects.WeaponSystem;
 
 namespace DorriRo.WeaponSystem

@@ -17,7 +17,7 @@ namespace DorriRo.WeaponSystem
     {
         #region Fields
 
-        protected WeaponFireMode fireMode = WeaponFireMode.PRIMARY_FIRE;
+        protected WeaponFireMode fireMode = WeaponFireMode.Normal;
         protected Spread spread;
 
         protected readonly WeaponData data;
@@ -75,7 +75,7 @@ namespace DorriRo.WeaponSystem
                 // True while Firing, while DryFiring with primary held, or whenever primary was
                 // held last frame, in any state.
                 return this.State == WeaponStateType.Firing || 
-                    this.State == WeaponStateType.DryFiring && (this.actions & WeaponAction.PRIMARY_ACTION) != 0 || (this.lastActions & WeaponAction.PRIMARY_ACTION) != 0;
+                    this.State == WeaponStateType.DryFiring && (this.actions & WeaponAction.Fire) != 0 || (this.lastActions & WeaponAction.Fire) != 0;
             }
         }
 
@@ -173,7 +173,7 @@ namespace DorriRo.WeaponSystem
 
                 // Leaving alt-fire always drops accumulated charge, even when the mode did not
                 // change.
-                if (this.fireMode != WeaponFireMode.ALT_FIRE)
+                if (this.fireMode != WeaponFireMode.Continuous)
                 {
                     this.altModeChargingTime = 0;
                 }
@@ -373,7 +373,7 @@ namespace DorriRo.WeaponSystem
 
             public override void Update()
             {
-                if ((i.Actions & WeaponAction.PRIMARY_ACTION) != WeaponAction.EMPTY)
+                if ((i.Actions & WeaponAction.Fire) != WeaponAction.EMPTY)
                 {
                     this.SM.Transit(WeaponStateType.Firing);
                 }
@@ -458,11 +458,11 @@ namespace DorriRo.WeaponSystem
         {
             // Fire mode is derived from this frame's actions before the state machine runs, so
             // states see the current mode.
-            this.FireMode = ((this.actions & WeaponAction.ALT_FIRE) != 0) ? WeaponFireMode.ALT_FIRE : WeaponFireMode.PRIMARY_FIRE;
+            this.FireMode = ((this.actions & WeaponAction.ALT_FIRE) != 0) ? WeaponFireMode.Continuous : WeaponFireMode.Normal;
 
             this.sm.Update();
 
-            if (this.FireMode == WeaponFireMode.ALT_FIRE)
+            if (this.FireMode == WeaponFireMode.Continuous)
             {
                 // Charge grows by frame time and is then clamped to the configured charge time.
                 if (this.altModeChargingTime < this.data.altModeChargeTime)

@@ -1,4 +1,5 @@
 using Common.Data.Items;
+using IModifier = MainPlayerData.Items.IModifier;
 using GameData.DomainObjects.WeaponSystem;
 
 namespace DorriRo.WeaponSystem {

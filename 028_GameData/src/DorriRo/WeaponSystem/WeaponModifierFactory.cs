@@ -1,4 +1,6 @@
 using Common.Data.Items;
+using IModifier = MainPlayerData.Items.IModifier;
+using IModifierAgent = MainPlayerData.Items.IModifierAgent;
 using GameData.DomainObjects.WeaponSystem;
 using DorriRo.Modifiers;
 

@@ -6,6 +6,7 @@ using Common.Data.Items;
 using GameData.DomainObjects;
 using GameData.DomainObjects.Items;
 using GameData.DomainObjects.WeaponSystem;
+using MainPlayerData.Characters;
 
 namespace DorriRo.WeaponSystem
 {
@@ -51,19 +52,19 @@ namespace DorriRo.WeaponSystem
         /// </summary>
         public static EquipmentSlotType GetEquipmentSlot(WeaponSlot weaponSlot)
         {
-            var equipmentSlot = EquipmentSlotType.Primary;
+            var equipmentSlot = EquipmentSlotType.Weapon1;
             
             if (weaponSlot == WeaponSlot.Primary)
             {
-                equipmentSlot = EquipmentSlotType.Primary;
+                equipmentSlot = EquipmentSlotType.Weapon1;
             }
             else if (weaponSlot == WeaponSlot.Secondary)
             {
-                equipmentSlot = EquipmentSlotType.Secondary;
+                equipmentSlot = EquipmentSlotType.Weapon2;
             }
             else if (weaponSlot == WeaponSlot.Melee)
             {
-                equipmentSlot = EquipmentSlotType.Melee;
+                equipmentSlot = EquipmentSlotType.Weapon3;
             }
 
             return equipmentSlot;
@@ -76,15 +77,15 @@ namespace DorriRo.WeaponSystem
         {
             var weaponSlot = WeaponSlot.Primary;
             
-            if (equipmentSlot == EquipmentSlotType.Primary)
+            if (equipmentSlot == EquipmentSlotType.Weapon1)
             {
                 weaponSlot = WeaponSlot.Primary;
             }
-            else if (equipmentSlot == EquipmentSlotType.Secondary)
+            else if (equipmentSlot == EquipmentSlotType.Weapon2)
             {
                 weaponSlot = WeaponSlot.Secondary;
             }
-            else if (equipmentSlot == EquipmentSlotType.Melee)
+            else if (equipmentSlot == EquipmentSlotType.Weapon3)
             {
                 weaponSlot = WeaponSlot.Melee;
             }

@@ -22,7 +22,7 @@ namespace GameData.DomainObjects.Items
         /// <summary>
         /// Stores the given settings again after the base constructor.
         /// </summary>
-        public WeaponAttachmentContent(AttachmentThingSettings settings, ModifierData[] modifiersData)
+        public WeaponAttachmentContent(WeaponAttachmentThingSettings settings, ModifierData[] modifiersData)
             : base( settings, modifiersData)
         {
             this.settings = settings;

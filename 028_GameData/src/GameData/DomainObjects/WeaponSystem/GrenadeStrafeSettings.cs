@@ -1,3 +1,4 @@
+using System;
 using Common.Data.Weapons;
 using UnityEngine;
 using RTS;

@@ -1,3 +1,4 @@
+using System;
 using Common.Data.Items;
 using Common.Data.Weapons;
 

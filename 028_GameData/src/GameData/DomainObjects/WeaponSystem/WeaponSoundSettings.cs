@@ -1,3 +1,4 @@
+using System;
 using Common.Data.Weapons;
 using RTS;
 using SoundSystem;

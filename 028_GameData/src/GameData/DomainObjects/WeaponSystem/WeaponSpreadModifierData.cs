@@ -1,3 +1,4 @@
+using System;
 using Common.Data.Items;
 
 namespace GameData.DomainObjects.WeaponSystem
