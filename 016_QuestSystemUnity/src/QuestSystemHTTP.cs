@@ -68,7 +68,7 @@ namespace QuestSystemUnity
 			http.AddBody("userID",userID);
 			// The service takes a JSON list of IDs; a single snapshot ID is wrapped in a
 			// one-element list.
-			http.AddBody("questsID", UnityEngine.JsonUtility.ToJson( new List<string>(){questID} ));
+			http.AddBody("questsID", Newtonsoft.Json.JsonConvert.SerializeObject( new List<string>(){questID} ));
 			return new Task (http.POST(new Action<QuestSnapshot[]>((data) =>
 			{
 				if(callback!=null)callback(data);
@@ -82,7 +82,7 @@ namespace QuestSystemUnity
 			http.AddBody("userID", userID);
 			http.AddBody("idQuestSnapshot", idQuestSnapshot);
 			// Only the item IDs are sent; an empty array sends an empty list.
-			http.AddBody("idItems", UnityEngine.JsonUtility.ToJson( items.ToList().ConvertAll(x=>x.ItemDataID)));
+			http.AddBody("idItems", Newtonsoft.Json.JsonConvert.SerializeObject( items.ToList().ConvertAll(x=>x.ItemDataID)));
 			
 			return new Task (http.POST(new Action<ItemData[]>((data)=>
 			{
@@ -95,7 +95,7 @@ namespace QuestSystemUnity
 			var http = new HTTPWrapper(url, "SteamwarQuest","AwardsQuest");
 			
 			http.AddBody("userID", userID);
-			http.AddBody("snapshotID",idQuestSnapshot);		
+			http.AddBody("idQuestSnapshot",idQuestSnapshot);		
 
 			return new Task(http.POST(new Action<ItemData[]>((data)=>
 			{
@@ -118,8 +118,8 @@ namespace QuestSystemUnity
 			foreach (var item in actions) {
 				cloneActions.Add(item.Key, item.Value);
 			}
-			http.AddBody("actions",UnityEngine.JsonUtility.ToJson(cloneActions));
-			UnityEngine.Debug.Log(UnityEngine.JsonUtility.ToJson(cloneActions));
+			http.AddBody("actions",Newtonsoft.Json.JsonConvert.SerializeObject(cloneActions));
+			UnityEngine.Debug.Log(Newtonsoft.Json.JsonConvert.SerializeObject(cloneActions));
 			return new Task (http.POST(new System.Action<QuestSnapshot[]>((data) => 
 			{
 				// A null response is dropped here, so the callback only ever sees a non-null

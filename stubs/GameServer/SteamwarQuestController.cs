@@ -78,7 +78,7 @@ namespace GameServer
 			};
 			a["SteamwarQuest/AwardsQuest"] = f =>
 			{
-				var s = Snapshot(f["userID"], f["snapshotID"]);
+				var s = Snapshot(f["userID"], f["idQuestSnapshot"]);
 				if (s.Reward == null && s.Status >= QuestStatus.Completed)
 				{
 					s.Reward = awards.FindAll(x => x.QuestDataID == s.QuestDataID && x.QuestStage == s.Status.ToString())
