@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator (Mecanim): parameters, the playing state and its time, speed; no state graph is run, so a state changes only by Play/CrossFade.
+// Stand-in for Unity's Animator (Mecanim): parameters, the playing state and its time, speed; no state graph is run, so the state changes only by Play.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -22,12 +22,9 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		internal string name;
-		internal float elapsed, stateLength, stateSpeed;
+		internal float elapsed, stateLength;
 		public bool IsName(string name) { return this.name == name; }
-		public int shortNameHash { get { return Animator.StringToHash(name); } }
-		public int fullPathHash { get { return Animator.StringToHash("Base Layer." + name); } }
 		public float length { get { return stateLength; } }
-		public float speed { get { return stateSpeed; } }
 		public float normalizedTime { get { return stateLength > 0f ? elapsed / stateLength : 0f; } }
 	}
 
@@ -35,23 +32,10 @@ namespace UnityEngine
 	{
 		// A list rather than a dictionary, so that Instantiate gives a clone its own parameters.
 		readonly List<KeyValuePair<string, object>> parameters = new List<KeyValuePair<string, object>>();
-		static readonly Dictionary<int, string> names = new Dictionary<int, string>();
 		string state;
 		float stateTime;
 		public float speed = 1f;
-		public bool applyRootMotion;
 		public RuntimeAnimatorController runtimeAnimatorController;
-
-		// A stable hash of a name (Unity uses CRC32; callers only compare hashes with each other).
-		public static int StringToHash(string name)
-		{
-			unchecked
-			{
-				int h = (int)2166136261;
-				foreach (char c in name ?? "") h = (h ^ c) * 16777619;
-				return h;
-			}
-		}
 
 		T Get<T>(string name) { return parameters.Find(p => p.Key == name).Value is T t ? t : default(T); }
 		void Set(string name, object value)
@@ -60,8 +44,8 @@ namespace UnityEngine
 			if (i < 0) parameters.Add(new KeyValuePair<string, object>(name, value));
 			else parameters[i] = new KeyValuePair<string, object>(name, value);
 		}
+		// A trigger stays set: no transition consumes it. GetBool reads it, as in Unity.
 		public void SetTrigger(string name) { Set(name, true); }
-		public void ResetTrigger(string name) { Set(name, false); }
 		public void SetBool(string name, bool value) { Set(name, value); }
 		public bool GetBool(string name) { return Get<bool>(name); }
 		public void SetFloat(string name, float value) { Set(name, value); }
@@ -69,18 +53,17 @@ namespace UnityEngine
 		public void SetInteger(string name, int value) { Set(name, value); }
 		public int GetInteger(string name) { return Get<int>(name); }
 
+		// A state's length is that of the controller's clip of the same name, else 1 s (an empty state's, in Unity).
 		AnimatorStateInfo Info()
 		{
 			float len = 1f;
 			if (runtimeAnimatorController != null)
 				foreach (var clip in runtimeAnimatorController.animationClips)
 					if (clip != null && clip.name == state) len = clip.length;
-			return new AnimatorStateInfo { name = state, elapsed = stateTime, stateLength = len, stateSpeed = speed };
+			return new AnimatorStateInfo { name = state, elapsed = stateTime, stateLength = len };
 		}
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return Info(); }
-		public bool IsInTransition(int layerIndex) { return false; }
 
-		public T GetBehaviour<T>() where T : StateMachineBehaviour { var all = GetBehaviours<T>(); return all.Length > 0 ? all[0] : null; }
 		public T[] GetBehaviours<T>() where T : StateMachineBehaviour
 		{
 			var found = new List<T>();
@@ -89,24 +72,17 @@ namespace UnityEngine
 			return found.ToArray();
 		}
 
-		// Leaves the current state (OnStateExit) and enters the named one (OnStateEnter) at the given normalized time.
+		// Leaves the current state (OnStateExit) and enters the named one (OnStateEnter).
 		public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
 		{
 			if (string.IsNullOrEmpty(stateName)) return;
-			names[StringToHash(stateName)] = stateName;
 			var behaviours = GetBehaviours<StateMachineBehaviour>();
 			if (state != null && stateName != state) foreach (var b in behaviours) b.OnStateExit(this, Info(), 0);
-			bool enter = stateName != state || !float.IsNegativeInfinity(normalizedTime);
+			bool enter = stateName != state;
 			state = stateName;
-			stateTime = 0f;
-			if (!float.IsNegativeInfinity(normalizedTime)) stateTime = normalizedTime * Info().length;
+			stateTime = float.IsNegativeInfinity(normalizedTime) ? 0f : normalizedTime * Info().length;
 			if (enter) foreach (var b in behaviours) b.OnStateEnter(this, Info(), 0);
 		}
-		public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity)
-		{
-			if (names.TryGetValue(stateNameHash, out var n)) Play(n, layer, normalizedTime);
-		}
-		public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = float.NegativeInfinity) { Play(stateName, layer, normalizedTime); }
 
 		void Update()
 		{

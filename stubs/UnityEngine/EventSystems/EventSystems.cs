@@ -1,4 +1,5 @@
-// Stand-in for Unity's UnityEngine.EventSystems: event data, handler interfaces, EventSystem and EventTrigger (its entries are invoked by the handler methods).
+// Stand-in for Unity's UnityEngine.EventSystems: event data, handler interfaces, EventSystem and EventTrigger. Nothing reads real
+// input: a pointer event reaches a component when something calls its handler method (EventTrigger's invoke its entries).
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;
@@ -7,7 +8,6 @@ namespace UnityEngine.EventSystems
 {
 	public abstract class UIBehaviour : MonoBehaviour
 	{
-		public virtual bool IsActive() { return isActiveAndEnabled; }
 	}
 
 	public class BaseInput : UIBehaviour
@@ -49,21 +49,11 @@ namespace UnityEngine.EventSystems
 		readonly EventSystem system;
 		public BaseEventData(EventSystem eventSystem) { system = eventSystem; }
 		public BaseInputModule currentInputModule { get { return system != null ? system.currentInputModule : null; } }
-		public GameObject selectedObject { get { return system != null ? system.currentSelectedGameObject : null; } set { if (system != null) system.SetSelectedGameObject(value); } }
-		public bool used { get; private set; }
-		public void Use() { used = true; }
 	}
 
 	public class PointerEventData : BaseEventData
 	{
-		public enum InputButton { Left, Right, Middle }
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-		public int pointerId;
-		public Vector2 position, delta, pressPosition;
-		public InputButton button;
-		public int clickCount;
-		public bool dragging;
-		public GameObject pointerPress, pointerDrag, pointerEnter;
 	}
 
 	public interface IEventSystemHandler { }
@@ -75,12 +65,10 @@ namespace UnityEngine.EventSystems
 	public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
 	public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
 	public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
-	public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
-	public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
 
 	public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, UpdateSelected, Select, Deselect, Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel }
 
-	public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IDropHandler, IScrollHandler
+	public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
 	{
 		[Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
 		[Serializable] public class Entry
@@ -105,7 +93,5 @@ namespace UnityEngine.EventSystems
 		public virtual void OnBeginDrag(PointerEventData eventData) { Execute(EventTriggerType.BeginDrag, eventData); }
 		public virtual void OnDrag(PointerEventData eventData) { Execute(EventTriggerType.Drag, eventData); }
 		public virtual void OnEndDrag(PointerEventData eventData) { Execute(EventTriggerType.EndDrag, eventData); }
-		public virtual void OnDrop(PointerEventData eventData) { Execute(EventTriggerType.Drop, eventData); }
-		public virtual void OnScroll(PointerEventData eventData) { Execute(EventTriggerType.Scroll, eventData); }
 	}
 }

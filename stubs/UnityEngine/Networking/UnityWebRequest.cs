@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Networking (UnityWebRequest, its handlers, WWWForm): real HTTP through System.Net.Http.HttpClient.
+// Stand-in for Unity's UnityEngine.Networking (UnityWebRequest, its handlers) and WWWForm: real HTTP through System.Net.Http.HttpClient.
 // SendWebRequest starts the request on the thread pool and returns an operation that a coroutine can yield; it is done when the
 // reply (or the failure) has arrived. Its completed event is raised on the thread that finished the request.
 using System;
@@ -15,7 +15,6 @@ namespace UnityEngine.Networking
 		internal byte[] bytes;
 		public byte[] data { get { return bytes; } }
 		public string text { get { return bytes != null ? Encoding.UTF8.GetString(bytes) : null; } }
-		public bool isDone { get; internal set; }
 		public void Dispose() { }
 	}
 
@@ -43,60 +42,37 @@ namespace UnityEngine.Networking
 	public class UnityWebRequest : IDisposable
 	{
 		public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
-		public const string kHttpVerbGET = "GET", kHttpVerbPOST = "POST", kHttpVerbPUT = "PUT", kHttpVerbDELETE = "DELETE", kHttpVerbHEAD = "HEAD";
 
 		static readonly HttpClient client = new HttpClient { Timeout = Timeout.InfiniteTimeSpan };
-		readonly List<KeyValuePair<string, string>> requestHeaders = new List<KeyValuePair<string, string>>();
-		readonly Dictionary<string, string> responseHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
 		readonly CancellationTokenSource cancel = new CancellationTokenSource();
 		volatile bool done;
 		bool sent;
+		long code;
+		string fail;
+		Result outcome;
 
 		public string url { get; set; }
-		public string method { get; set; } = kHttpVerbGET;
-		public int timeout { get; set; }
+		public string method { get; set; }
 		public DownloadHandler downloadHandler { get; set; }
 		public UploadHandler uploadHandler { get; set; }
-		public long responseCode { get; private set; }
-		public string error { get; private set; }
-		public Result result { get; private set; }
+		// Read after the volatile done flag, so a finished request's outcome is seen whole on any thread.
+		public long responseCode { get { return done ? code : 0; } }
+		public string error { get { return done ? fail : null; } }
+		public Result result { get { return done ? outcome : Result.InProgress; } }
 		public bool isDone { get { return done; } }
-		public bool isNetworkError { get { return result == Result.ConnectionError; } }
-		public bool isHttpError { get { return result == Result.ProtocolError; } }
-		public float downloadProgress { get { return done ? 1f : 0f; } }
-		public float uploadProgress { get { return done ? 1f : 0f; } }
 
-		public UnityWebRequest() { }
-		public UnityWebRequest(string url) { this.url = url; }
-		public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
 		public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
 		{
 			this.url = url; this.method = method; this.downloadHandler = downloadHandler; this.uploadHandler = uploadHandler;
 		}
 
-		public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null); }
-		public static UnityWebRequest Delete(string uri) { return new UnityWebRequest(uri, kHttpVerbDELETE); }
+		public static UnityWebRequest Get(string uri) { return new UnityWebRequest(uri, "GET", new DownloadHandlerBuffer(), null); }
 		public static UnityWebRequest Post(string uri, WWWForm formData)
 		{
 			byte[] body = formData.data;
 			var up = body.Length > 0 ? new UploadHandlerRaw(body) { contentType = formData.headers["Content-Type"] } : null;
-			return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), up);
+			return new UnityWebRequest(uri, "POST", new DownloadHandlerBuffer(), up);
 		}
-		// As in Unity, the string is URL-encoded and sent as a form body.
-		public static UnityWebRequest Post(string uri, string postData)
-		{
-			var up = string.IsNullOrEmpty(postData) ? null : new UploadHandlerRaw(Encoding.UTF8.GetBytes(Uri.EscapeDataString(postData))) { contentType = "application/x-www-form-urlencoded" };
-			return new UnityWebRequest(uri, kHttpVerbPOST, new DownloadHandlerBuffer(), up);
-		}
-		public static UnityWebRequest Put(string uri, string bodyData) { return Put(uri, Encoding.UTF8.GetBytes(bodyData)); }
-		public static UnityWebRequest Put(string uri, byte[] bodyData)
-		{
-			return new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData) { contentType = "application/octet-stream" });
-		}
-
-		public void SetRequestHeader(string name, string value) { requestHeaders.Add(new KeyValuePair<string, string>(name, value)); }
-		public string GetResponseHeader(string name) { return responseHeaders.TryGetValue(name, out var v) ? v : null; }
-		public Dictionary<string, string> GetResponseHeaders() { return done && responseCode > 0 ? new Dictionary<string, string>(responseHeaders) : null; }
 
 		public UnityWebRequestAsyncOperation SendWebRequest()
 		{
@@ -109,69 +85,54 @@ namespace UnityEngine.Networking
 
 		async Task Run(UnityWebRequestAsyncOperation op)
 		{
-			using (var timer = new CancellationTokenSource())
-			using (var linked = CancellationTokenSource.CreateLinkedTokenSource(cancel.Token, timer.Token))
+			try
 			{
-				try
+				var message = new HttpRequestMessage(new HttpMethod(method), url);
+				if (uploadHandler != null && uploadHandler.data != null)
 				{
-					if (timeout > 0) timer.CancelAfter(TimeSpan.FromSeconds(timeout));
-					var message = new HttpRequestMessage(new HttpMethod(method), url);
-					if (uploadHandler != null && uploadHandler.data != null)
+					message.Content = new ByteArrayContent(uploadHandler.data);
+					if (uploadHandler.contentType != null) message.Content.Headers.TryAddWithoutValidation("Content-Type", uploadHandler.contentType);
+				}
+				using (var reply = await client.SendAsync(message, cancel.Token))
+				{
+					byte[] body = await reply.Content.ReadAsByteArrayAsync(cancel.Token);
+					code = (long)reply.StatusCode;
+					if (downloadHandler != null) downloadHandler.bytes = body;
+					if (code >= 400)
 					{
-						message.Content = new ByteArrayContent(uploadHandler.data);
-						if (uploadHandler.contentType != null) message.Content.Headers.TryAddWithoutValidation("Content-Type", uploadHandler.contentType);
+						outcome = Result.ProtocolError;
+						fail = "HTTP/" + reply.Version.ToString(2) + " " + code + " " + reply.ReasonPhrase;
 					}
-					foreach (var h in requestHeaders)
-						if (!message.Headers.TryAddWithoutValidation(h.Key, h.Value) && message.Content != null)
-						{
-							message.Content.Headers.Remove(h.Key);
-							message.Content.Headers.TryAddWithoutValidation(h.Key, h.Value);
-						}
-					using (var reply = await client.SendAsync(message, linked.Token))
-					{
-						byte[] body = await reply.Content.ReadAsByteArrayAsync(linked.Token);
-						foreach (var h in reply.Headers) responseHeaders[h.Key] = string.Join(", ", h.Value);
-						foreach (var h in reply.Content.Headers) responseHeaders[h.Key] = string.Join(", ", h.Value);
-						responseCode = (long)reply.StatusCode;
-						if (downloadHandler != null) downloadHandler.bytes = body;
-						if (responseCode >= 400)
-						{
-							result = Result.ProtocolError;
-							error = "HTTP/" + reply.Version.ToString(2) + " " + responseCode + " " + reply.ReasonPhrase;
-						}
-						else result = Result.Success;
-					}
-				}
-				catch (OperationCanceledException)
-				{
-					result = Result.ConnectionError;
-					error = cancel.IsCancellationRequested ? "Request aborted" : "Request timeout";
-				}
-				catch (HttpRequestException)
-				{
-					result = Result.ConnectionError;
-					error = "Cannot connect to destination host";
-				}
-				catch (Exception e)
-				{
-					result = Result.ConnectionError;
-					error = e.Message;
+					else outcome = Result.Success;
 				}
 			}
-			if (downloadHandler != null) downloadHandler.isDone = true;
-			Thread.MemoryBarrier();
+			catch (OperationCanceledException)
+			{
+				outcome = Result.ConnectionError;
+				fail = "Request aborted";
+			}
+			catch (HttpRequestException)
+			{
+				outcome = Result.ConnectionError;
+				fail = "Cannot connect to destination host";
+			}
+			catch (Exception e)
+			{
+				outcome = Result.ConnectionError;
+				fail = e.Message;
+			}
 			done = true;
 			op.Complete();
 		}
 
-		public void Abort() { if (!done) cancel.Cancel(); }
-		public void Dispose() { Abort(); }
+		// Disposing a request still on its way aborts it.
+		public void Dispose() { if (!done) cancel.Cancel(); }
 	}
 }
 
 namespace UnityEngine
 {
-	// Form fields sent as application/x-www-form-urlencoded.
+	// Form fields, sent as application/x-www-form-urlencoded.
 	public class WWWForm
 	{
 		readonly StringBuilder body = new StringBuilder();
@@ -182,6 +143,5 @@ namespace UnityEngine
 			if (body.Length > 0) body.Append('&');
 			body.Append(Uri.EscapeDataString(fieldName)).Append('=').Append(Uri.EscapeDataString(value ?? ""));
 		}
-		public void AddField(string fieldName, int i) { AddField(fieldName, i.ToString()); }
 	}
 }

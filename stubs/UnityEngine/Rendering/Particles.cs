@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
+	// Plays for duration seconds of game time (endlessly when loop); an emitted particle lives startLifetime seconds.
 	public sealed class ParticleSystem : Component
 	{
 		public float duration = 5f;
@@ -15,9 +16,6 @@ namespace UnityEngine
 
 		float Elapsed { get { return paused ? pausedAt : Time.time - startedAt; } }
 		public bool isPlaying { get { return playing && !paused && (loop || Elapsed < duration); } }
-		public bool isPaused { get { return playing && paused; } }
-		public bool isStopped { get { return !isPlaying && !isPaused; } }
-		public bool isEmitting { get { return isPlaying; } }
 		public float time
 		{
 			get { return playing ? (loop && duration > 0f ? Elapsed % duration : Mathf.Min(Elapsed, duration)) : 0f; }
@@ -52,16 +50,15 @@ namespace UnityEngine
 			foreach (var ps in Systems(withChildren)) if (ps.playing && !ps.paused) { ps.pausedAt = ps.Elapsed; ps.paused = true; }
 		}
 		public void Stop(bool withChildren = true) { foreach (var ps in Systems(withChildren)) ps.playing = ps.paused = false; }
-		public void Clear(bool withChildren = true) { foreach (var ps in Systems(withChildren)) ps.emitted.Clear(); }
 		public void Emit(int count) { if (count > 0) emitted.Add(new KeyValuePair<float, int>(Time.time, count)); }
 	}
 
-	// Unity's legacy particle emitter (Unity 4): emit is the "keep emitting" flag, Emit() a one-off burst.
+	// Unity's legacy particle emitter (Unity 4): emit is the "keep emitting" flag, Emit() a one-off burst (counted).
 	public sealed class ParticleEmitter : Component
 	{
 		public bool enabled = true;
 		public bool emit = true;
 		public int emitCount { get; private set; }
-		public void Emit() { emit = true; emitCount++; }
+		public void Emit() { emitCount++; }
 	}
 }

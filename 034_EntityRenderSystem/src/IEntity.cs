@@ -1,0 +1,7 @@
+// The studio's EntityRenderSystem: an entity of the game world that has a render.
+namespace EntityRenderSystem
+{
+	public interface IEntity
+	{
+	}
+}

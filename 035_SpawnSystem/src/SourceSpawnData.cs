@@ -1,0 +1,14 @@
+// The studio's SpawnSystem: the settings every source of spawned objects shares.
+using System;
+
+namespace SpawnSystem
+{
+	[Serializable]
+	public class SourceSpawnData
+	{
+		/// <summary>
+		/// How many of its objects a source keeps in the scene at once.
+		/// </summary>
+		public int limitCurrentObjectSpawn;
+	}
+}
