@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
-using MainPlayerData.Format;
 using Battleships;
-using Battleships.ArmyConstruction;
 using Battleships.Modes;
 using Battleships.Players;
 using Battleships.Shops;
@@ -100,7 +98,7 @@ namespace GameStates
                     case RuntimePlatform.Android:
                         InitFacebook();
                         StatisticInit();
-                        AuthorizationID = TypeAuthorization.GoogleGame;
+                        AuthorizationID = TypeAuthorization.GoogleGameService;
                         GameInfo.caching = false;
                         // Configuration runs before InitGame, which reads GameInfo.server["Main"].
                         game.Configuration(connectAdress);
@@ -112,7 +110,7 @@ namespace GameStates
             {
                 InitFacebook();
                 StatisticInit();
-                AuthorizationID = TypeAuthorization.Free;
+                AuthorizationID = TypeAuthorization.Develop;
                 GameInfo.caching = false;
                 game.Configuration(connectAdress);
                 InitGame();
@@ -262,12 +260,12 @@ namespace GameStates
 
         public void AuthFreeUser()
         {
-            AuthorizationID = TypeAuthorization.Free;
+            AuthorizationID = TypeAuthorization.Develop;
             game.SocialPlatform = CreateSocialPlatform(string.Empty, string.Empty, AuthorizationID);
         }
         public void AuthGoogleGameUser()
         {
-            AuthorizationID = TypeAuthorization.GoogleGame;
+            AuthorizationID = TypeAuthorization.GoogleGameService;
             ISocialPlatformExt platformExt = CreateSocialPlatform(string.Empty, string.Empty, AuthorizationID);
             // Falls back to a free account only when no platform is set; an existing platform is
             // kept if Google is unavailable.
@@ -377,7 +375,7 @@ namespace GameStates
                     testProfile.SetUserName(localUserName);
                     platform = new LocalPlatform(testProfile);
                     break;
-                case TypeAuthorization.GoogleGame:
+                case TypeAuthorization.GoogleGameService:
                     if (GooglePlayGames.OurUtils.PlatformUtils.Supported)
                     {
                         PlayGamesClientConfiguration config = new PlayGamesClientConfiguration.Builder()
@@ -405,7 +403,7 @@ namespace GameStates
                     break;
                 case TypeAuthorization.Facebook:
                     break;
-                case TypeAuthorization.Free:
+                case TypeAuthorization.Develop:
                     // With no id given, the saved id and name are read from PlayerPrefs; keys that
                     // are missing yield PlayerPrefs' default.
                     if (string.IsNullOrEmpty(localUserID))

@@ -1,5 +1,5 @@
 using System;
-using System.Runtime.Remoting.Messaging;
+using Platforms;
 using UnityEngine.SocialPlatforms;
 
 namespace Network
@@ -17,9 +17,6 @@ namespace Network
     {
         void Connect(Platforms.IConnectData data, Action<Platforms.UserData> callback);
 		void Desconnect();
-		/// <summary>
-		/// IMessage here comes from System.Runtime.Remoting.Messaging, as this file imports it.
-		/// </summary>
 		void Send(IMessage request);
 	}
 

@@ -54,7 +54,9 @@ namespace Platforms
         VK,
         GoogleGameService,
         Facebook,
-        GameCenter
+        GameCenter,
+        Local,
+        Web
     }
 
     public class UserData

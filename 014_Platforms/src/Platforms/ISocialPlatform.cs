@@ -28,9 +28,9 @@ namespace Platforms {
         bool IsProcessingCreate { get; }
         System.Collections.Generic.Dictionary<string, string> Data { get; }
         /// <summary>
-        /// Runs onYes with the value when key is present, otherwise onNo.
+        /// Runs onYes with the value when key is present, otherwise onNo, if given.
         /// </summary>
-        void Is(string key, Action<string> onYes, Action onNo);
+        void Is(string key, Action<string> onYes, Action onNo = null);
         void CreateDynamicLink(string title, string desc, string imageUrl, System.Collections.Generic.Dictionary<string, string> data, Action<string> onDone, Action<string> onCancel);
     }
 

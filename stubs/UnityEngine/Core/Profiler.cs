@@ -3,7 +3,7 @@ namespace UnityEngine.Profiling
 {
 	public static class Profiler
 	{
-		public static long GetMonoUsedSize() { return System.GC.GetTotalMemory(false); }
-		public static long GetMonoHeapSize() { return System.GC.GetGCMemoryInfo().HeapSizeBytes; }
+		public static uint GetMonoUsedSize() { return (uint)System.GC.GetTotalMemory(false); }
+		public static uint GetMonoHeapSize() { return (uint)System.GC.GetGCMemoryInfo().HeapSizeBytes; }
 	}
 }
