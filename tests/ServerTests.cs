@@ -7,11 +7,11 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The game server stand-in, started once in this process on its own port.
+/// The game server stand-in, started once in this process on the port of ConnectDataForServer.Local.
 /// </summary>
 public static class LocalServer
 {
-	public const string Url = "http://localhost:21690";
+	public const string Url = "http://localhost:21623";
 	static bool started;
 
 	public static void Start()
@@ -19,7 +19,9 @@ public static class LocalServer
 		if (started)
 			return;
 		started = true;
-		new Thread(() => GameServer.Program.Main(new[] { "21690" })) { IsBackground = true }.Start();
+		// The game also calls outside web services; here they go to a closed port of this machine.
+		System.Net.Http.HttpClient.DefaultProxy = new System.Net.WebProxy("http://127.0.0.1:9") { BypassProxyOnLocal = true };
+		new Thread(() => GameServer.Program.Main(new[] { "21623" })) { IsBackground = true }.Start();
 		Thread.Sleep(300);
 	}
 

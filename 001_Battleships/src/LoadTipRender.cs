@@ -1,5 +1,4 @@
 using CommanderData;
-using Gamemaker.LocalizeSystem;
 using System.Collections.Generic;
 using UISystem;
 using UnityEngine;

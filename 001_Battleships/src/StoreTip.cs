@@ -5,7 +5,6 @@ using UISystem;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Linq;
-using Gamemaker.LocalizeSystem;
 using Gamemaker;
 
 namespace Battleships

@@ -6,6 +6,11 @@ namespace CommanderData
     public class RewardBox
     {
         /// <summary>
+        /// Names of the box types that the constructor switches on.
+        /// </summary>
+        public enum BoxType { Wood = 0, Metal = 1 }
+
+        /// <summary>
         /// This holds each part drawn for the box, one entry per ID, with Count showing how many
         /// were drawn.
         /// </summary>

@@ -44,6 +44,9 @@ namespace SteamBattleData
     {
         PvE,
         EvE,
-        PvP
+        PvP,
+        Tutorial,
+        TestFast,
+        PlayerAndEconomicalBot
     }
 }

@@ -4,7 +4,7 @@ using System.Linq;
 using Battleships.Modes;
 using CommanderData;
 using GameStates;
-using GameStates.Store;
+using static GameStates.Store;
 using Helpers.Logger;
 using MainPlayerData.User;
 using UnityEngine;

@@ -1,14 +1,10 @@
 using Battleships.Cannons;
-using Battleships.Cannons.Controllers;
 using Battleships.Modes;
 using Battleships.Players;
 using Gamemaker;
-using Gamemaker.Player;
-using Gamemaker.StatisticInRound;
 using Helpers;
 using UniRx;
 using UnityEngine;
-using EngineCore = Battleships.Cannons.Controllers.EngineCore;
 using Object = UnityEngine.Object;
 
 namespace Battleships.Baza

@@ -15,7 +15,6 @@ using System.Linq;
 using System;
 using Helpers.Logger;
 using Battleships.User.ItemUnlock;
-using AudioController;
 
 namespace Battleships.Baza
 {
@@ -257,16 +256,16 @@ namespace Battleships.Baza
 
             if (enable)
             {
-                AudioController.AudioController.Play("cryBird");
-                AudioController.AudioController.Play("ambientBaza");
+                AudioController.Play("cryBird");
+                AudioController.Play("ambientBaza");
 
-                muteEnableSounds.ForEach(x => AudioController.AudioController.Play(x));
+                muteEnableSounds.ForEach(x => AudioController.Play(x));
                 muteEnableSounds.Clear();
             }
             else
             {
-                AudioController.AudioController.Stop("cryBird");
-                AudioController.AudioController.Stop("ambientBaza");
+                AudioController.Stop("cryBird");
+                AudioController.Stop("ambientBaza");
             }
         }
 
@@ -597,6 +596,7 @@ namespace Battleships.Baza
                     completeSettings.gameObject.GetComponent<RectTransform>().SetAsFirstSibling();
 
                     completeSettings.name.AddValue(upgrade.nameKey, true);
+                    buildOk = completeSettings.buttonOk.onClick.AsObservable().Subscribe(x => Reset());
 
                     RenderParametersUpgrade(upgrade, upgradePreview, completeSettings.parameters);
 
@@ -661,7 +661,7 @@ namespace Battleships.Baza
 
             if(mute)
             {
-                AudioController.AudioController.Play("startBuilding");
+                AudioController.Play("startBuilding");
             }
 
             // The deadline is fixed once, when the coroutine starts. A state restored with a
@@ -711,8 +711,8 @@ namespace Battleships.Baza
                     // the next Mute(true).
                     if(mute)
                     {
-                        AudioController.AudioController.Stop("startBuilding");
-                        AudioController.AudioController.Play("finishedBuilding");
+                        AudioController.Stop("startBuilding");
+                        AudioController.Play("finishedBuilding");
                     }
                     else 
                     {

@@ -8,9 +8,7 @@ using Helpers;
 using UniRx;
 using UnityEngine;
 using System.Linq;
-using SteamBattleLevelGenerator.Data;
 using Side = Battleships.Modes.Side;
-using PropertyLevelGenerator = SteamBattleData.GameProperty.BazaGeneratorData.PropertyLevelGenerator;
 
 namespace Battleships.Baza {
     [Serializable]
@@ -146,7 +144,7 @@ namespace Battleships.Baza {
                                              BaseSide.Value, cannonSpawnInfo.numePlace,
                                              createBazaSnapshot.buildingMode));
                 if (createBazaSnapshot.buildingMode)
-                    cannons.Last().Show(immediately:false);
+                    cannons.Last().Show(preview:false);
             }
             #endregion
 
@@ -237,7 +235,7 @@ namespace Battleships.Baza {
             cannons.Add(new ColonyCannon(ID, baseCannon, 
                                          data.cannonsData.FirstOrDefault(x => x.id == nameKey),
                                          BaseSide.Value, place, buildingMode));
-            cannons.Last().Show(immediately:false);
+            cannons.Last().Show(preview:false);
         }
 
         public void ShowPreviewCannon(int place, string nameKey)
@@ -262,7 +260,7 @@ namespace Battleships.Baza {
         {
             // previewCannon is not cleared here, so a later AddCannon calls Destroy on it again.
             previewCannon?.Destroy();
-            hideColonyCannon?.Show(immediately:false);
+            hideColonyCannon?.Show(preview:false);
         }
 
         public Side Side => BaseSide.Value;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using NavyDom;
+using NavyData;
 
 namespace Battleships.Baza
 {

@@ -7,7 +7,6 @@ using Battleships.Modes;
 using UniRx;
 using UnityEngine;
 using Gamemaker;
-using EntityRenderSystem.Extras;
 using SoundSystem;
 
 namespace Battleships.Cannons

@@ -1,5 +1,4 @@
 using Battleships.Cannons;
-using Battleships.GameRender;
 using Battleships.Modes;
 using Battleships.Ships;
 using Gamemaker.Misc;

@@ -7,21 +7,15 @@ using UnityEngine;
 using Battleships.Users;
 
 using Gamemaker.Patterns.FSM;
-using Gamemaker.DataFormat;
 using Battleships.Shops;
 using Platforms;
 using Gamemaker.Misc;
 using Battleships.ServerAPI;
 using Gamemaker;
-using Gamemaker.Logic;
 using Gamemaker.Advertisement;
-using Gamemaker.TaskSystem;
 using UISystem;
 using StatisticHoover;
 using System.Reactive.Disposables;
-using Gamemaker.AssetsProvider;
-using Gamemaker.Environment3D;
-using Gamemaker.BattleLogic.Elements;
 using Battleships.Advertisement;
 
 

@@ -14,7 +14,6 @@ using Gamemaker.AchievmentSystem;
 using System.Collections.Generic;
 using Gamemaker.Misc;
 using Helpers.Logger;
-using Gamemaker.AchievmentSystem.StatPlayer;
 using Battleships.Shops;
 using MainPlayerData;
 using Helpers;

@@ -3,29 +3,26 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using Store;
+using static GameStates.Store;
 using Battleships.Modes;
 using Battleships.Levels;
 using Gamemaker;
 using Gamemaker.Misc;
-using Battleships.Entity;
-using Barebones.Networking;
-using Packages;
 using UnityEngine.UI;
 using TaskManager;
 using Helpers;
 using Battleships;
-using Battleships.Static;
 using CommanderData;
 using MainPlayerData;
 using SteamBattleData;
-using Battleships.Raft;
 using UISystem;
 using Battleships.Baza;
 using Battleships.Resources;
 using EffectSystem;
 using DG.Tweening;
 using Logger = Helpers.Logger;
+using UpgraderShips = Battleships.UpgraderShips;
+using ServerAPI = Battleships.ServerAPI;
 namespace GameStates
 {
 	public class StateBattle : StateGameBase
@@ -165,7 +162,7 @@ namespace GameStates
 
         IEnumerator CreateMode(GameObject modeScene)
         {
-            this.Game.Store.modeData.modePlay = ModePlay.pve;
+            this.Game.Store.modeData.modePlay = ModePlay.PvE;
 
 			var places = this.Game.User.Info.Value.Baza.Structures.ConvertAll<BuildingPlace>(x => new BuildingPlace() { nameKey = x.id, numePlace = x.place });
 			BazaSpawnData bazaSpawn1 = new BazaSpawnData()

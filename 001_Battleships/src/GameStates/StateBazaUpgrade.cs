@@ -46,7 +46,7 @@ namespace GameStates
             // The reward video object is created once and kept on Game, so later entries into this
             // state reuse it.
             if (this.Game.RewardVideo == null)
-                this.Game.RewardVideo = new Advertisement.RewardVideo(this.Game);
+                this.Game.RewardVideo = new Battleships.Advertisement.RewardVideo(this.Game);
         }
 
         public override void OnLeave()
@@ -100,7 +100,7 @@ namespace GameStates
             // again would instantiate a second prefab and add a second mute listener.
             if (this.bazaUpgrade == null)
             {
-                var bazaStructure = Instantiate(this.Game.Store.screens.FirstOrDefault(x => x.name == "BazaUpgrade").prefab);
+                var bazaStructure = GameObject.Instantiate(this.Game.Store.screens.FirstOrDefault(x => x.name == "BazaUpgrade").prefab);
 
                 var buildingPlaces = this.Game.User.Info.Value.Baza.Structures.ConvertAll(x => new Battleships.Baza.BuildingPlace {nameKey = x.id, numePlace = x.place});
 
@@ -145,7 +145,7 @@ namespace GameStates
                     }
                     catch (Exception e)
                     {
-                        Game.SendLog("ExceptionNotify", e.Message, e.StackTrace);
+                        Game.SendLog("ExceptionNotify", e.Message, e.StackTrace).Run();
                     }
                 }
             };
@@ -172,7 +172,7 @@ namespace GameStates
                 }
                 catch (Exception e)
                 {
-                    Game.SendLog("ExceptionNotify", e.Message, e.StackTrace);
+                    Game.SendLog("ExceptionNotify", e.Message, e.StackTrace).Run();
                 }
                 this.Game.Server.BoostUpgrade(this.Game.User.Info.Value.ID, state.place, x =>
                 {

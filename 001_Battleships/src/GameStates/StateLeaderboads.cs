@@ -66,49 +66,8 @@ namespace GameStates
                 .OnError(null, true, 1f)
                 .Run();
 
-            var renders = new System.Collections.Generic.List<LeaderboardRender.Row>();
-            LeaderboardRender.Row render2 = null;
-            // Row numbers are counted from the clamped window start, so near the top of the board
-            // the first row is position 1 even though the request asked for fewer.
-            int pos = currentPosition - h1;
-            if (pos < 0)
-            {
-                pos = 0;
-            }
-
-            for (int i = 0; i < lists.Count; i++)
-            {
-                var render = new LeaderboardRender.Row
-                {
-                    namePlayer = lists[i].NameUser,
-                    position = pos + i + 1,
-                    score = lists[i].Score,
-                    idUser = lists[i].IDUser,
-                };
-
-                renders.Add(render);
-                if (lists[i].IDUser == Game.User.Info.Value.ID)
-                {
-                    render2 = new LeaderboardRender.Row();
-                    render2.idUser = lists[i].IDUser;
-                    render2.position = render.position;
-                    render2.namePlayer = render.namePlayer;
-                    render2.score = render.score;
-                }
-            }
-
-            // If the player is not in the loaded window, a row is appended one past the last row.
-            // With an empty list, renders.Last() throws.
-            if (render2 == null)
-            {
-                render2 = new LeaderboardRender.Row
-                {
-                    namePlayer = Game.User.Info.Value.Name,
-                    position = renders.Last().position + 1,
-                    score = Game.User.Info.Value.Experience,
-                };
-                renders.Add(render2);
-            }
+            LeaderboardRender.Row render2;
+            var renders = Rows(Game, lists, currentPosition - h1, out render2);
 
             yield return Game.Server.LoadPlayerProfile(Game.User.Info.Value.ID, x => { Game.User.Info.SetValueAndForceNotify(x); }).WaitFinished();
 
@@ -242,6 +201,57 @@ namespace GameStates
             }
 
             new TaskManager.Task(ShowUnclockItem());
+        }
+
+        /// <summary>
+        /// The board's rows from position pos + 1 on, and render2, the player's own row (appended
+        /// when the player is not among them); StateLobby builds its board from them too.
+        /// </summary>
+        public static System.Collections.Generic.List<LeaderboardRender.Row> Rows(Game Game, System.Collections.Generic.List<FlagStats> lists, int pos, out LeaderboardRender.Row render2)
+        {
+            var renders = new System.Collections.Generic.List<LeaderboardRender.Row>();
+            render2 = null;
+            // Row numbers are counted from the clamped window start, so near the top of the board
+            // the first row is position 1 even though the request asked for fewer.
+            if (pos < 0)
+            {
+                pos = 0;
+            }
+
+            for (int i = 0; i < lists.Count; i++)
+            {
+                var render = new LeaderboardRender.Row
+                {
+                    namePlayer = lists[i].NameUser,
+                    position = pos + i + 1,
+                    score = lists[i].Score,
+                    idUser = lists[i].IDUser,
+                };
+
+                renders.Add(render);
+                if (lists[i].IDUser == Game.User.Info.Value.ID)
+                {
+                    render2 = new LeaderboardRender.Row();
+                    render2.idUser = lists[i].IDUser;
+                    render2.position = render.position;
+                    render2.namePlayer = render.namePlayer;
+                    render2.score = render.score;
+                }
+            }
+
+            // If the player is not in the loaded window, a row is appended one past the last row.
+            // With an empty list, renders.Last() throws.
+            if (render2 == null)
+            {
+                render2 = new LeaderboardRender.Row
+                {
+                    namePlayer = Game.User.Info.Value.Name,
+                    position = renders.Last().position + 1,
+                    score = Game.User.Info.Value.Experience,
+                };
+                renders.Add(render2);
+            }
+            return renders;
         }
 
         private IEnumerator ShowUnclockItem()

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Gamemaker.UserStatisticSystem;
 using Gamemaker.AchievmentSystem;
 using Platforms;
 using TaskManager;
@@ -18,11 +17,7 @@ using Battleships.Modes;
 using Battleships.Users;
 using Battleships.Baza;
 using UnityEngine.Purchasing;
-using Battleships.State;
-using Battleships.Battle;
-using Battleships.Message;
-using GameStates.Movements;
-using Store;
+using static GameStates.Store;
 using Debug = UnityEngine.Debug;
 
 namespace GameStates
@@ -368,7 +363,7 @@ namespace GameStates
             catch (Exception e)
             {
                 // A failure in notifications is only logged and does not stop loading.
-                Game.SendLog("ExceptionNotify", e.Message, e.StackTrace);
+                Game.SendLog("ExceptionNotify", e.Message, e.StackTrace).Run();
             }
 
             Logger.Log.AddEvent("LoadGame", "Finished");

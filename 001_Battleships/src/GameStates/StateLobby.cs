@@ -15,8 +15,8 @@ using Battleships.Advertisement;
 using Battleships.Baza;
 using Battleships;
 using Battleships.UpgraderShips;
-using Store;
-using Platforms.Post;
+using static GameStates.Store;
+using static Platforms.Post;
 namespace GameStates
 {
 	/// <summary>
@@ -298,7 +298,6 @@ namespace GameStates
 				}
 				Game.Server.UsePartShip(UserInfo.ID, upgradeShipRender.GetCurrentKindShip.ToLower(), s).OnError(delegate(string x)
 				{
-					Battleships.UpgraderShips.CircleComplexyManager.My.UnsetupPart(part.ID);
 					CommanderData.PartShipUtils.Instance.UnsetupPart(part, unit);
 					upgradeShipRender.UpdateParts(this.ListShipParts);
 					upgradeShipRender.UpgradeSlots(unit);
@@ -306,7 +305,6 @@ namespace GameStates
 				{
 					if (!x)
 					{
-						Battleships.UpgraderShips.CircleComplexyManager.My.UnsetupPart(part.ID);
 						CommanderData.PartShipUtils.Instance.UnsetupPart(part, unit);
 						upgradeShipRender.UpdateParts(this.ListShipParts);
 						upgradeShipRender.UpgradeSlots(unit);
@@ -314,7 +312,6 @@ namespace GameStates
 					else
 					{
 						Helpers.Logger.Log.ShowScreen("shipsup_usedpart_attack");
-				Battleships.UpgraderShips.CircleComplexyManager.My.ActiveSlot(part.ID);
 					}
 				}).Run();
 			};
@@ -421,13 +418,13 @@ namespace GameStates
 		private System.Collections.IEnumerator LoadLeaderboadData()
 		{
 			bool stopLoadLeaderboad = false;
-			// One past the last position returned by the leaderboard; this caps which row can be
-			// picked as the next opponent.
+			// The player's place on the board, counted from 1 (one past the count when he is not on
+			// it); this caps which row can be picked as the next opponent.
 			int currentPosition = 1;
-			System.Collections.Generic.List<CommanderData.FlagStats> lists;
+			System.Collections.Generic.List<CommanderData.FlagStats> lists = null;
 			// Defaults to the player's own ID in case no opponent ID is ever assigned.
 			string defultUserForAttack = this.Game.User.Info.Value.ID;
-			yield return this.Game.Server.Leaderboad(20, 0, x => currentPosition = (x + 1)).OnError(delegate (string x)
+			yield return this.Game.Server.LoadPositionOrMax("betaflags", this.Game.User.Info.Value.ID, this.Game.User.Info.Value.Experience).OnOk(x => currentPosition = (x + 1)).OnError(delegate (string x)
 			{
 				stopLoadLeaderboad = true;
 			}).Run().WaitFinished();
@@ -436,14 +433,14 @@ namespace GameStates
 			{
 				yield break;
 			}
-			yield return this.Game.Server.LoadFlags(x => lists = x).OnError(delegate (string x)
+			yield return this.Game.Server.LoadScores("betaflags", currentPosition - 6, currentPosition + 10).OnOk(x => lists = x).OnError(delegate (string x)
 			{
 				stopLoadLeaderboad = true;
 			}).Run().WaitFinished();
 			if (stopLoadLeaderboad) {
 				yield break;
 			}
-			yield return this.Game.Server.LoadIdUserAttack().OnOk(x => defultUserForAttack = x).OnError(x => 
+			yield return this.Game.Server.FindEnemey(this.Game.User.Info.Value.ID, "betaflags").OnOk(x => defultUserForAttack = x).OnError(x => 
 			{
 				stopLoadLeaderboad = true;
 				Debug.LogError("ErrorInFindEnemey=" + x);
@@ -451,6 +448,15 @@ namespace GameStates
 			if (stopLoadLeaderboad) {
 				yield break;
 			}
+			// The board, the down menu and the top menu are built as StateLeaderboads builds them.
+			Battleships.Modes.LeaderboardRender.Row render2;
+			System.Collections.Generic.List<Battleships.Modes.LeaderboardRender.Row> renders = StateLeaderboads.Rows(this.Game, lists, currentPosition - 6, out render2);
+			this.lobbyRender = new Battleships.Modes.LobbyRender(this.Game.Store.screens.FirstOrDefault((Store.ScreenData x) => x.name == "Lobby").prefab);
+			this.mainScroller.SetPositionScreen(0, this.lobbyRender.Root);
+			this.lobbyRender.Leaderboard.SetRows(renders, render2, PlayerPrefs.HasKey("LastPosLeaderboad") ? PlayerPrefs.GetInt("LastPosLeaderboad") : 0, 5);
+			PlayerPrefs.SetInt("LastPosLeaderboad", render2.position);
+			this.renderDownMenu = new Battleships.Modes.DownmenuRender(this.Game.Store.screens.FirstOrDefault((Store.ScreenData x) => x.name == "Downmenu").prefab);
+			this.topMenuResource = new Battleships.Modes.TopMenuRender(this.Game.Store.screens.FirstOrDefault((Store.ScreenData x) => x.name == "ResourceInfo").prefab);
 			// The player's row is matched by score only, so another row with the same experience
 			// can be chosen instead.
 			Battleships.Modes.LeaderboardRender.Row myRow = this.lobbyRender.Leaderboard.Board.Find((Battleships.Modes.LeaderboardRender.Row x) => x.score == this.Game.User.Info.Value.Experience);
@@ -459,15 +465,13 @@ namespace GameStates
 			// Worked example: position 10 gives 16, and position 3 gives 11, since 3 - 4 is not
 			// greater than 0. Position 0, used when no row matches, also gives 11.
 			int pFood5Players = pMyPlayer - 4 > 0 ? pMyPlayer + 6 : 11;
-			// Never higher than currentPosition, e.g. target 16 with 12 loaded rows gives 12.
+			// Never higher than currentPosition, e.g. target 16 with the player at 12 gives 12.
 			int pNextPlayer = (pFood5Players > currentPosition) ? currentPosition : pFood5Players;
 			System.Collections.Generic.List<CommanderData.FriendData> friendsData = null;
 			System.Collections.Generic.List<Battleships.Modes.LeaderboardRender.Row> places;
-			yield return this.Game.Server.LoadFriend(x => friendsData = x).Run().WaitFinished();
-			// WaitFinished is called here without being yielded, so this coroutine does not wait
-			// for the leaderboard to finish drawing.
-			this.lobbyRender.ShowLeaderboard(currentPosition, defultUserForAttack, pFood5Players > currentPosition ? currentPosition : pFood5Players).WaitFinished();
-			this.lobbyRender.Friends.onReferalFriend += () => 
+			yield return this.Game.Server.LoadFriends(this.Game.User.Info.Value.ID).OnOk(x => friendsData = x).Run().WaitFinished();
+			this.lobbyRender.Leaderboard.Show();
+			this.lobbyRender.Friends.InviteFriend.onClick.AddListener(() => 
 			{
 				// Ignores taps while a link is still being created, so at most one invite is in
 				// progress at a time.
@@ -505,8 +509,8 @@ namespace GameStates
 						);
 					});
 				}
-			};
-			this.lobbyRender.Friends.onReferalSocial += () => 
+			});
+			this.lobbyRender.Friends.InviteFriendFB.onClick.AddListener(() => 
 			{
 				Platforms.Post.PostData post = this.Game.Store.post.FirstOrDefault((Platforms.Post.PostData x) => x.namePost == "ShareInviteFriendFB");
 				this.lobbyRender.Friends.ShowProcessingInvite();
@@ -521,11 +525,11 @@ namespace GameStates
 						this.lobbyRender.Friends.HideProcessingInvite();
 					}
 				);
-			};
-			this.lobbyRender.onStartAttack += (System.String x,System.String name) => {
+			});
+			this.lobbyRender.Leaderboard.AttackAtPlayer += (System.String x,System.String name) => {
 				new TaskManager.Task(this.GoToAttack(x, name), true);
 			};
-			this.lobbyRender.onChangeNickname += () => {
+			this.lobbyRender.Leaderboard.onCallChangeNickname += () => {
 				if (this.changeNickname == null)
 				{
 
@@ -542,13 +546,13 @@ namespace GameStates
 					this.changeNickname.Close();
 				});
 			};
-			Battleships.Modes.LeaderboardRender.Row rowDefultUser = this.lobbyRender.Leaderboard.rows.Find((Battleships.Modes.LeaderboardRender.Row x) => x.position == pNextPlayer);
+			Battleships.Modes.LeaderboardRender.Row rowDefultUser = this.lobbyRender.Leaderboard.Board.Find((Battleships.Modes.LeaderboardRender.Row x) => x.position == pNextPlayer);
 			if (rowDefultUser != null)
 			{
 				this.topMenuResource.SetGold(this.Game.User.Info.Value.MoneyPoint);
 			}
 			System.Collections.Generic.List<Battleships.Modes.LeaderboardRender.Row> sortFriends;
-			places = this.lobbyRender.Leaderboard.rows.FindAll((Battleships.Modes.LeaderboardRender.Row x) => x.position == pNextPlayer);
+			places = this.lobbyRender.Leaderboard.Board.FindAll((Battleships.Modes.LeaderboardRender.Row x) => x.position == pNextPlayer);
 			sortFriends = places.FindAll( x => x.idUser == defultUserForAttack );
 			// If the chosen opponent is not among the rows at that position, all of them are kept
 			// as they are and no friend sorting is done.
@@ -580,49 +584,46 @@ namespace GameStates
 					}
 					else
 					{
-						Battleships.Modes.LeaderboardRender.Row newBot = new Battleships.Modes.LeaderboardRender.Row(rowDefultUser.avatar, friendsData[i].name, 0, rowDefultUser.score, rowDefultUser.idUser);
+						Battleships.Modes.LeaderboardRender.Row newBot = new Battleships.Modes.LeaderboardRender.Row { namePlayer = friendsData[i].name, position = 0, score = rowDefultUser.score, idUser = rowDefultUser.idUser };
 						sortFriends.Insert(1 + i, newBot);
 					}
 					i++;
 				}
 			}
 			Battleships.Modes.LeaderboardRender.Row myRowInFriend = sortFriends.Find( x => x.idUser == this.Game.User.Info.Value.ID);
-					this.lobbyRender.Leaderboard.ShowAdditionalPlayers(new System.Collections.Generic.List<Battleships.Modes.LeaderboardRender.Row>(), new System.Collections.Generic.List<Battleships.Modes.LeaderboardRender.Row>());
-					this.lobbyRender.Leaderboard.SelectRow(this.lobbyRender.Leaderboard.rows.Find( x => x.position == pNextPlayer));
+					this.lobbyRender.Leaderboard.SelectRow(this.lobbyRender.Leaderboard.Board.Find( x => x.position == pNextPlayer));
 			this.lobbyRender.Leaderboard.SetLinkFriend(friendsData);
 			// "Valume" is the saved-preferences key as stored; renaming it would lose players'
 			// saved settings.
 			AudioController.Instance.Volume = PlayerPrefs.GetFloat("Valume", 1f);
-			this.renderDownMenu.OpenResourceShop.onValueChanged.AddListener(delegate (bool state)
+			this.topMenuResource.onSound += delegate (bool state)
 			{
 				// This toggle switches sound fully on or off, overwriting any volume between 0 and
 				// 1.
 				if (state) AudioController.Instance.Volume = 1f; else AudioController.Instance.Volume = 0f;
 				PlayerPrefs.SetFloat("Valume", AudioController.Instance.Volume);
-			});
-			upgradeShipRender.UpdateBootsterCountFreeToNeedasd(this.Game.User.Info.Value.FreeBoostersValue);
-			upgradeShipRender.UpdateBootsterCountFreeToNeedasd2(this.Game.User.Info.Value.FreeNormalBoostersValue);
-			// Assumes a row exists at pNextPlayer; Find returns null otherwise and reading .name
-			// throws.
-			this.renderDownMenu.text.text = lobbyRender.Leaderboard.rows.ToList().Find(x=>x.position == pNextPlayer).name;
-			this.renderDownMenu.onButFightEnemy += delegate
+			};
+			// Assumes a row exists at pNextPlayer; Find returns null otherwise and reading
+			// .namePlayer throws.
+			this.lobbyRender.StartFight.GetComponentInChildren<UnityEngine.UI.Text>().text = lobbyRender.Leaderboard.Board.ToList().Find(x=>x.position == pNextPlayer).namePlayer;
+			this.lobbyRender.StartFight.onClick.AddListener(delegate
 			{
 				// The opponent is always defultUserForAttack, while the name is read again from
 				// the row at the time the button is pressed.
-				new TaskManager.Task(this.GoToAttack(defultUserForAttack, lobbyRender.Leaderboard.rows.ToList().Find(x => x.position == pNextPlayer).name), true);
-			};
-			this.topMenuResource.onTopUpFlag += delegate
+				new TaskManager.Task(this.GoToAttack(defultUserForAttack, lobbyRender.Leaderboard.Board.ToList().Find(x => x.position == pNextPlayer).namePlayer), true);
+			});
+			this.topMenuResource.onTopUpGold += delegate
 			{
 				this.Game.Shop.Open();
 				topMenuResource.UpdateSibling();
 			};
-			upgradeShipRender.UpdateFlagCount(this.Game.User.Info.Value.FlagColors, lobbyRender.Leaderboard.rows.Find(x => x.position == pNextPlayer).avatar);
-			this.renderDownMenu.OpenUpgradeBaza.onValueChanged.AddListener(delegate (bool x)
+			this.topMenuResource.SetFlags(this.Game.User.Info.Value.Experience, false);
+			this.renderDownMenu.OpenBaza.onValueChanged.AddListener(delegate (bool x)
 			{
 				if (x) new TaskManager.Task(this.GoToBazaScreen(), true);
 				if (x) Battleships.StoreTips.Hide("Tip.EnterBaza");
 			});
-			upgradeShipRender.ButFreeCoins += delegate
+			this.topMenuResource.onGetTestCoin += delegate
 			{
 				this.Game.Server.TestCoin(this.Game.User.Info.Value.ID).OnOk(delegate (bool r)
 				{
@@ -636,7 +637,7 @@ namespace GameStates
 					}
 				}).Run();
 			};
-			upgradeShipRender.ButGoogle += delegate
+			this.lobbyRender.GoogleGame.onClick.AddListener(delegate
 			{
 				// The auth message goes to the start MonoBehaviour first; the user is only
 				// switched when the platform is googlegame.
@@ -645,8 +646,7 @@ namespace GameStates
 				{
 					this.EnterToSocialPlatform();
 				}
- 				this.upgradeShipRender.VersionWebGL();
-			};
+			});
 			yield break;
 		}
 		/// <summary>

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Platforms.Post;
+using static Platforms.Post;
 using UnityEngine;
 using System;
 using UnityEngine.UI;
@@ -8,21 +8,14 @@ using UISystem;
 using Gamemaker;
 using System.Xml.Serialization;
 using Gamemaker.AchievmentSystem;
-using Gamemaker.ScreenSystem;
 using Helpers;
-using Platforms.Share;
-using Gamemaker.ChanceSystem;
-using Gamemaker.MatchSystem;
-using Gamemaker.AchievmentSystem.AchievmentSimple;
-using Gamemaker.BookSystem;
-using Gamemaker.SoundSystem;
-using Gamemaker.LocalizeSystem;
+using static Gamemaker.AchievmentSystem.AchievmentSimple;
 using Battleships.Baza;
 using Battleships.Modes;
 using SteamBattleData;
 using CommanderData;
 using Battleships.ServerAPI;
-using Battleships.Baza.BazaUpgrade;
+using static Battleships.Baza.BazaUpgrade;
 
 namespace GameStates
 {

@@ -2,9 +2,7 @@ using CommanderData;
 using Gamemaker;
 using Platforms;
 using UnityEngine;
-using Platforms.Twitter;
 using System;
-using Platforms.Share;
 
 namespace GameStates
 {
@@ -33,14 +31,14 @@ namespace GameStates
                 }
                 if (url.Contains("gamejolt"))
                 {
-                    return TypeAuthorization.Gamejolt;
+                    return TypeAuthorization.GameJolt;
                 }
 
-                // The Dev fallback is checked only after the known hosts, so a matched host wins
+                // The Develop fallback is checked only after the known hosts, so a matched host wins
                 // even in the editor.
                 if (Application.isEditor || GameInfo.developLogin)
                 {
-                    return TypeAuthorization.Dev;
+                    return TypeAuthorization.Develop;
                 }
             }
             return TypeAuthorization.Web;
@@ -52,11 +50,11 @@ namespace GameStates
 		public static TypeAuthorization GetTypeAuthorization(string type)
         {
 
-            // In the editor or with developLogin set, the tag is ignored and Dev is always
+            // In the editor or with developLogin set, the tag is ignored and Develop is always
             // returned.
             if (Application.isEditor || GameInfo.developLogin)
             {
-                return TypeAuthorization.Dev;
+                return TypeAuthorization.Develop;
             }
             else
             {
@@ -67,9 +65,9 @@ namespace GameStates
                     case "vk":
                         return TypeAuthorization.VK;
                     case "gamejolt":
-                        return TypeAuthorization.Gamejolt;
+                        return TypeAuthorization.GameJolt;
                     case "develop":
-                        return TypeAuthorization.Dev;
+                        return TypeAuthorization.Develop;
                 }
             }
 

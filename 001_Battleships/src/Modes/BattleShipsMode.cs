@@ -1,12 +1,9 @@
 using Battleships.Baza;
 using Battleships.Camera;
-using Battleships.Player;
 using Battleships.Players;
 using Battleships.Ships;
-using Battleships.Ships.SourceShips;
-using DevTools.Console;
+using static Battleships.Ships.SourceShips;
 using DG.Tweening;
-using EndlessRunner;
 using Gamemaker.Misc;
 using Helpers;
 using System;
@@ -17,15 +14,13 @@ using UniRx;
 using UnityEngine;
 using Random = UnityEngine.Random;
 using Battleships.Cannons;
-using CommanderData.GroupUnitInfo;
+using static CommanderData.GroupUnitInfo;
 using EffectSystem;
 using SteamBattleData;
 using Battleships.Levels;
 using CommanderData;
 using UnityEngine.UI;
-using DestMath;
 using UISystem;
-using Battleships.Carriers.CarierBuilder;
 using Battleships.UpgraderShips;
 
 namespace Battleships.Modes
@@ -159,7 +154,7 @@ namespace Battleships.Modes
 			instace.Customize(copy.builderData.sourceData.linkor, this.data.shipsPlayer2.FirstOrDefault(x => { return x.id == "linkor"; }));
 			instace.Customize(copy.builderData.sourceData.remtoksmall, this.data.shipsPlayer2.FirstOrDefault(x => { return x.id == "remtoksmall"; }));
 
-			if (data.modePlay != SteamBattleData.ModePlay.TwoBots)
+			if (data.modePlay != SteamBattleData.ModePlay.EvE)
 			{
 				// The local copy is read before the clamp below, so a stored value above 4 still
 				// reaches IntervalTakeResource unclamped this battle; the clamp only affects the
@@ -523,14 +518,14 @@ namespace Battleships.Modes
 			var unitsShipsAI = data.shipsPlayer2.ConvertAll(x => new KeyValuePair<string, int>(x.id, x.attackSide.currentRank + x.capture.currentRank + x.defence.currentRank));
 			switch (modePlay)
 			{
-				case SteamBattleData.ModePlay.PlayerAndAttackBot:
+				case SteamBattleData.ModePlay.PvE:
 					this.player2AI = new Battleships.Players.BattlePlayerAI(this.data.ai, this.player2, unitsShipsAI);
 					break;
 				// The economical bot gets no AI controller, so player 2 acts only through its own
 				// player logic.
 				case SteamBattleData.ModePlay.PlayerAndEconomicalBot:
 					break;
-				case SteamBattleData.ModePlay.TwoBots:
+				case SteamBattleData.ModePlay.EvE:
 					var unitsShipsAI2 = data.shipsPlayer1.ConvertAll(x => new KeyValuePair<string, int>(x.id, x.attackSide.currentRank + x.capture.currentRank + x.defence.currentRank));
 					player1AI = new Battleships.Players.BattlePlayerAI(this.data.ai, this.player1, unitsShipsAI2);
 					this.player2AI = new Battleships.Players.BattlePlayerAI(this.data.ai, this.player2, unitsShipsAI);
@@ -565,8 +560,8 @@ namespace Battleships.Modes
 
 			player1.Activate();
 
-			// In TwoBots mode player 1 does not collect people by hand.
-			if (data.modePlay != SteamBattleData.ModePlay.TwoBots)
+			// In EvE mode (two bots) player 1 does not collect people by hand.
+			if (data.modePlay != SteamBattleData.ModePlay.EvE)
 			{
 				player1.CollectorPeople.Activate(true);
 			}

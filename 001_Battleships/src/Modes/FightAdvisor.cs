@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using DG.Tweening;
-using Platform;
 using UnityEngine;
 using UnityEngine.Rendering;
 
@@ -66,7 +65,7 @@ namespace Battleships.Modes
 					yield return new WaitForSeconds(3f);
 					continue;
 				}
-				if(player.View.Ships(Side.Left).Count == 0)
+				if(player.View.Ships(Side.First).Count == 0)
 				{
 					if (player.People.Counter.Amount.Value > player.People.Counter.Max.Value*0.98f
 					    && lastMsg != tipBuildShip
@@ -119,7 +118,7 @@ namespace Battleships.Modes
 			while (true)
 			{
 				yield return null;
-				if (player.View.Ships(Side.Left).Count == 0)
+				if (player.View.Ships(Side.First).Count == 0)
 				{
 					// Repeats the tip and demo at most every 3.5 s of real time while no left-side
 					// ship exists; the first repeat comes on the next frame.

@@ -1,7 +1,6 @@
 using System;
 using CommanderData;
 using Helpers;
-using Helpers.Buffers;
 using NavyData;
 using UISystem;
 using UnityEngine;

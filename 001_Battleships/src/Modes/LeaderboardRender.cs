@@ -94,6 +94,11 @@ namespace Battleships.Modes
 
 	    private LeaderboardRowSettings currentPlayerRow;
 	    /// <summary>
+	    /// The rows last given to SetRows, and the shown row of each.
+	    /// </summary>
+	    public List<Row> Board { get; private set; } = new List<Row>();
+	    private Dictionary<Row, LeaderboardRowSettings> rowRenders = new Dictionary<Row, LeaderboardRowSettings>();
+	    /// <summary>
 	    /// Rebuilds every row. oldPositions is the player's previous rank, with 0 meaning unknown,
 	    /// and a rise of n ranks animates the old badge n rows up.
 	    /// </summary>
@@ -106,6 +111,8 @@ namespace Battleships.Modes
 		    LeaderboardRowSettings playerRenderSettings=null;
 		    RowsRender.ForEach(x=> GameObject.Destroy(x.gameObject));
 		    RowsRender?.Clear();
+		    Board = rows;
+		    rowRenders.Clear();
 		    foreach (var r in rows)
 		    {
 			    GameObject menu = null;
@@ -155,6 +162,7 @@ namespace Battleships.Modes
 				    }
 				    
 				    RowsRender.Add(render);
+				    rowRenders[r] = render;
 					// Attackable rows are the ones within countPositionCanAttack above the player,
 					// plus the row below a rank-0 or rank-1 player.
 					if((deltaPoisition > 0 && deltaPoisition <= settings.countPositionCanAttack
@@ -321,6 +329,31 @@ namespace Battleships.Modes
 					    countZero = oneHundred.ToString("000");
 				    return string.Format(first,score/1000000,oneThousand,countZero );
 			    }
+		    }
+	    }
+
+	    /// <summary>
+	    /// Highlights a shown row with the "Shine" that rows open to attack play; null or a row not
+	    /// shown does nothing.
+	    /// </summary>
+	    public void SelectRow(Row row)
+	    {
+		    LeaderboardRowSettings render;
+		    if (row != null && rowRenders.TryGetValue(row, out render))
+			    render.gameObject.GetComponent<Animator>().SetTrigger("Shine");
+	    }
+
+	    /// <summary>
+	    /// Marks the rows of the given friends as friends and shows their friend marker.
+	    /// </summary>
+	    public void SetLinkFriend(List<CommanderData.FriendData> friends)
+	    {
+		    foreach (var row in Board)
+		    {
+			    row.friend = friends.Exists(f => f.id == row.idUser);
+			    LeaderboardRowSettings render;
+			    if (rowRenders.TryGetValue(row, out render) && render.friendMarker != null)
+				    render.friendMarker.gameObject.SetActive(row.friend);
 		    }
 	    }
 

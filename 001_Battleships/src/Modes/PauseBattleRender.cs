@@ -1,7 +1,6 @@
 using System;
 using Battleships.Resources;
 using Helpers;
-using Helpers.Buffers;
 using UnityEngine;
 using UnityEngine.UI;
 

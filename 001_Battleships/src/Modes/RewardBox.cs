@@ -2,7 +2,6 @@ using Battleships.Resources;
 using CommanderData;
 using DG.Tweening;
 using Helpers;
-using Helpers.Buffers;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -32,12 +31,12 @@ namespace Battleships.Modes
         {
             if (GUILayout.Button("Wood"))
             {
-                var box = new RewardBox(RewardBox.BoxType.Wood, rank);
+                var box = new RewardBox((int)RewardBox.BoxType.Wood, rank);
                 s.Open(0, box.parts, () => Debug.Log("Finish"));
             }
             if (GUILayout.Button("Metal"))
             {
-                var box = new RewardBox(RewardBox.BoxType.Metal, rank);
+                var box = new RewardBox((int)RewardBox.BoxType.Metal, rank);
                 s.Open(1, box.parts, () => Debug.Log("Finish"));
             }
         }

@@ -1,7 +1,6 @@
 using System;
 using Battleships.Resources;
 using Helpers;
-using Helpers.Buffers;
 using UISystem;
 using UnityEngine;
 using UnityEngine.Events;

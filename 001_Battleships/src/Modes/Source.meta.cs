@@ -5,10 +5,8 @@ using System.Linq;
 using Battleships;
 using Battleships.Players;
 using UniRx.Operators;
-using Battleships.Colonys;
 using System.Collections.Generic;
 using Platforms;
-using Battle.Level.Patrol.v2;
 using System.Collections;
 
 namespace Battleships.Modes

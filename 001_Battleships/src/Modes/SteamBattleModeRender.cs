@@ -4,18 +4,12 @@ using UnityEngine;
 using Battleships.Camera;
 using EntityRenderSystem.Input;
 using RTS;
-using Battleships.Colliders;
 using System;
-using Battleships.Images;
-using Battleships.Colliders.NotСonvex;
-using Battleships.Storage;
 using UnityEngine.AI;
-using EntityRenderSystem.Render;
 using EntityRenderSystem;
 using SoundSystem;
 using EffectSystem;
 using Helpers;
-using EntityRenderSystem.Components;
 
 namespace Battleships.Modes
 {

@@ -1,10 +1,7 @@
 using System;
 using Battleships.Resources;
 using DG.Tweening;
-using Effect.Battleships.Images;
 using EffectSystem;
-using EntityRenderSystem.Render;
-using EntityRenderSystem.View;
 using Helpers;
 using UISystem;
 using UnityEngine;

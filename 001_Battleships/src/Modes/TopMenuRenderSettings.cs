@@ -1,11 +1,9 @@
 using Battleships.Resources;
 using DG.Tweening;
-using Effect.Battleships.Images;
 using EffectSystem;
-using EntityRenderSystem.Render;
-using EntityRenderSystem.View;
 using UnityEngine;
 using UnityEngine.UI;
+using Button = UnityEngine.UI.Button;
 
 namespace Battleships.Modes
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using Gamemaker.Patterns.Pool;
 using UniRx;
-using DestMath;
 using EntityRenderSystem.Input;
 
 namespace Battleships.People

@@ -5,7 +5,6 @@ using Gamemaker.Misc;
 using Gamemaker.Patterns.Pool;
 using TaskManager;
 using UniRx;
-using DestMath;
 using Battleships.Modes;
 
 namespace Battleships.People

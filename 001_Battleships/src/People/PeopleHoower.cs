@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using Gamemaker.Misc;
 using TaskManager;
+using Helpers;
 using UISystem;
-using DestMath;
 
 namespace Battleships.People
 {
@@ -35,16 +35,16 @@ namespace Battleships.People
 			{
 				//change (0 in top in screan) to 0 in bottom in screen
 				this.data.positionRelativelyCamera.Set(this.data.positionRelativelyCamera.x,
-				Camera.main.pixelHeight - this.data.positionRelativelyCamera.y,
+				UnityEngine.Camera.main.pixelHeight - this.data.positionRelativelyCamera.y,
 				this.data.positionRelativelyCamera.z);
 			}
-			Vector3 magnit_pos = Camera.main.ViewportToWorldPoint(
+			Vector3 magnit_pos = UnityEngine.Camera.main.ViewportToWorldPoint(
 							new Vector3(this.data.positionRelativelyCamera.x,
 							this.data.positionRelativelyCamera.y,
 							this.data.positionRelativelyCamera.z));
 			counterMagnit = new GameObject("CounterMagnit" + data.side).GetComponent<Transform>();
 			counterMagnit.position = magnit_pos;
-			counterMagnit.SetParent(Camera.main.gameObject.GetComponent<Transform>());
+			counterMagnit.SetParent(UnityEngine.Camera.main.gameObject.GetComponent<Transform>());
 			SetupMagnit(counterMagnit);
 			Side = data.side;
 		}
@@ -88,7 +88,7 @@ namespace Battleships.People
 		public void SetupMagnit(Transform magnit)
 		{
 			counterMagnit = magnit;
-			magnitPosScreen = Camera.main.WorldToScreenPoint(magnit.position) /
+			magnitPosScreen = UnityEngine.Camera.main.WorldToScreenPoint(magnit.position) /
 				CanvasUtility.Get("Canvas").scaleFactor;
 		}
 		public void Deactivate()

@@ -2,7 +2,6 @@ namespace Battleships.Players
 {
     using Helpers;
     using People;
-    using Scenes;
     using Ships;
     using System;
     using System.Collections.Generic;

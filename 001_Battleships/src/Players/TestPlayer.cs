@@ -6,7 +6,7 @@ using Battleships.People;
 using Battleships.Ships;
 using Battleships.Players;
 using Battleships.Modes;
-using Battleships.Ships.SourceShips;
+using static Battleships.Ships.SourceShips;
 
 namespace Battleships.Players
 {

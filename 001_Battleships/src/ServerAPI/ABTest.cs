@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using Core.MainPlayer.Save;
-using CustomEvents;
-using Helper;
 using UnityEngine;
 
 namespace Battleships.ServerAPI

@@ -221,7 +221,7 @@ namespace Battleships.ServerAPI
             return new Task(client.GETJson<FightInfo>((data) => { callback?.Invoke(data); }));
 		}
 
-		public Request<string> FinishFight(int idFight, string idWinner, bool capitualtion)
+		public Request<string> FinishFight(int idFight, string idWinner, bool capitualtion = false)
 		{
 			string controller = "Player";
 			var client= new HTTPWrapper(url, controller, "SetFight");

@@ -69,7 +69,7 @@ namespace Battleships.Ships
 
         public void CanFire()
         {
-            
+            cannons.ForEach(x => x.Fire());
         }
     }
 }

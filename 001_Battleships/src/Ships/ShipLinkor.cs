@@ -6,7 +6,6 @@ namespace Battleships.Ships {
     using Gamemaker;
     using Gamemaker.Misc;
     using UnityEngine;
-    using Battleships.StatisticHoover;
     using Modes;
     using StatisticHoover;
     using Helpers;

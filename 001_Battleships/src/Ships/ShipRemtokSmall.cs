@@ -333,6 +333,7 @@ namespace Battleships.Ships
         #region IBaseControl
         public void Repair(float amount)
         {
+            Health.Increase(amount);
         }
         #endregion
 

@@ -186,7 +186,7 @@ namespace Battleships.Ships
         
         private bool IsBattlefield()
         {
-            bool result = Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, distRaycast, layerMask);
+            bool result = Physics.Raycast(UnityEngine.Camera.main.ScreenPointToRay(Input.mousePosition), out hit, distRaycast, layerMask);
             if (hit.collider == null) return false;
             else
                 return result;
@@ -253,7 +253,7 @@ namespace Battleships.Ships
         /// </summary>
         private Vector3 GetPos()
         {        
-            Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out RaycastHit hit, distRaycast, LayerMask.GetMask(new string[1]{"Props"}));
+            Physics.Raycast(UnityEngine.Camera.main.ScreenPointToRay(Input.mousePosition), out RaycastHit hit, distRaycast, LayerMask.GetMask(new string[1]{"Props"}));
             return hit.point;
         }
 

@@ -226,7 +226,7 @@ namespace Battleships.Ships
 			subPeoples.Clear();
 			// World point to canvas units: a screen point of (800, 400) with scale factor 2 gives
 			// (400, 200).
-			var _startResource = Camera.main.WorldToScreenPoint(source) / CanvasUtility.Get("Canvas").scaleFactor;
+			var _startResource = UnityEngine.Camera.main.WorldToScreenPoint(source) / CanvasUtility.Get("Canvas").scaleFactor;
 			for (int i = 0; i < renderSettings.peopleResourceSettings.count; i++)
 			{
 				var _subPeopleResource = new PeopleResourceRender.SubPeopleResourceRender(renderSettings.peopleResourceSettings.subPeoplePrefab, renderSettings.peopleResourceSettings.side, 0, data.hoowerData.kindSubPeople);

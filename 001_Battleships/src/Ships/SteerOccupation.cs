@@ -1,5 +1,6 @@
 namespace Battleships.Ships {
     using System;
+    using Gamemaker.Misc;
     using UnityEngine;
 
     /// <summary>

@@ -48,7 +48,7 @@ namespace Battleships.Ships
 			shipRender = new ShipRender (ship, Side.First);
 			shipLogic = new ShipOccupation (ship, shipData, Side.First);
 			sourceShips = new SourceShips (sourceShip, sourceShipData
-				, useSplashScreen: false
+				, collectStats: false
 			);
 		}
 	

@@ -75,7 +75,7 @@ namespace Battleships.Ships
 			shipRender = new ShipRender (ship, Side.First);
 			shipLogic = new ShipRemtokSmall (ship, shipData, Side.First);
 			sourceShips = new SourceShips (sourceShip, sourceShipData
-				, useSplashScreen: false
+				, collectStats: false
 			);
 		}
 	

@@ -117,7 +117,7 @@ namespace Battleships.Ships
 			// Ship.ShipData.
 			shipLogic = new Ship (kind, ship, shipData, side);
 			sourceShips = new SourceShips (sourceShip, sourceShipData
-				, useSplashScreen: false
+				, collectStats: false
 			);
 		}
 	

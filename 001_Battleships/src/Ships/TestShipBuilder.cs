@@ -1,5 +1,4 @@
 using UnityEngine;
-using DestMath;
 
 #pragma warning disable 0649
 #pragma warning disable 0168

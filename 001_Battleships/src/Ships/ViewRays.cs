@@ -1,5 +1,5 @@
 using System;
-using Core.TaskManager;
+using TaskManager;
 using Gamemaker;
 using Gamemaker.Misc;
 using System.Collections;

@@ -6,7 +6,7 @@ namespace Battleships.Shops
 {
     using System.Linq;
     using GameStates;
-    using GameStates.Store;
+    using static GameStates.Store;
 
     using CommanderData;
 

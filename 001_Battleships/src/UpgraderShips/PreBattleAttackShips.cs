@@ -3,10 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
-using GameServerProvider;
 using GameStates;
-using HelperTween;
-using Helpers.Tasks.TaskManager;
+using TaskManager;
 using UnityEngine;
 
 namespace Battleships.UpgraderShips

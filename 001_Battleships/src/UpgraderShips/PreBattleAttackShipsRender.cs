@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using DG.Tweening;
-using Helpers.Tasks.TaskManager;
+using TaskManager;
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;

@@ -2,9 +2,7 @@ using System.Collections;
 using System.Linq;
 using Battleships.UpgraderShips;
 using CommanderData;
-using ElementsSystemBasic;
-using HelperTween;
-using Helpers.Tasks.TaskManager;
+using TaskManager;
 using UnityEngine;
 
 namespace Battleships.UpgraderShips

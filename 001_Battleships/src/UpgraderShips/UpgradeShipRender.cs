@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Battleships.ViewModel;
 using CommanderData;
 using DG.Tweening;
 using Helpers.Logger;

@@ -1,15 +1,11 @@
 using Battleships.Ships;
-using Battleships.Ships.Ship;
-using Battleships.Ships.ShipKamikaze;
-using Battleships.Ships.ShipLinkor;
-using Battleships.Ships.ShipOccupation;
-using Battleships.Ships.ShipPalette;
-using Battleships.Ships.ShipPyro;
-using Battleships.Ships.ShipRemtok;
-using Battleships.Ships.ShipRemtokSmall;
-using Battleships.Ships.ShipSubmarine;
+using static Battleships.Ships.Ship;
+using static Battleships.Ships.ShipKamikaze;
+using static Battleships.Ships.ShipLinkor;
+using static Battleships.Ships.ShipOccupation;
+using static Battleships.Ships.ShipPyro;
+using static Battleships.Ships.ShipRemtokSmall;
 using CommanderData;
-using DestMath;
 using UnityEngine;
 
 namespace Battleships.UpgraderShips
@@ -106,8 +102,8 @@ namespace Battleships.UpgraderShips
             data.bombData.mass = deltaValue;
 
             deltaValue = DeltaValue(unit.id, "defence", unit.defence.currentRank, data.healthData.maxAmount);
-            data.healthData.maxAmount += deltaValue;
-            data.healthData.startAmount += deltaValue;
+            data.healthData.maxAmount = deltaValue;
+            data.healthData.startAmount = deltaValue;
         }
 
         public void Customize(ShipPyroData data, GroupUnitInfo.Unit unit)
@@ -125,8 +121,8 @@ namespace Battleships.UpgraderShips
             data.cannonData.cannonData.sourceFlame.flameData.damage = deltaValue;
 
             deltaValue = DeltaValue(unit.id, "defence", unit.defence.currentRank, data.healthData.maxAmount);
-            data.healthData.maxAmount += deltaValue;
-            data.healthData.startAmount += deltaValue;
+            data.healthData.maxAmount = deltaValue;
+            data.healthData.startAmount = deltaValue;
 
             deltaValue = DeltaValue(unit.id, "captured", unit.capture.currentRank, data.capturerData.disasterData.damage);
             data.capturerData.disasterData.damage = deltaValue;
@@ -146,8 +142,8 @@ namespace Battleships.UpgraderShips
             data.towerData.crewTowerData.degreeRotatatePerSecond += deltaValue;
 
             deltaValue = DeltaValue(unit.id, "defence", unit.defence.currentRank, data.healthData.maxAmount);
-            data.healthData.maxAmount += deltaValue;
-            data.healthData.startAmount += deltaValue;
+            data.healthData.maxAmount = deltaValue;
+            data.healthData.startAmount = deltaValue;
 
             deltaValue = DeltaValue(unit.id, "attack", unit.attackSide.currentRank, data.towerData.cannonData.sourceCannonball.cannonballData.mass);
             data.towerData.cannonData.sourceCannonball.cannonballData.mass = deltaValue;
@@ -168,8 +164,8 @@ namespace Battleships.UpgraderShips
             data.engineData.speedRotate += deltaValue;
 
             deltaValue = DeltaValue(unit.id, "defence", unit.defence.currentRank, data.healthData.maxAmount);
-            data.healthData.maxAmount += deltaValue;
-            data.healthData.startAmount += deltaValue;
+            data.healthData.maxAmount = deltaValue;
+            data.healthData.startAmount = deltaValue;
 
             // For this ship type the attack rank drives the repair amount.
             deltaValue = DeltaValue(unit.id, "repair", unit.attackSide.currentRank, data.repairData.amount);
@@ -188,8 +184,8 @@ namespace Battleships.UpgraderShips
             data.engineData.speedRotate += deltaValue;
 
             deltaValue = DeltaValue(unit.id, "defence", unit.defence.currentRank, data.healthData.maxAmount);
-            data.healthData.maxAmount += deltaValue;
-            data.healthData.startAmount += deltaValue;
+            data.healthData.maxAmount = deltaValue;
+            data.healthData.startAmount = deltaValue;
 
             deltaValue = DeltaValue(unit.id, "captured", unit.capture.currentRank, data.capturerData.disasterData.damage);
             data.capturerData.disasterData.damage = deltaValue;

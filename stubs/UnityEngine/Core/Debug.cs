@@ -12,7 +12,7 @@ namespace UnityEngine
 
 		static void Write(LogType type, string message, string stackTrace)
 		{
-			Console.WriteLine(type == LogType.Log ? message : type + ": " + message);
+			Console.WriteLine(type == LogType.Log ? message : type + ": " + message + (type == LogType.Exception ? "\n" + stackTrace : ""));
 			Application.OnLog(message, stackTrace, type);
 		}
 

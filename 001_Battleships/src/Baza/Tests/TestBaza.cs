@@ -13,7 +13,7 @@ namespace Battleships.Baza.Tests
     public class TestBaza : MonoBehaviour
     {
         [CopyDeep]
-        public BazaData data;
+        public Baza.BazaData data;
         public Side side = Side.First;
         public GameObject root;
         public TestTargetCannon target;

@@ -12,7 +12,7 @@ namespace Battleships.Baza.Tests
         public GameObject root;
         public CameraGodViewSettings cameraSettings;
         [CopyDeep]
-        public BazaData data;
+        public Baza.BazaData data;
         [CopyDeep]
         public BazaSpawnData buildingsId;
         [CopyDeep]

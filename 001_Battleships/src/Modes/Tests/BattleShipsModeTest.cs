@@ -1,9 +1,7 @@
 using System.Linq;
 using Battleships.Baza;
 using Battleships.Levels;
-using Enemies.Generator.Settings;
 using Helpers;
-using Helpers.Extensions;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -18,9 +16,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using SteamBattleData;
-using UI;
-using UI.Localization;
-using static CommanderData.PassRewardData;
 
 namespace Battleships.Modes.Tests
 {

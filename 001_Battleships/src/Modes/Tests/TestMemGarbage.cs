@@ -1,6 +1,4 @@
-using Battle.Level.Patrol.v2;
 using Battleships.Baza;
-using HighlightingSystem;
 using Helpers;
 using Platforms;
 using System;
@@ -42,7 +40,7 @@ namespace Battleships.Modes.Tests
 
             // Asset unloading must finish before GC.Collect, so objects it releases are included
             // in the collection.
-            var s = Resources.UnloadUnusedAssets();
+            var s = UnityEngine.Resources.UnloadUnusedAssets();
             while (!s.isDone)
             {
                 yield return null;
