@@ -121,7 +121,9 @@ public class ServerTests
 		EngineLoop.RunFor(0.25f);
 		Assert.True(ticks > seen);
 		task.Stop();
-		Assert.True(manual == true && !task.Running);
+		Assert.False(task.Running);
+		EngineLoop.Frame();
+		Assert.True(manual == true);
 
 		IEnumerator Short() { yield return new WaitForSeconds(0.2f); }
 		var waited = false;

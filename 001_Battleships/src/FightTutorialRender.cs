@@ -92,9 +92,8 @@ namespace Battleships
                 anim.SetTrigger("Close");
                 dsiposeTip = Observable.Timer(TimeSpan.FromSeconds(2)).Subscribe(x =>
                 {
-                    // The callback runs before the old step is destroyed and before tip is
-                    // cleared, so a new tip created inside it is overwritten with null on the last
-                    // line.
+                    // Cleared before the callback, so a tip created inside it stays the current one.
+                    tip = null;
                     if (onDestroy != null) 
                     { 
                         onDestroy();
@@ -106,7 +105,6 @@ namespace Battleships
                     }
                     if (dsiposeTip != null)
                         dsiposeTip.Dispose();
-                    tip = null;
                 });
             }
             else

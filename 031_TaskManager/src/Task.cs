@@ -61,7 +61,21 @@ namespace TaskManager
 			if (runner != null)
 			{
 				runner.StopCoroutine(Coroutine);
+				runner.StartCoroutine(Stopped());
 			}
+			else
+			{
+				Finished?.Invoke(true);
+			}
+		}
+
+		/// <summary>
+		/// A stopped task reports its end on the next frame, as a task whose routine ran out does,
+		/// so a caller may stop tasks while walking a list that their Finished handlers change.
+		/// </summary>
+		private IEnumerator Stopped()
+		{
+			yield return null;
 			Finished?.Invoke(true);
 		}
 

@@ -16,6 +16,11 @@ namespace GameServer
 		private static readonly Dictionary<string, HashSet<string>> friends = new Dictionary<string, HashSet<string>>();
 		// "userID/productID" of free deals saved and not yet opened by DalyDealsBox.
 		private static readonly HashSet<string> dealBoxes = new HashSet<string>();
+		/// <summary>
+		/// Payments are not rebuilt: a paid product is answered unpaid unless a test's own call sets
+		/// this to approve the store receipt.
+		/// </summary>
+		public static Func<string, bool> testPaid;
 		private const float UpgradeSeconds = 60;
 
 		private static readonly List<Product> products = new List<Product>
@@ -415,13 +420,23 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Only a free product is paid: once a local day, and its box waits for DalyDealsBox. Any
-		/// other product is answered unpaid (false).
+		/// A free product once a local day, its box waiting for DalyDealsBox; a paid one, for its gold,
+		/// only when testPaid approves its receipt. Anything else is answered unpaid (false).
 		/// </summary>
 		private static object SavePurchasing(NameValueCollection f)
 		{
 			var p = Find(f["userID"]);
 			var product = products.Find(x => x.ID == f["idProduct"]);
+			if (product != null && product.Currency == "usd")
+			{
+				if (testPaid == null || !testPaid(f["tokenRecept"]))
+				{
+					return false;
+				}
+				p.MoneyPoint += product.Amount;
+				p.Payments++;
+				return true;
+			}
 			if (product == null || product.Currency != "free" || TakenToday(p, product.ID, f["offsetLocalHours"]))
 			{
 				return false;

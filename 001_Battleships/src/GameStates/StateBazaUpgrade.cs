@@ -89,11 +89,11 @@ namespace GameStates
                 {
                     if (x.ToLower() == "ok")
                         changeStatusUpgrades = true;
-                });
+                }).WaitFinished();
             if (changeStatusUpgrades)
             {
                 yield return this.Game.Server.LoadPlayerProfile(this.Game.User.Info.Value.ID,
-                    t => this.Game.User.Info.SetValueAndForceNotify(t));
+                    t => this.Game.User.Info.SetValueAndForceNotify(t)).WaitFinished();
             }
 
             // The screen object is built only once per entry because OnLeave nulls it. Building it

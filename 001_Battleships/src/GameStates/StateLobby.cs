@@ -89,6 +89,13 @@ namespace GameStates
 				}
 			};
 			yield return this.loading.WaitFinished();
+			// A board that failed to load leaves the lobby unbuilt: wait for the server, then load
+			// again.
+			if (this.lobbyRender == null)
+			{
+				new TaskManager.Task(this.WaiteInternetConnect(), true);
+				yield break;
+			}
 			this.Game.LoadForm.Progress(0.9f, 1f);
 			bool bazaLoading = false;
 			this.stateBazaUpgrade = new StateBazaUpgrade(this.Game, this.topMenuResource, this.renderDownMenu, this.mainScroller, delegate
@@ -424,6 +431,9 @@ namespace GameStates
 			System.Collections.Generic.List<CommanderData.FlagStats> lists = null;
 			// Defaults to the player's own ID in case no opponent ID is ever assigned.
 			string defultUserForAttack = this.Game.User.Info.Value.ID;
+			// The profile is reloaded first, as StateLeaderboads does, so the board and the unlocks
+			// below see the result of the fight just finished.
+			yield return this.Game.Server.LoadPlayerProfile2(this.Game.User.Info.Value.ID).OnOk(x => this.Game.User.Info.SetValueAndForceNotify(x)).Run().WaitFinished();
 			yield return this.Game.Server.LoadPositionOrMax("betaflags", this.Game.User.Info.Value.ID, this.Game.User.Info.Value.Experience).OnOk(x => currentPosition = (x + 1)).OnError(delegate (string x)
 			{
 				stopLoadLeaderboad = true;
@@ -465,11 +475,16 @@ namespace GameStates
 			// Worked example: position 10 gives 16, and position 3 gives 11, since 3 - 4 is not
 			// greater than 0. Position 0, used when no row matches, also gives 11.
 			int pFood5Players = pMyPlayer - 4 > 0 ? pMyPlayer + 6 : 11;
-			// Never higher than currentPosition, e.g. target 16 with the player at 12 gives 12.
-			int pNextPlayer = (pFood5Players > currentPosition) ? currentPosition : pFood5Players;
+			// The row of the enemy the server found; only when he is not on the board, a row never
+			// below the player's own, e.g. target 16 with the player at 12 gives 12.
+			int pNextPlayer = this.lobbyRender.Leaderboard.Board.Find(x => x.idUser == defultUserForAttack)?.position ?? ((pFood5Players > currentPosition) ? currentPosition : pFood5Players);
 			System.Collections.Generic.List<CommanderData.FriendData> friendsData = null;
 			System.Collections.Generic.List<Battleships.Modes.LeaderboardRender.Row> places;
-			yield return this.Game.Server.LoadFriends(this.Game.User.Info.Value.ID).OnOk(x => friendsData = x).Run().WaitFinished();
+			yield return this.Game.Server.LoadFriends(this.Game.User.Info.Value.ID).OnOk(x => friendsData = this.Game.User.friends = x).Run().WaitFinished();
+			// The friend achievements read the friends handed to the user here.
+			AchievmentBatleships.Update("Friend1", this.Game.User);
+			AchievmentBatleships.Update("Friend5", this.Game.User);
+			AchievmentBatleships.Update("Friend10", this.Game.User);
 			this.lobbyRender.Leaderboard.Show();
 			this.lobbyRender.Friends.InviteFriend.onClick.AddListener(() => 
 			{

@@ -191,9 +191,8 @@ namespace Battleships.Modes
 
 					// The enemy shun is weakened while the player has few wins and restored step
 					// by step as FightsWin grows. Example: FightsWin 6 gives 0.7x damage and 0.9x
-					// health; 9 and above keeps the template values. FightsWin 4 matches no
-					// branch, so it also keeps full strength.
-					if (stats.FightsWin < 4)
+					// health; 9 and above keeps the template values.
+					if (stats.FightsWin < 5)
 					{
 						copy.builderData.sourceData.shun.capturerData.disasterData.damage = 
 							this.data.player.builderData.sourceData.shun.capturerData.disasterData.damage * 0.5f;

@@ -61,15 +61,15 @@ namespace Battleships.People
 		}
 
 		/// <summary>
-		/// Counts time; every intervalSpawn seconds puts one crew for the side by a random source, while fewer than
+		/// Puts one crew for the side by a random source once intervalSpawn seconds have passed since the last one (on
+		/// the clock: the caller waits between calls when its base has few buildings), while fewer than
 		/// limitCurrentObjectSpawn of its crew are on the island.
 		/// </summary>
 		public void Spawn(Side side, float deltaTime)
 		{
-			time += deltaTime;
-			if (time < data.intervalSpawn || sources.Count == 0 || peoples.Count >= data.limitCurrentObjectSpawn)
+			if (Time.time - time < data.intervalSpawn || sources.Count == 0 || peoples.Count >= data.limitCurrentObjectSpawn)
 				return;
-			time = 0;
+			time = Time.time;
 
 			var source = sources.Values.ElementAt(UnityEngine.Random.Range(0, sources.Count));
 			var offset = UnityEngine.Random.insideUnitCircle * data.radius;

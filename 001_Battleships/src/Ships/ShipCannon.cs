@@ -84,7 +84,10 @@ namespace Battleships.Ships
 
         public void Fire()
         {
-            cannon.Fire();
+            if (cannon.IsCharged)
+            {
+                CrewCannon?.Fire();
+            }
         }
     }
 }

@@ -131,8 +131,8 @@ namespace Battleships.Ships
 
 		public bool Spawn(Vector3 pos, string kindShip, Side side)
 		{
-			if (tr == null) { Game.SendLog("Error", "Transform Null", "Spawn Transform is null"); return false; }
-			if (hoowerPeople == null) { Game.SendLog("Error", "HoowerPeople Null", "Spawn HoowerPeople is null"); return false; }
+			if (tr == null) { Game.SendLog("Error", "Transform Null", "Spawn Transform is null").Run(); return false; }
+			if (hoowerPeople == null) { Game.SendLog("Error", "HoowerPeople Null", "Spawn HoowerPeople is null").Run(); return false; }
 			// Only x comes from the caller; height and depth always come from the spawn transform,
 			// so a spawn at (2, 5, 9) lands at (2, tr.y, tr.z).
 			Vector3 _pos = new Vector3(pos.x, tr.position.y, tr.position.z);
@@ -142,7 +142,7 @@ namespace Battleships.Ships
 			kindShip = kindShip.ToLower();
 			// An unknown kind throws KeyNotFoundException here rather than logging.
 			var ship = poolsShip[kindShip].GetObject();
-			if (ship == null) { Game.SendLog("Error", "Ship Null", "Spawn Ship is null"); return false; }
+			if (ship == null) { Game.SendLog("Error", "Ship Null", "Spawn Ship is null").Run(); return false; }
 			//spawn in area
 			(ship as ITransform).Transform.rotation = tr.rotation;
 			(ship as ITransform).Transform.position = _pos;

@@ -17,7 +17,7 @@ namespace Battleships.User.ItemUnlock
         /// </summary>
         public LockedTimeItemRender(GameObject item)
         {
-            settingsLocked = item.GetComponentInChildren<LockedTimeItemSettings>();
+            settingsLocked = item.GetComponentInChildren<LockedTimeItemSettings>(true);
             button = item.GetComponent<Button>();
         }
 
