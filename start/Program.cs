@@ -24,6 +24,8 @@ public static class Start
 		start.testLanguage = "English";
 		start.currentVersionGame = "1.0";
 		root.SetActive(true);
+		// The application has the focus from its launch.
+		root.SendMessage("OnApplicationFocus", true);
 		return start;
 	}
 

@@ -218,6 +218,7 @@ namespace Battleships.Ships
 
 		public void SpawnResource(RectTransform source)
 		{
+			SpawnResourceScreen(source.position);
 		}
         
         public void SpawnResource(Vector3 source)
