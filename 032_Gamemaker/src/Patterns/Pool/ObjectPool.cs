@@ -8,7 +8,7 @@ namespace Gamemaker.Patterns.Pool
 	{
 		private readonly Func<T> create;
 		private readonly int maxCount;
-		private readonly List<T> all = new List<T>();
+		protected readonly List<T> all = new List<T>();
 		private readonly Stack<T> free = new Stack<T>();
 
 		public ObjectPool(ICreation<T> creation, int maxCount, int initialCount = 0) : this(creation.Create, maxCount, initialCount)
