@@ -34,15 +34,9 @@ public class LobbyTests : IDisposable
 		Application.logMessageReceivedThreaded += onLog;
 	}
 
-	/// <summary>
-	/// The game's static handlers outlive the scene (StartGame, Game.StatisticInit, DynamicLinkReciever).
-	/// </summary>
 	public void Dispose()
 	{
-		foreach (var (type, names) in new[] { (typeof(Helpers.HTTPWrapper), "noConnect okConnect"), (typeof(Helpers.Logger.Log), "onStateGame onEvent onAddAction onAddActionAmount onAddResponseError onShowScreen"),
-			(typeof(Application), "logMessageReceived logMessageReceivedThreaded"), (typeof(Firebase.DynamicLinks.DynamicLinks), "DynamicLinkReceived") })
-			foreach (var name in names.Split(' '))
-				type.GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+		StartedGame.ClearHandlers();
 		UnityEngine.Purchasing.UnityPurchasing.testApprove = null;
 		GameServer.PlayerController.testPaid = null;
 	}
@@ -154,8 +148,6 @@ public class LobbyTests : IDisposable
 		return (start, store);
 	}
 
-	static Game GameOf(StartGame start) => (Game)typeof(StartGame).GetField("game", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(start);
-
 	static object Call(string action, string query) => GameServer.Program.Actions[action](HttpUtility.ParseQueryString(query));
 
 	/// <summary>
@@ -197,7 +189,7 @@ public class LobbyTests : IDisposable
 		var (start, store) = Scene();
 		setup?.Invoke(store);
 		Assert.True(Pump(() => Shown<ReviewRenderSettings>().Any()), string.Join("\n", log));
-		return (start, GameOf(start));
+		return (start, StartedGame.Of(start));
 	}
 
 	[Fact]
@@ -206,7 +198,7 @@ public class LobbyTests : IDisposable
 		var (start, store) = Scene();
 		store.achievments.Add(new Gamemaker.AchievmentSystem.AchievmentSimple.AchievmentSimpleData { id = "ach_fleet", name = "BigFleet", score = 1 });
 		Assert.True(Pump(() => Logged("Show screen lobby_opened")));
-		var game = GameOf(start);
+		var game = StartedGame.Of(start);
 		Assert.IsType<StateLobby>(game.StateControllerGame.State);
 		var id = PlayerPrefs.GetString("IDUser_BattleshipsV2");
 		Assert.Equal((id, "Pirate"), (game.User.Info.Value.ID, PlayerPrefs.GetString("Name_BattleshipsV2")));
@@ -231,7 +223,7 @@ public class LobbyTests : IDisposable
 		((EventHandler<Firebase.DynamicLinks.ReceivedDynamicLinkEventArgs>)typeof(Firebase.DynamicLinks.DynamicLinks).GetField("DynamicLinkReceived", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
 			(null, new Firebase.DynamicLinks.ReceivedDynamicLinkEventArgs { ReceivedDynamicLink = link });
 		Assert.True(Pump(() => Shown<ReviewRenderSettings>().Any()));
-		var game = GameOf(start);
+		var game = StartedGame.Of(start);
 		Assert.Equal((me.ID, "Admiral", me.ID), (game.User.Info.Value.ID, game.User.Info.Value.Name, PlayerPrefs.GetString("IDUser_BattleshipsV2")));
 		Assert.True(Logged("Event LoadGame_InvitedFriend"));
 		Assert.Equal(board[4].ID, game.User.friends.Single().id);
@@ -328,7 +320,7 @@ public class LobbyTests : IDisposable
 		Board();
 		var (start, store) = Scene();
 		EngineLoop.Frame();
-		var game = GameOf(start);
+		var game = StartedGame.Of(start);
 		Assert.True(Pump(() => game.StateControllerGame.State is StateLobby));
 		game.Server.url = "http://localhost:1";
 		var message = Shown<UISystem.LoadingBinding>().Last().message;

@@ -6,6 +6,26 @@ using Platforms;
 using UnityEngine;
 using Xunit;
 
+/// <summary>
+/// What a test reads of a started game, and the static handlers that the game leaves behind.
+/// </summary>
+public static class StartedGame
+{
+	public static Game Of(StartGame start) => (Game)typeof(StartGame).GetField("game", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(start);
+
+	/// <summary>
+	/// The game's static handlers outlive the scene (StartGame, Game.StatisticInit, DynamicLinkReciever);
+	/// later tests have none of the screens they open.
+	/// </summary>
+	public static void ClearHandlers()
+	{
+		foreach (var (type, names) in new[] { (typeof(Helpers.HTTPWrapper), "noConnect okConnect"), (typeof(Helpers.Logger.Log), "onStateGame onEvent onAddAction onAddActionAmount onAddResponseError onShowScreen"),
+			(typeof(Application), "logMessageReceived logMessageReceivedThreaded"), (typeof(Firebase.DynamicLinks.DynamicLinks), "DynamicLinkReceived") })
+			foreach (var name in names.Split(' '))
+				type.GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+	}
+}
+
 [Collection("Engine")]
 public class StartTests
 {
@@ -21,12 +41,10 @@ public class StartTests
 		}
 		finally
 		{
-			// The game's no-connection handlers outlive the scene; later tests have no NoInternet screen.
-			foreach (var name in new[] { "noConnect", "okConnect" })
-				typeof(Helpers.HTTPWrapper).GetField(name, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+			StartedGame.ClearHandlers();
 		}
 
-		var game = (Game)typeof(StartGame).GetField("game", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(start);
+		var game = StartedGame.Of(start);
 		Assert.Equal("http://localhost:21623", GameInfo.server["Main"]);
 		Assert.Equal("http://localhost:21623", game.Server.url);
 		Assert.Equal(TypeAuthorization.Develop, start.AuthorizationID);

@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 using UnityEngine;
 using VK.JSApi;
 using VK.VKApi;
@@ -18,7 +17,7 @@ public class VKProbe : MonoBehaviour
 [Collection("Engine")]
 public class VKTests
 {
-	static bool Pump(Func<bool> done) => EngineLoop.RunUntil(() => { Thread.Sleep(1); return done(); }, 5000);
+	static bool Pump(Func<bool> done) => LocalServer.Pump(done);
 
 	[Fact]
 	public void BridgeStartsFromTheLaunchParametersAndCallsVkAndThePage()
