@@ -27,7 +27,7 @@ namespace Battleships.Players
 
 		private BattlePlayerAIData data;
 		private BattlePlayer player;
-		private List<KeyValuePair<string, int>> weights;
+		private FrequencyArray<string> kinds = new FrequencyArray<string>();
 		private Task task;
 
 		/// <summary>
@@ -38,9 +38,11 @@ namespace Battleships.Players
 		{
 			this.data = data;
 			this.player = player;
-			this.weights = weights.FindAll(x => player.isHaveShip(x.Key));
-			if (this.weights.Count == 0)
-				this.weights = player.GetKindShips().Select(x => new KeyValuePair<string, int>(x, 0)).ToList();
+			weights = weights.FindAll(x => player.isHaveShip(x.Key));
+			if (weights.Count == 0)
+				weights = player.GetKindShips().Select(x => new KeyValuePair<string, int>(x, 0)).ToList();
+			// Each kind is as likely as its weight + 1.
+			weights.ForEach(x => kinds.Add(x.Key, x.Value + 1));
 		}
 
 		public void Start()
@@ -61,7 +63,7 @@ namespace Battleships.Players
 		{
 			Stop();
 			player = null;
-			weights = null;
+			kinds = null;
 		}
 
 		private IEnumerator Think()
@@ -82,20 +84,12 @@ namespace Battleships.Players
 		}
 
 		/// <summary>
-		/// A random kind, each as likely as its weight + 1.
+		/// A random kind by weight, or null when the player has no kind.
 		/// </summary>
 		private string ChooseKind()
 		{
-			if (weights.Count == 0)
-				return null;
-			int roll = UnityEngine.Random.Range(0, weights.Sum(x => x.Value + 1));
-			foreach (var weight in weights)
-			{
-				roll -= weight.Value + 1;
-				if (roll < 0)
-					return weight.Key;
-			}
-			return weights[weights.Count - 1].Key;
+			string kind;
+			return kinds.GetRandomValue(UnityEngine.Random.value, out kind) ? kind : null;
 		}
 
 		/// <summary>
