@@ -79,6 +79,7 @@ public class EngineLibsTests
 		Assert.False(SoundPlayer.IsSoundPlaying("shot"));
 
 		var delayed = SoundPlayer.PlaySound("shot", 0.5f);
+		Assert.Equal(0.8f, delayed.volume);
 		EngineLoop.Frame();
 		Assert.False(delayed.primaryAudioSource.isPlaying);
 		EngineLoop.RunFor(0.6f);

@@ -93,6 +93,8 @@ public class PlayerDataTests
 		board.AddOrUpdateUserScore(Flag("e", 25, now));
 		Assert.Equal(new[] { "a" }, removed.Select(x => x.IDUser));
 		Assert.Equal(new[] { "b", "e", "c" }, board.RecalculatePosition().Select(x => x.IDUser));
+		board.AddOrUpdateUserScore(Flag("e", 28, now));
+		Assert.Equal((3, 1, 28), (board.Scores.Count, removed.Count, board.Scores[1].Score));
 
 		Assert.Equal(new[] { "b" }, board.UpdateLimit(now).Select(x => x.IDUser));
 		Assert.Equal(new[] { "e", "c" }, board.Scores.Select(x => x.IDUser));

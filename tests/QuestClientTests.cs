@@ -39,6 +39,21 @@ public class QuestClientTests
 	}
 
 	[Fact]
+	public void RewardIsIssuedStraightAfterTheQuestIsCompletedAsTheTestPanelAsks()
+	{
+		EngineLoop.Reset();
+		LocalServer.Start();
+		var http = new QuestSystemHTTP("quest-u4", LocalServer.Url);
+		QuestSnapshot[] done = null;
+		http.SendActions(new System.Collections.Generic.Dictionary<string, object> { { "Action.TutorialDone", 1 } }, s => done = s);
+		Assert.True(LocalServer.Pump(() => done != null));
+		ItemData[] issued = null;
+		http.IssueReward(new[] { new ItemData { ItemDataID = "Experence+100" } }, done[0].ID, items => issued = items);
+		Assert.True(LocalServer.Pump(() => issued != null));
+		Assert.Equal("Experence+100", issued.Single().ItemDataID);
+	}
+
+	[Fact]
 	public void ActionsOfOneFrameGoAsOneBatch()
 	{
 		EngineLoop.Reset();

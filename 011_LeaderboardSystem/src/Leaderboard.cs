@@ -62,9 +62,10 @@ namespace LeaderboardSystem
 		public void AddOrUpdateUserScore(T user)
 		{
 
-			// On a full board every entry tied at the lowest score is dropped, not just one, so
-			// the count can fall well below the limit.
-			if (Scores.Count >= limitUsers)
+			var u = Scores.FirstOrDefault((x) => { return x.IDUser == user.IDUser; });
+			// On a full board a new user drops every entry tied at the lowest score, not just one,
+			// so the count can fall well below the limit.
+			if (u == null && Scores.Count >= limitUsers)
 			{
 				int minScore = Scores.Min(x=>x.Score);
 				if (minScore > user.Score)
@@ -80,7 +81,6 @@ namespace LeaderboardSystem
 
 			// An existing user is only overwritten by a strictly higher score, yet
 			// onAddOrUpdateUser fires with the new user either way.
-			var u = Scores.FirstOrDefault((x) => { return x.IDUser == user.IDUser; });
 			if (u == null)
 				Scores.Add(user);
 			else if (u.Score < user.Score)

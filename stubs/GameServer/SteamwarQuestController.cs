@@ -78,17 +78,12 @@ namespace GameServer
 			};
 			a["SteamwarQuest/AwardsQuest"] = f =>
 			{
-				var s = Snapshot(f["userID"], f["idQuestSnapshot"]);
-				if (s.Reward == null && s.Status >= QuestStatus.Completed)
-				{
-					s.Reward = awards.FindAll(x => x.QuestDataID == s.QuestDataID && x.QuestStage == s.Status.ToString())
-						.SelectMany(x => new[] { x.Item1, x.Item2, x.Item3, x.Item4 }).Where(x => x != null).ToList();
-				}
+				var s = Award(Snapshot(f["userID"], f["idQuestSnapshot"]));
 				return Items(s.Reward ?? new List<string>());
 			};
 			a["SteamwarQuest/IssueAwards"] = f =>
 			{
-				var s = Snapshot(f["userID"], f["idQuestSnapshot"]);
+				var s = Award(Snapshot(f["userID"], f["idQuestSnapshot"]));
 				var issued = JsonConvert.DeserializeObject<List<string>>(f["idItems"]).FindAll(x => s.Reward != null && s.Reward.Remove(x));
 				// A finished quest with nothing left to give is closed out.
 				if (s.Status >= QuestStatus.Completed && (s.Reward == null || s.Reward.Count == 0))
@@ -127,6 +122,19 @@ namespace GameServer
 				throw new Fail(404, "No quest snapshot " + id);
 			}
 			return quest.QuestSnapshot;
+		}
+
+		/// <summary>
+		/// A finished quest is given the items of its awards for the stage it reached, once.
+		/// </summary>
+		private static QuestSnapshot Award(QuestSnapshot s)
+		{
+			if (s.Reward == null && s.Status >= QuestStatus.Completed)
+			{
+				s.Reward = awards.FindAll(x => x.QuestDataID == s.QuestDataID && x.QuestStage == s.Status.ToString())
+					.SelectMany(x => new[] { x.Item1, x.Item2, x.Item3, x.Item4 }).Where(x => x != null).ToList();
+			}
+			return s;
 		}
 
 		private static List<ItemData> Items(List<string> ids)

@@ -77,9 +77,8 @@ namespace SoundSystem
 				if (item == null) {
 					return null;
 				}
-                // Passes the item's own configured volume so that only the delay differs from a
-                // normal play.
-                return AudioController.Play(sound, item.Volume, delay, 0);
+                // Only the delay differs from a normal play, which the item's volume scales.
+                return AudioController.Play(sound, 1f, delay, 0);
 			} else {
 				return null;
 			}
