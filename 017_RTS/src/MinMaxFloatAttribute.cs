@@ -1,17 +1,16 @@
-// The studio's RTS registry: editor limits of a Vector2 min-max field.
 using UnityEngine;
 
 namespace RTS
 {
-	public class MinMaxFloatAttribute : PropertyAttribute
-	{
-		public readonly float min;
-		public readonly float max;
+    public class MinMaxFloatAttribute : PropertyAttribute
+    {
+        public readonly float min;
+        public readonly float max;
 
-		public MinMaxFloatAttribute(float min, float max)
-		{
-			this.min = min;
-			this.max = max;
-		}
-	}
+        public MinMaxFloatAttribute(float min, float max)
+        {
+            this.min = min;
+            this.max = max;
+        }
+    }
 }

@@ -1,17 +1,16 @@
-// The studio's RTS registry: editor limits of a float field.
 using UnityEngine;
 
 namespace RTS
 {
-	public class RangeFloatAttribute : PropertyAttribute
-	{
-		public readonly float min;
-		public readonly float max;
+    public class RangeFloatAttribute : PropertyAttribute
+    {
+        public readonly float min;
+        public readonly float max;
 
-		public RangeFloatAttribute(float min, float max)
-		{
-			this.min = min;
-			this.max = max;
-		}
-	}
+        public RangeFloatAttribute(float min, float max)
+        {
+            this.min = min;
+            this.max = max;
+        }
+    }
 }

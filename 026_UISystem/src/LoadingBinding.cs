@@ -1,19 +1,16 @@
-// The studio's UISystem: the parts of a loading screen prefab.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-namespace UISystem
-{
-	public class LoadingBinding : MonoBehaviour
-	{
-		public Image picture;
-		/// <summary>
-		/// The pictures SetPicture chooses from, by sprite name.
-		/// </summary>
-		public List<Sprite> pictures = new List<Sprite>();
-		public Image progress;
-		public Text version;
-		public Text message;
-	}
+namespace UISystem {
+    public class LoadingBinding : MonoBehaviour {
+        public Image picture;
+        /// <summary>
+        /// The pictures SetPicture chooses from, by sprite name.
+        /// </summary>
+        public List<Sprite> pictures = new List<Sprite>();
+        public Image progress;
+        public Text version;
+        public Text message;
+    }
 }

@@ -1,4 +1,3 @@
-// The studio's receiver of animation events: a screen's animation clips call OnAnimationEvent with a name ("opened", "closed"...), passed to every listener in events.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-// The studio's keep-alive component: its game object survives scene loads.
 using UnityEngine;
 
 namespace Helpers

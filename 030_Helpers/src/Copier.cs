@@ -1,4 +1,3 @@
-// The studio's copier: a field-by-field copy of a data object, with the [CopyDeep] fields (objects, lists, arrays) copied in turn.
 using System;
 using System.Collections;
 using System.Reflection;

@@ -1,4 +1,3 @@
-// The studio's destroy notice: a component that tells its listeners when its game object is destroyed.
 using System;
 using UnityEngine;
 

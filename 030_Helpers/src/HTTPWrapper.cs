@@ -1,4 +1,3 @@
-// The studio's HTTP client for the game's server: GET with the fields in the query, POST with them as a form, replies read as text or JSON.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-// The studio's scene-tree helpers: list or find the game objects under a root, and re-parent keeping the local placement.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

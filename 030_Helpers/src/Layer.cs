@@ -1,4 +1,3 @@
-// The studio's layer helper: sets the physics/render layer of an object and, if asked, of everything under it.
 using UnityEngine;
 
 namespace Helpers

@@ -1,4 +1,3 @@
-// The studio's server request: a call that is given its ok and error callbacks when run as a task, and can retry after a pause on error.
 using System;
 using System.Collections;
 using UnityEngine;

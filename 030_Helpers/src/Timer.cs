@@ -1,4 +1,3 @@
-// The studio's delayed call: runs an action after some seconds of game time, repeat times, until cancelled.
 using System;
 using System.Collections;
 using UnityEngine;

@@ -1,4 +1,3 @@
-// The studio's task manager: a coroutine run as a task (start, pause, stop, wait for its end) on a hidden runner object.
 using System.Collections;
 using UnityEngine;
 

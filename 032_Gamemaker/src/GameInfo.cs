@@ -1,4 +1,3 @@
-// The studio's Gamemaker: what the running game was started with (servers, versions, modes), shared by all its parts.
 using System.Collections.Generic;
 using System.Threading;
 

@@ -1,4 +1,3 @@
-// The studio's StatisticHoover: an analytics service the game sends its events and user properties to.
 using System.Collections.Generic;
 
 namespace StatisticHoover

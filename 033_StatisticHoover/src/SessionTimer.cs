@@ -1,4 +1,3 @@
-// The studio's StatisticHoover: reports how long the player has played this session, on the first and the second day after install.
 using System;
 using System.Collections;
 using UnityEngine;

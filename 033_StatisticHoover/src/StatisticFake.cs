@@ -1,4 +1,3 @@
-// The studio's StatisticHoover: the statistic service of the editor, which writes each event to the log instead of sending it.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,3 @@
-// The studio's SpawnSystem: the settings every source of spawned objects shares.
 using System;
 
 namespace SpawnSystem

@@ -1,4 +1,3 @@
-// The studio's SpawnSystem: random spawn points inside a circle in the local X-Y plane of a transform.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-// The game's colony place marker: a generated level's colony cell, placed in the scene by Util.LoadRigLevel.
 using Battleships.Modes;
 using UnityEngine;
 

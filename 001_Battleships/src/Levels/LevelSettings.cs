@@ -1,4 +1,3 @@
-// The game's level settings: where the generated level's grid starts in the world and the size of its cells.
 using UnityEngine;
 
 namespace Battleships.Levels

@@ -1,4 +1,3 @@
-// The game's crew renders: the crew a player picks up on an island, and the little crew that then flies over the canvas.
 using System;
 using Battleships.Modes;
 using Gamemaker.Misc;

@@ -1,4 +1,3 @@
-// The game's crew source: a base's buildings put crew on the island, and the crew taken flies to the counter of its side.
 using System;
 using System.Collections.Generic;
 using System.Linq;

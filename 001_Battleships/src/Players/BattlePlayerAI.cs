@@ -1,4 +1,3 @@
-// The game's AI opponent of a battle: plays one BattlePlayer through the calls a human player makes.
 using System;
 using System.Collections;
 using System.Collections.Generic;

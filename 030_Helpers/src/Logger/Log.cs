@@ -1,4 +1,3 @@
-// The studio's logger: writes to the engine's console and raises the analytics events (events, actions, screens, HTTP errors) that the game forwards.
 using System;
 using System.Collections.Generic;
 using UnityEngine;

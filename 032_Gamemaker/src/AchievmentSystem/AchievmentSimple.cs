@@ -1,4 +1,3 @@
-// The studio's Gamemaker achievements: one achievement reached once its score gets to the target; its state can be saved as JSON.
 using System;
 
 namespace Gamemaker.AchievmentSystem

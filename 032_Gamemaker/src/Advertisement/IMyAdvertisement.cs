@@ -1,4 +1,3 @@
-// The studio's Gamemaker advertisement: an ad network the game loads and shows ads through, by ad id ("REWARD", "INTER").
 using System;
 
 namespace Gamemaker.Advertisement

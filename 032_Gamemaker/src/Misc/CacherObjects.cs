@@ -1,4 +1,3 @@
-// The studio's Gamemaker: a pool with no maximum unless given, which also lists every object it built.
 using System;
 using System.Collections.Generic;
 using Gamemaker.Patterns.Pool;

@@ -1,4 +1,3 @@
-// The studio's Gamemaker: an amount kept between 0 and a maximum, watched through reactive properties.
 using System;
 using UniRx;
 using UnityEngine;

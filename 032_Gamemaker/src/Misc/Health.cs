@@ -1,4 +1,3 @@
-// The studio's Gamemaker: hit points between Min and Max, watched through reactive properties.
 using System;
 using UniRx;
 using UnityEngine;

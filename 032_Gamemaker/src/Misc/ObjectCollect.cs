@@ -1,4 +1,3 @@
-// The studio's Gamemaker: one registry of the live objects of a scene, searched by condition, with events on each change.
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,3 @@
-// The studio's Gamemaker: a collider part of an entity's model that sights look for, tagged by its kind and pointing back to its owner.
 using UnityEngine;
 
 namespace Gamemaker.Misc

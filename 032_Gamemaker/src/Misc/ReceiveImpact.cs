@@ -1,4 +1,3 @@
-// The studio's Gamemaker: the part of a model that takes hits; a weapon calls onImpact with what hit it.
 using System;
 using UnityEngine;
 

@@ -1,4 +1,3 @@
-// The studio's EntityRenderSystem: the pointer input of an entity's model, taken from its EventTrigger and passed on with the owner.
 using System;
 using System.Collections.Generic;
 using UnityEngine.EventSystems;

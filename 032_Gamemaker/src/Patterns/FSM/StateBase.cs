@@ -1,4 +1,3 @@
-// The studio's Gamemaker FSM: one state of a StateBaseController, entered, updated each frame and left.
 namespace Gamemaker.Patterns.FSM
 {
 	public class StateBase

@@ -1,4 +1,3 @@
-// The studio's Gamemaker FSM: holds the states, one of them current, and switches between them by type.
 using System.Collections.Generic;
 
 namespace Gamemaker.Patterns.FSM

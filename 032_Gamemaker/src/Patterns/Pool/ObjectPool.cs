@@ -1,4 +1,3 @@
-// The studio's Gamemaker pool: builds objects on demand up to a maximum and hands released ones out again.
 using System;
 using System.Collections.Generic;
 
