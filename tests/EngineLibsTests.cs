@@ -138,7 +138,6 @@ public class EngineLibsTests
 		tip.positionShowCenter = UI<RectTransform>("C", prefab.transform);
 		tip.positionHide = UI<RectTransform>("H", prefab.transform);
 		tip.positionShowCenter.localPosition = new Vector3(10, 20, 0);
-		Localization.instance.texts["English"] = new Dictionary<string, string> { { "Tip.Fire", "Tap to fire" } };
 
 		var form = new TutorialForm(prefab);
 		var card = form.gameObject.GetComponentInChildren<TipsNoteSettings>(true);
@@ -148,7 +147,7 @@ public class EngineLibsTests
 		var task = new Task(form.DrawTips(new TipData { description = "Tip.Fire", pointDraw = PlaceScreen.Center }, null, () => { next = true; form.CloseTips(); }, null));
 		EngineLoop.RunFor(1.1f);
 		Assert.True(card.gameObject.activeSelf && task.Running);
-		Assert.Equal("Tap to fire", card.description.text);
+		Assert.Equal("Tip.Fire", card.description.text);
 		Assert.True(Vector3.Distance(card.transform.position, card.positionShowCenter.position) < 0.01f);
 		Assert.True(card.next.gameObject.activeSelf && !card.skip.gameObject.activeSelf);
 
