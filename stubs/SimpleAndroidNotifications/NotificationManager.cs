@@ -1,5 +1,5 @@
-// Stand-in for the Simple Android Notifications plugin's NotificationManager and NotificationIcon (the plugin's
-// NotificationParams stays beside it): no device to notify, so a notification is only written to the log.
+// Stand-in for the Simple Android Notifications plugin's NotificationManager and NotificationIcon (Game.csproj compiles it
+// with the plugin's NotificationParams of 005): no device to notify, so a notification is only written to the log.
 using UnityEngine;
 
 namespace Assets.SimpleAndroidNotifications
