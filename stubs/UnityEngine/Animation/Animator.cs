@@ -25,7 +25,6 @@ namespace UnityEngine
 		internal float elapsed, stateLength;
 		public bool IsName(string name) { return this.name == name; }
 		public float length { get { return stateLength; } }
-		public float normalizedTime { get { return stateLength > 0f ? elapsed / stateLength : 0f; } }
 	}
 
 	public class Animator : Behaviour
@@ -49,9 +48,7 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) { Set(name, value); }
 		public bool GetBool(string name) { return Get<bool>(name); }
 		public void SetFloat(string name, float value) { Set(name, value); }
-		public float GetFloat(string name) { return Get<float>(name); }
 		public void SetInteger(string name, int value) { Set(name, value); }
-		public int GetInteger(string name) { return Get<int>(name); }
 
 		// A state's length is that of the controller's clip of the same name, else 1 s (an empty state's, in Unity).
 		AnimatorStateInfo Info()
@@ -62,7 +59,6 @@ namespace UnityEngine
 					if (clip != null && clip.name == state) len = clip.length;
 			return new AnimatorStateInfo { name = state, elapsed = stateTime, stateLength = len };
 		}
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return Info(); }
 
 		public T[] GetBehaviours<T>() where T : StateMachineBehaviour
 		{

@@ -20,18 +20,6 @@ namespace UnityEngine
 		public AnimationCurve() { }
 		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 		public Keyframe[] keys { get { return m_Keys.ToArray(); } set { m_Keys = new List<Keyframe>(value); m_Keys.Sort((a, b) => a.time.CompareTo(b.time)); } }
-		public int length { get { return m_Keys.Count; } }
-		public Keyframe this[int index] { get { return m_Keys[index]; } }
-
-		public int AddKey(float time, float value) { return AddKey(new Keyframe(time, value)); }
-		public int AddKey(Keyframe key)
-		{
-			if (m_Keys.Exists(k => k.time == key.time)) return -1;
-			int i = m_Keys.FindIndex(k => k.time > key.time);
-			if (i < 0) i = m_Keys.Count;
-			m_Keys.Insert(i, key);
-			return i;
-		}
 
 		public float Evaluate(float time)
 		{

@@ -1,11 +1,9 @@
 // Stand-in for Unity's UnityEngine.Application: the game runs as in the editor's play mode; page calls go to a hook.
 using System;
-using System.IO;
 
 namespace UnityEngine
 {
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16, WebGLPlayer = 17 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 	public enum SystemLanguage
 	{
 		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German,
@@ -23,17 +21,10 @@ namespace UnityEngine
 		public static Action<string, object[]> externalCall;
 		public static Action<string> externalEval;
 
-		static readonly string persistentPath = Path.Combine(Path.GetTempPath(), "unity-standin", "persistent");
-
 		public static bool isEditor { get { return true; } }
-		public static bool isPlaying { get { return true; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsEditor; } }
 		public static string version { get; set; } = "1.0";
 		public static SystemLanguage systemLanguage { get; set; } = SystemLanguage.English;
-		public static NetworkReachability internetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
-		public static int targetFrameRate { get; set; } = -1;
-		public static string persistentDataPath { get { Directory.CreateDirectory(persistentPath); return persistentPath; } }
-		public static string dataPath { get { return AppContext.BaseDirectory; } }
 
 		internal static void OnLog(string condition, string stackTrace, LogType type)
 		{

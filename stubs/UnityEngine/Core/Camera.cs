@@ -10,10 +10,6 @@ namespace UnityEngine
 		public bool orthographic { get; set; }
 		public float orthographicSize { get; set; } = 5f;
 		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
-		public float depth { get; set; }
-		public int cullingMask { get; set; } = -1;
-		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 		public RenderTexture targetTexture { get; set; }
 		public int pixelWidth { get { return Screen.width; } }
 		public int pixelHeight { get { return Screen.height; } }
@@ -56,7 +52,6 @@ namespace UnityEngine
 
 	public static class Gizmos
 	{
-		public static Color color { get; set; } = Color.white;
 		public static void DrawWireCube(Vector3 center, Vector3 size) { }
 	}
 }

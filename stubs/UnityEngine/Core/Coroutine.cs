@@ -23,22 +23,6 @@ namespace UnityEngine
 		public virtual void Reset() { }
 	}
 
-	public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-	{
-		float until = -1f;
-		public float waitTime { get; set; }
-		public WaitForSecondsRealtime(float time) { waitTime = time; }
-		public override bool keepWaiting
-		{
-			get
-			{
-				if (until < 0f) until = Time.realtimeSinceStartup + waitTime;
-				if (Time.realtimeSinceStartup < until) return true;
-				until = -1f;
-				return false;
-			}
-		}
-	}
 	public sealed class WaitUntil : CustomYieldInstruction
 	{
 		readonly Func<bool> predicate;
@@ -55,9 +39,7 @@ namespace UnityEngine
 	public class AsyncOperation : YieldInstruction
 	{
 		public bool isDone { get; internal set; } = true;
-		public float progress { get { return isDone ? 1f : 0f; } }
-		public event Action<AsyncOperation> completed;
-		internal void Complete() { isDone = true; completed?.Invoke(this); }
+		internal void Complete() { isDone = true; }
 	}
 
 	// A running routine: a stack of enumerators (a yielded IEnumerator runs nested) and what its top one waits for.
@@ -66,14 +48,12 @@ namespace UnityEngine
 		internal enum Phase { Fixed, Update, EndOfFrame }
 		internal readonly MonoBehaviour owner;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		readonly IEnumerator routine;
 		object waitingFor;
 		int yieldFrame;
 		float resumeTime;
 		internal bool done;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; this.routine = routine; stack.Push(routine); }
-		internal bool Runs(IEnumerator r) { return routine == r; }
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
 		internal void Stop() { done = true; }
 
 		internal bool Ready(Phase phase)

@@ -13,7 +13,6 @@ namespace UnityEngine
 		internal bool registered;
 		Transform transformField;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
 		public GameObject(string name, params Type[] components) : this(name, true, components) { }
 		internal GameObject(string name, bool register, params Type[] types)
@@ -72,8 +71,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (var t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 })
-					if (t != null && GetComponent(t) == null) AddComponent(t);
+				if (req.m_Type0 != null && GetComponent(req.m_Type0) == null) AddComponent(req.m_Type0);
 			var c = AddComponentRaw(type);
 			c.RefreshState();
 			return c;
@@ -83,10 +81,7 @@ namespace UnityEngine
 
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component GetComponent(Type type) { return Live(type).FirstOrDefault(); }
-		public Component GetComponent(string type) { return components.FirstOrDefault(c => !c.destroyed && (c.GetType().Name == type || c.GetType().FullName == type)); }
 		public T[] GetComponents<T>() { return Live(typeof(T)).Cast<T>().ToArray(); }
-		public Component[] GetComponents(Type type) { return Live(type).ToArray(); }
-		public void GetComponents<T>(List<T> results) { results.Clear(); results.AddRange(Live(typeof(T)).Cast<T>()); }
 
 		IEnumerable<GameObject> Tree(bool includeInactive)
 		{
@@ -99,16 +94,6 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>(bool includeInactive = false) { return (T)(object)GetComponentInChildren(typeof(T), includeInactive); }
 		public Component GetComponentInChildren(Type type, bool includeInactive = false) { return Tree(includeInactive).SelectMany(g => g.Live(type)).FirstOrDefault(); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return Tree(includeInactive).SelectMany(g => g.Live(typeof(T))).Cast<T>().ToArray(); }
-		public void GetComponentsInChildren<T>(bool includeInactive, List<T> result) { result.Clear(); result.AddRange(GetComponentsInChildren<T>(includeInactive)); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return Tree(includeInactive).SelectMany(g => g.Live(type)).ToArray(); }
-
-		IEnumerable<GameObject> Parents(bool includeInactive)
-		{
-			for (Transform t = transformField; t != null; t = t.parent)
-				if (includeInactive || t.gameObject.activeInHierarchy) yield return t.gameObject;
-		}
-
-		public T GetComponentInParent<T>() { return Parents(false).SelectMany(g => g.Live(typeof(T))).Cast<T>().FirstOrDefault(); }
 
 		// Calls the named method (with no or one argument) on every script of this object.
 		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
@@ -129,7 +114,6 @@ namespace UnityEngine
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 
 		// Finds an active object by name, or by a path of names separated by '/'.
 		public static GameObject Find(string name)

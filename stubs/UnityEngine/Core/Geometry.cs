@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Bounds, Rect, Ray, Plane and LayerMask: the geometry value types.
+// Stand-in for Unity's UnityEngine.Bounds, Rect, Ray and LayerMask: the geometry value types.
 using System;
 using System.Globalization;
 
@@ -9,12 +9,10 @@ namespace UnityEngine
 	{
 		public Vector3 center, extents;
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-		public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
 		public Vector3 min { get { return center - extents; } set { SetMinMax(value, max); } }
 		public Vector3 max { get { return center + extents; } set { SetMinMax(min, value); } }
 		public void SetMinMax(Vector3 min, Vector3 max) { extents = (max - min) * 0.5f; center = min + extents; }
 		public void Encapsulate(Vector3 point) { SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point)); }
-		public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
 		public bool Contains(Vector3 p) { Vector3 a = min, b = max; return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z; }
 		public bool Intersects(Bounds o) { Vector3 a = min, b = max, c = o.min, d = o.max; return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z; }
 		public Vector3 ClosestPoint(Vector3 p) { return Vector3.Max(min, Vector3.Min(max, p)); }
@@ -45,18 +43,10 @@ namespace UnityEngine
 		public float x, y, width, height;
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 		public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
-		public static Rect zero { get { return new Rect(0f, 0f, 0f, 0f); } }
-		public Vector2 position { get { return new Vector2(x, y); } set { x = value.x; y = value.y; } }
 		public Vector2 size { get { return new Vector2(width, height); } set { width = value.x; height = value.y; } }
 		public Vector2 center { get { return new Vector2(x + width / 2f, y + height / 2f); } set { x = value.x - width / 2f; y = value.y - height / 2f; } }
-		public Vector2 min { get { return new Vector2(xMin, yMin); } }
-		public Vector2 max { get { return new Vector2(xMax, yMax); } }
-		public float xMin { get { return Mathf.Min(x, x + width); } set { float m = xMax; x = value; width = m - x; } }
-		public float yMin { get { return Mathf.Min(y, y + height); } set { float m = yMax; y = value; height = m - y; } }
-		public float xMax { get { return Mathf.Max(x, x + width); } set { width = value - x; } }
-		public float yMax { get { return Mathf.Max(y, y + height); } set { height = value - y; } }
-		public bool Contains(Vector2 p) { return p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax; }
-		public bool Contains(Vector3 p) { return Contains((Vector2)p); }
+		public float xMin { get { return Mathf.Min(x, x + width); } }
+		public float yMin { get { return Mathf.Min(y, y + height); } }
 		public static bool operator ==(Rect a, Rect b) { return a.Equals(b); }
 		public static bool operator !=(Rect a, Rect b) { return !a.Equals(b); }
 		public bool Equals(Rect o) { return x == o.x && y == o.y && width == o.width && height == o.height; }
@@ -73,21 +63,6 @@ namespace UnityEngine
 		public Vector3 direction { get { return dir; } set { dir = value.normalized; } }
 		public Vector3 GetPoint(float distance) { return origin + dir * distance; }
 		public override string ToString() { return "Origin: " + origin + ", Dir: " + dir; }
-	}
-
-	public struct Plane
-	{
-		public Vector3 normal;
-		public float distance;
-		public Plane(Vector3 inNormal, Vector3 inPoint) { normal = inNormal.normalized; distance = -Vector3.Dot(normal, inPoint); }
-		public float GetDistanceToPoint(Vector3 p) { return Vector3.Dot(normal, p) + distance; }
-		public bool Raycast(Ray ray, out float enter)
-		{
-			float vd = Vector3.Dot(ray.direction, normal);
-			if (Mathf.Approximately(vd, 0f)) { enter = 0f; return false; }
-			enter = -(Vector3.Dot(ray.origin, normal) + distance) / vd;
-			return enter > 0f;
-		}
 	}
 
 	[Serializable]
@@ -110,7 +85,6 @@ namespace UnityEngine
 				return l < 0 ? -1 : 8 + l;
 			}
 		}
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 8 ? names[layer] ?? "" : layer - 8 < user.Count && layer >= 8 ? user[layer - 8] : ""; }
 		public static int GetMask(params string[] layerNames)
 		{
 			int mask = 0;

@@ -22,9 +22,7 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.Stop(); }
-		public void StopCoroutine(IEnumerator routine) { foreach (var co in EngineLoop.coroutines.ToArray()) if (co.owner == this && co.Runs(routine)) co.Stop(); }
 		public void StopAllCoroutines() { foreach (var co in EngineLoop.coroutines.ToArray()) if (co.owner == this) co.Stop(); }
 
-		public static void print(object message) { Debug.Log(message); }
 	}
 }

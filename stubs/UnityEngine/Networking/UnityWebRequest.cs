@@ -1,6 +1,6 @@
 // Stand-in for Unity's UnityEngine.Networking (UnityWebRequest, its handlers) and WWWForm: real HTTP through System.Net.Http.HttpClient.
 // SendWebRequest starts the request on the thread pool and returns an operation that a coroutine can yield; it is done when the
-// reply (or the failure) has arrived. Its completed event is raised on the thread that finished the request.
+// reply (or the failure) has arrived.
 using System;
 using System.Collections.Generic;
 using System.Net.Http;
@@ -13,7 +13,6 @@ namespace UnityEngine.Networking
 	public class DownloadHandler : IDisposable
 	{
 		internal byte[] bytes;
-		public byte[] data { get { return bytes; } }
 		public string text { get { return bytes != null ? Encoding.UTF8.GetString(bytes) : null; } }
 		public void Dispose() { }
 	}
@@ -56,10 +55,8 @@ namespace UnityEngine.Networking
 		public DownloadHandler downloadHandler { get; set; }
 		public UploadHandler uploadHandler { get; set; }
 		// Read after the volatile done flag, so a finished request's outcome is seen whole on any thread.
-		public long responseCode { get { return done ? code : 0; } }
 		public string error { get { return done ? fail : null; } }
 		public Result result { get { return done ? outcome : Result.InProgress; } }
-		public bool isDone { get { return done; } }
 
 		public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler)
 		{

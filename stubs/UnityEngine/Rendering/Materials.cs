@@ -17,7 +17,6 @@ namespace UnityEngine
 
 		public bool HasProperty(string name) { return props.ContainsKey(name); }
 		public void SetColor(string name, Color value) { props[name] = value; }
-		public Color GetColor(string name) { return props.TryGetValue(name, out var v) && v is Color c ? c : Color.white; }
 		public void SetTexture(string name, Texture value) { props[name] = value; }
 		public Texture GetTexture(string name) { return props.TryGetValue(name, out var v) ? v as Texture : null; }
 	}
@@ -46,14 +45,10 @@ namespace UnityEngine
 
 	public class RenderTexture : Texture
 	{
-		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
 	}
 
 	// A blank placeholder sprite over a texture region.
 	public sealed class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public Rect rect { get; private set; }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, rect = rect }; }
 	}
 }

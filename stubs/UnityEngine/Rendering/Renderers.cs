@@ -42,8 +42,6 @@ namespace UnityEngine
 	public sealed class LineRenderer : Renderer
 	{
 		Vector3[] points = new Vector3[0];
-		public int positionCount { get { return points.Length; } }
-		public Vector3 GetPosition(int index) { return points[index]; }
 		public void SetPositions(Vector3[] positions) { points = (Vector3[])positions.Clone(); }
 	}
 

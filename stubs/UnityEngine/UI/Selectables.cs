@@ -33,7 +33,6 @@ namespace UnityEngine.UI
 		[Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
 		public ScrollRectEvent onValueChanged = new ScrollRectEvent();
 		public RectTransform content;
-		public Vector2 velocity;
 		Vector2 pos;
 		public Vector2 normalizedPosition { get { return pos; } set { if (pos == value) return; pos = value; onValueChanged.Invoke(pos); } }
 		public float horizontalNormalizedPosition { get { return pos.x; } set { normalizedPosition = new Vector2(value, pos.y); } }
