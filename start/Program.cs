@@ -35,7 +35,7 @@ public static class Start
 	public static void Main(string[] args)
 	{
 		// The game also calls outside web services; here they go to a closed port of this machine.
-		HttpClient.DefaultProxy = new WebProxy("http://127.0.0.1:9") { BypassProxyOnLocal = true };
+		HttpClient.DefaultProxy = new WebProxy("http://localhost:9") { BypassProxyOnLocal = true };
 		Scene();
 		EngineLoop.RunRealtime(args.Length > 0 ? float.Parse(args[0]) : 30f);
 		EngineLoop.Quit();

@@ -20,7 +20,7 @@ public static class LocalServer
 			return;
 		started = true;
 		// The game also calls outside web services; here they go to a closed port of this machine.
-		System.Net.Http.HttpClient.DefaultProxy = new System.Net.WebProxy("http://127.0.0.1:9") { BypassProxyOnLocal = true };
+		System.Net.Http.HttpClient.DefaultProxy = new System.Net.WebProxy("http://localhost:9") { BypassProxyOnLocal = true };
 		new Thread(() => GameServer.Program.Main(new[] { "21623" })) { IsBackground = true }.Start();
 		Thread.Sleep(300);
 	}
