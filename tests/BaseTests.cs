@@ -546,8 +546,6 @@ public class BaseTests
 
 		baza.ColonyHealth.StartRepair();
 		EngineLoop.RunFor(0.1f);
-		Assert.Equal(new[] { Side.First, Side.Second, Side.First }, Sides());
-		EngineLoop.RunFor(1.1f);
 		Assert.Equal(new[] { Side.First, Side.First, Side.First }, Sides());
 		baza.ColonyHealth.StopRepair();
 

@@ -276,8 +276,9 @@ public class BattleTests
 	public void CrewOnThePlayersIslandIsLimitedLivesItsTimeAndAClickSendsItToTheCounter()
 	{
 		Begin(3);
-		var mode = Play(Battle(ModePlay.PvE, 60, false, places: 3));
+		var mode = Play(Battle(ModePlay.PvE, 66, false, places: 3));
 		EngineLoop.RunFor(1.5f);
+		Assert.Equal("1:04", CanvasUtility.Get("CanvasUnscale").GetComponentsInChildren<TextExtended>().Single(x => x.name == "time").text);
 		var first = Crew(Side.First);
 		Assert.Equal(3, first.Count);
 
@@ -344,12 +345,11 @@ public class BattleTests
 	{
 		foreach (var (win, fightsWin, modePlay, precent, crew, attack, defence) in new[]
 		{
-			(0, 0, ModePlay.PvE, 1.4f, 100f, 2, 3), (4, 4, ModePlay.PvE, 1.1f, 100f, 6, 6), (6, 9, ModePlay.PvE, 0.9f, 10f, 11, 5), (7, 9, ModePlay.EvE, 1f, 10f, 11, 5)
+			(0, 0, ModePlay.PvE, 1.4f, 100f, 2, 3), (4, 4, ModePlay.PvE, 1.1f, 100f, 6, 6), (6, 9, ModePlay.PvE, 0.9f, 10f, 12, 7), (7, 9, ModePlay.EvE, 1f, 10f, 12, 7)
 		})
 		{
 			Begin(win);
-			if (win > 5)
-				PlayerPrefs.SetString("CircleComplexy_shun", "{\"attackWins\":5,\"defenceWins\":1}");
+			PlayerPrefs.SetString("CircleComplexy_shun", win > 5 ? "{\"attackWins\":5,\"defenceWins\":1}" : "{\"attackWins\":2,\"defenceWins\":2}");
 			var mode = Battle(modePlay, 60, true, fightsWin);
 			Assert.Equal((precent, crew), (mode.player2.CollectorPeople.PrecentCollectPeople, mode.player2.People.Counter.Amount.Value));
 			Assert.Equal((attack, defence), (data.shipsPlayer2[0].attackSide.currentRank, data.shipsPlayer2[0].defence.currentRank));

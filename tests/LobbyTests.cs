@@ -124,7 +124,7 @@ public class LobbyTests : IDisposable
 		Screen(store, "Curtain", typeof(Animator));
 		Screen(store, "NoInternet", typeof(Animator), typeof(Button));
 		Screen(store, "ProgressUnlockItem", typeof(Battleships.User.ItemUnlock.ProgressUnlockItemSettigs), typeof(Animator));
-		Screen(store, "Review", typeof(ReviewRenderSettings));
+		Screen(store, "Review", typeof(ReviewRenderSettings), typeof(Animator));
 		Screen(store, "NewShip", typeof(NewShipSettings), typeof(Animator));
 		Screen(store, "ChangeNickname", typeof(ChangeNicknameSettings), typeof(Animator));
 		Screen(store, "Attack", typeof(AttackRenderSettings), typeof(Animator));
@@ -219,15 +219,16 @@ public class LobbyTests : IDisposable
 		var (start, store) = Scene();
 		store.achievments.Add(new Gamemaker.AchievmentSystem.AchievmentSimple.AchievmentSimpleData { id = "ach_friend", name = "Friend1", score = 1 });
 		EngineLoop.Frame();
-		var link = new Firebase.DynamicLinks.ReceivedDynamicLink { Url = new Uri("https://play.google.com/store/apps/details?id=com.ZalvoVel.Battleships&friendinvite=" + board[4].ID) };
+		// The inviter is the enemy the server picks: the lobby sorts its first friend's row to the front.
+		var link = new Firebase.DynamicLinks.ReceivedDynamicLink { Url = new Uri("https://play.google.com/store/apps/details?id=com.ZalvoVel.Battleships&friendinvite=" + board[1].ID) };
 		((EventHandler<Firebase.DynamicLinks.ReceivedDynamicLinkEventArgs>)typeof(Firebase.DynamicLinks.DynamicLinks).GetField("DynamicLinkReceived", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
 			(null, new Firebase.DynamicLinks.ReceivedDynamicLinkEventArgs { ReceivedDynamicLink = link });
 		Assert.True(Pump(() => Shown<ReviewRenderSettings>().Any()));
 		var game = StartedGame.Of(start);
 		Assert.Equal((me.ID, "Admiral", me.ID), (game.User.Info.Value.ID, game.User.Info.Value.Name, PlayerPrefs.GetString("IDUser_BattleshipsV2")));
 		Assert.True(Logged("Event LoadGame_InvitedFriend"));
-		Assert.Equal(board[4].ID, game.User.friends.Single().id);
-		Assert.True(Shown<LeaderboardRowSettings>().Single(x => x.namePlayer.text == "Rival4").friendMarker.gameObject.activeSelf);
+		Assert.Equal(board[1].ID, game.User.friends.Single().id);
+		Assert.Single(Shown<LeaderboardRowSettings>(), x => x.namePlayer.text == "Rival1" && x.friendMarker.gameObject.activeSelf);
 		Assert.True(game.Achievments[0].StateData.isCompleted);
 	}
 
@@ -248,7 +249,7 @@ public class LobbyTests : IDisposable
 		Assert.True(Pump(() => Shown<Battleships.User.ItemUnlock.ProgressUnlockItemSettigs>().Any()));
 		var shown = Shown<Battleships.User.ItemUnlock.ProgressUnlockItemSettigs>().Single();
 		Assert.Equal("RootProgreesItemPanel", shown.transform.parent.name);
-		Assert.Equal(("Fort", "2", "40", true), (shown.nameItem.text, shown.counterFights.text, shown.counterScore.text, shown.previewsPlace[0].image.gameObject.activeSelf));
+		Assert.Equal(("Fort", "4", "40", true), (shown.nameItem.text, shown.counterFights.text, shown.counterScore.text, shown.previewsPlace[0].image.gameObject.activeSelf));
 		shown.OnAnimationEvent("opened");
 		EngineLoop.RunFor(2);
 		Assert.Equal(("3", "50", 50 / 80f), (shown.counterFights.text, shown.counterScore.text, shown.progressBar.fill.fillAmount));
@@ -285,7 +286,7 @@ public class LobbyTests : IDisposable
 	}
 
 	[Fact]
-	public void TheLobbyShowsTheBoardTheEnemyAndFriendsChangesTheNicknameAndInvites()
+	public void TheLobbyShowsTheBoardTheEnemyAndFriendsChangesTheNicknameInvitesAndAsksForAReview()
 	{
 		var (me, board) = Board();
 		Call("Player/AddFriend", "userID=" + me.ID + "&friendID=" + board[5].ID);
@@ -312,6 +313,13 @@ public class LobbyTests : IDisposable
 		Assert.Contains("friendinvite=" + me.ID, Uri.UnescapeDataString(Uri.UnescapeDataString(log.Last(x => x.StartsWith("Application.OpenURL")))));
 		start.SendMessage("OnApplicationFocus", true);
 		Assert.True(Pump(() => friends.inviteFriend.gameObject.activeSelf && !friends.processing.gameObject.activeSelf));
+
+		// A yes to the first question, then a no to the second: the first answer stays.
+		var review = Shown<ReviewRenderSettings>().Single();
+		review.open.onClick.Invoke();
+		review.yes.onClick.Invoke();
+		review.no.onClick.Invoke();
+		Assert.Equal((1, 0), (PlayerPrefs.GetInt("Review1"), PlayerPrefs.GetInt("Review2")));
 	}
 
 	[Fact]

@@ -114,9 +114,8 @@ namespace Battleships.Baza
 		/// </summary>
 		public float Capture(Side side, float amount)
 		{	
-			// The overflow is computed before the decrease, so 3 health hit by 5 gives -2, a
-			// negative value.
-			float remain = Health.Amount.Value - amount;
+			// The overflow is computed before the decrease, so 3 health hit by 5 gives 2.
+			float remain = amount - Health.Amount.Value;
 			Health.Decrease(amount);
 			
 			if(Health.Amount.Value > Health.Min.Value) return 0;

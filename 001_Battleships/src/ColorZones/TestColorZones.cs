@@ -20,10 +20,8 @@ namespace Battleships.ColorZones
 			colorZones = new ColorZones(settings);
 			colorZones.Create();
 
-            // ConvertAll returns a new list that is discarded here, so ColorZones' side lists are
-            // left as they were.
-            shipSide1.ToList().ConvertAll(x => x.GetComponent<Transform>());
-            shipSide2.ToList().ConvertAll(x => x.GetComponent<Transform>());
+            colorZones.sideShip1 = shipSide1.ToList().ConvertAll(x => x.GetComponent<Transform>());
+            colorZones.sideShip2 = shipSide2.ToList().ConvertAll(x => x.GetComponent<Transform>());
             StartCoroutine(colorZones.CalcZoneElementsAsync());
         }
 

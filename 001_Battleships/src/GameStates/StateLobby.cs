@@ -589,9 +589,8 @@ namespace GameStates
 					{
 						sortFriends.Remove(userWithFriend);
 						int posForPaste = 0;
-						// When i is past the end of the list, the row goes to index 0 instead of i
-						// + 1.
-						if (i <= sortFriends.Count)
+						// When i + 1 is past the end of the list, the row goes to index 0.
+						if (i < sortFriends.Count)
 						{
 							posForPaste = 1 + i;
 						}

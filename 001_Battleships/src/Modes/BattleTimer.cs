@@ -138,11 +138,11 @@ namespace Battleships.Modes
         {
             if (timeSec < 0) return;
             // DateTime is used only to split seconds into minutes and seconds; e.g. 75.4 gives
-            // "1:15". Seconds are not zero-padded, so 65 shows "1:5".
+            // "1:15" and 65 gives "1:05".
             var t = new System.DateTime(1).AddSeconds(timeSec);
             if (t.Minute != 0)
             {
-                labelTime.AddValue(string.Format("{0}:{1}", t.Minute, t.Second));
+                labelTime.AddValue(string.Format("{0}:{1:00}", t.Minute, t.Second));
             }
             else
             {

@@ -151,8 +151,8 @@ namespace Battleships.Modes
     }
 
     /// <summary>
-    /// Screen shared by both questions. Listeners are added on every Open call and never removed
-    /// here, so repeated Opens stack them.
+    /// Screen shared by both questions. The second question clears the first one's yes/no
+    /// listeners before adding its own.
     /// </summary>
     public class ReviewRender
     {
@@ -194,6 +194,8 @@ namespace Battleships.Modes
         {
             settings.text.AddValue("Review.Quest2", true);
             animator.SetTrigger("Open");
+            settings.yes.onClick.RemoveAllListeners();
+            settings.no.onClick.RemoveAllListeners();
             settings.yes.onClick.AddListener(() => { onVoiceGame?.Invoke(true); });
             settings.no.onClick.AddListener(() => { onVoiceGame?.Invoke(false); });
             settings.alredy.onClick.AddListener(() => { onAlredyVoice?.Invoke();  });

@@ -160,12 +160,11 @@ namespace Battleships.UpgraderShips
         public void EqualShips(List<CommanderData.GroupUnitInfo.Unit> unitsP1,
             List<CommanderData.GroupUnitInfo.Unit> unitsP2, int complexy)
         {
-            // Difficulty is shifted up by one and kept within 1..6, since the dictionary keys are
-            // 1..7. For example, 0 becomes 1, which gives -5, and 9 becomes 6, which gives 3; key
-            // 7 is never reached.
+            // Difficulty is shifted up by one and kept within 1..7, the dictionary keys. For
+            // example, 0 becomes 1, which gives -5, and 9 becomes 7, which gives 6.
             complexy++;
             if (complexy < 1) complexy = 1;
-            if (complexy >= complexyShips.Count) complexy = complexyShips.Count - 1;
+            if (complexy >= complexyShips.Count) complexy = complexyShips.Count;
 
             complexy = complexyShips[complexy];
 

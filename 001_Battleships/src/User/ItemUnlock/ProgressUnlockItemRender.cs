@@ -85,9 +85,9 @@ namespace Battleships.User.ItemUnlock
 
             settings.nameItem.AddValue(newData.nameItem);
 
-            // Score still needed after this fight, floored at 1 so the fights counter shows at
+            // Score still needed before this fight, floored at 1 so the fights counter shows at
             // least one fight.
-            var counter = newData.unlockScore - currentExp - fightScore;
+            var counter = newData.unlockScore - currentExp + fightScore;
             if (counter <= 0)
             {
                 counter = 1;
