@@ -219,15 +219,17 @@ public class LobbyTests : IDisposable
 		var (start, store) = Scene();
 		store.achievments.Add(new Gamemaker.AchievmentSystem.AchievmentSimple.AchievmentSimpleData { id = "ach_friend", name = "Friend1", score = 1 });
 		EngineLoop.Frame();
-		// The inviter is the enemy the server picks: the lobby sorts its first friend's row to the front.
-		var link = new Firebase.DynamicLinks.ReceivedDynamicLink { Url = new Uri("https://play.google.com/store/apps/details?id=com.ZalvoVel.Battleships&friendinvite=" + board[1].ID) };
+		// The enemy the server picks is already a friend, the inviter follows him: the lobby sorts the
+		// enemy's row to the front and adds a row for the inviter after it.
+		Call("Player/AddFriend", "userID=" + me.ID + "&friendID=" + board[1].ID);
+		var link = new Firebase.DynamicLinks.ReceivedDynamicLink { Url = new Uri("https://play.google.com/store/apps/details?id=com.ZalvoVel.Battleships&friendinvite=" + board[5].ID) };
 		((EventHandler<Firebase.DynamicLinks.ReceivedDynamicLinkEventArgs>)typeof(Firebase.DynamicLinks.DynamicLinks).GetField("DynamicLinkReceived", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null))
 			(null, new Firebase.DynamicLinks.ReceivedDynamicLinkEventArgs { ReceivedDynamicLink = link });
 		Assert.True(Pump(() => Shown<ReviewRenderSettings>().Any()));
 		var game = StartedGame.Of(start);
 		Assert.Equal((me.ID, "Admiral", me.ID), (game.User.Info.Value.ID, game.User.Info.Value.Name, PlayerPrefs.GetString("IDUser_BattleshipsV2")));
 		Assert.True(Logged("Event LoadGame_InvitedFriend"));
-		Assert.Equal(board[1].ID, game.User.friends.Single().id);
+		Assert.Equal(new[] { board[1].ID, board[5].ID }, game.User.friends.Select(x => x.id));
 		Assert.Single(Shown<LeaderboardRowSettings>(), x => x.namePlayer.text == "Rival1" && x.friendMarker.gameObject.activeSelf);
 		Assert.True(game.Achievments[0].StateData.isCompleted);
 	}

@@ -580,7 +580,7 @@ namespace GameStates
 			{
 				// Friends found at that position move to index i + 1, just after the first entry.
 				// Friends not found are inserted as new rows copied from rowDefultUser, so that
-				// row must exist.
+				// row must exist; at i + 1, or at the end when that is past it.
 				int i = 0;
 				while (i < friendsData.Count)
 				{
@@ -599,7 +599,7 @@ namespace GameStates
 					else
 					{
 						Battleships.Modes.LeaderboardRender.Row newBot = new Battleships.Modes.LeaderboardRender.Row { namePlayer = friendsData[i].name, position = 0, score = rowDefultUser.score, idUser = rowDefultUser.idUser };
-						sortFriends.Insert(1 + i, newBot);
+						sortFriends.Insert(System.Math.Min(1 + i, sortFriends.Count), newBot);
 					}
 					i++;
 				}
