@@ -470,7 +470,7 @@ namespace Battleships.Baza
         public void HideButtonAdvertisement()
         {
             lockedAdsChest.Unlock(false);
-            lockedAdsChest.RunTimer(playerInfo.Stats.FightsWin,
+            lockedAdsChest.RunTimer(playerInfo.Stats?.FightsWin ?? 0,
                         PlayerPrefs.GetInt("countUnlocksItemFromLastFight", 0),
                         playerInfo.Payments > 0);
 
