@@ -40,6 +40,7 @@ namespace Battleships.Baza
 	
 		private System.IDisposable flyStraight;
 		private System.IDisposable behaviour;
+		private System.IDisposable cancelWhirl;
 	
 		public void Start()
 		{
@@ -62,6 +63,7 @@ namespace Battleships.Baza
 		{
 			flyStraight?.Dispose();
 			behaviour?.Dispose();
+			cancelWhirl?.Dispose();
 		}
 	
 		public IEnumerator Behaviour()
@@ -78,7 +80,7 @@ namespace Battleships.Baza
 					// Picks left or right at random as the target direction, in the bird's local
 					// space.
 					rotate.To = UnityEngine.Random.Range(0, 2) > 0 ? Vector3.left : -Vector3.left;
-					System.IDisposable cancelWhirl = Observable.FromMicroCoroutine(FlyWhirl).Subscribe();
+					cancelWhirl = Observable.FromMicroCoroutine(FlyWhirl).Subscribe();
 				
 					Task.Wait pause = new Task.Wait(UnityEngine.Random.Range(data.intervalMinRotate, data.intervalMaxRotate));
 					while(pause.Waiting())
