@@ -72,7 +72,7 @@ namespace Battleships.Baza
             var renderSettings = gameObject.GetComponentsInChildren<BuildingRenderSettings>(true).ToList();
             // Ten raiders are pooled per attacking side. When all are busy, Damage captures the
             // building instantly.
-            if (isDisaster)
+            if (isDisaster && renderSettings.Count > 0)
 			{
                 for (int i = 0; i < 10; i++)
                 {
@@ -297,6 +297,14 @@ namespace Battleships.Baza
 			var render = new BuildingRender(settings, data.side);
 			var building = new Building(render, data.side, buildingSettings, numPlace);
 			buildings.Add(building);
+			building.Team.Side.Subscribe((s) =>
+			{
+				onChangedSideBuilding?.Invoke(building.NumPlace);
+				if (!buildings.Exists(t => t.Team.Side.Value == MyTeam.Side.Value))
+				{
+					MyTeam.Side.SetValueAndForceNotify(s);
+				}
+			});
 			building.Activate();
 		}
 
