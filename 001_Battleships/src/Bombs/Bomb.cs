@@ -139,8 +139,9 @@ namespace Battleships.Bombs
                     Ray ray = new Ray(pos, newDir);
                     // The raycast is unbounded, and obstacleImpact keeps its old value when
                     // nothing is hit.
-                    if (Physics.Raycast(ray, out hitInfo))
+                    if (Physics.Raycast(ray, out RaycastHit newHit))
                     {
+                        hitInfo = newHit;
                         obstacleImpact = hitInfo.collider.gameObject.GetComponent<ReceiveImpact>();
                     }
                     // Sets the detonation distance to the flown distance plus the distance to the
