@@ -98,7 +98,7 @@ namespace Battleships.Camera
             {
                 moveTweener.Complete();
             }
-            transform.Translate(cam.transform.position + offset, Space.World);
+            transform.Translate(offset, Space.World);
         }
         public void SetOffsetWorldSpace(Vector3 offset)
         {
