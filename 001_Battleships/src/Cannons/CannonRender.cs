@@ -95,7 +95,7 @@ namespace Battleships.Cannons
             {
                 settings.cannonModels.ForEach((x) => x.go.SetActive(false));
                 newModel = settings.cannonModels.FirstOrDefault((x) => x.id == id)?.go.gameObject;
-                newModel.SetActive(true);
+                newModel?.SetActive(true);
             }
             if (newModel != null)
             {
