@@ -14,6 +14,7 @@ namespace Battleships.Cannons
         protected CannonballData data;
         protected CannonballRender render;
         private TaskManager.Task moveTask = null;
+        private float powerForce;
 
         public int IDSource { get; private set; }
 
@@ -61,6 +62,7 @@ namespace Battleships.Cannons
             
             render.SetState(pos, directionPoint);
             render.Show();
+            powerForce = startPowerForce;
 
             if(moveTask == null)
                 moveTask = new TaskManager.Task(Move(startPowerForce), true);
@@ -105,7 +107,7 @@ namespace Battleships.Cannons
 
                     // Only the first ray that hits a ReceiveImpact locks the target. Later frames
                     // just fly until the distance flown reaches it.
-                    if (obstacleImpact == null && Physics.Raycast(ray,out hitInfo))
+                    if (obstacleImpact == null && Physics.Raycast(ray,out hitInfo, newDir.magnitude * 1.4f))
                     {
                         obstacleImpact = hitInfo.collider.gameObject.GetComponent<ReceiveImpact>();
                         if (obstacleImpact)
@@ -134,6 +136,7 @@ namespace Battleships.Cannons
                         render.Hide();
                         moveTask?.Pause();
                         yield return null;
+                        startPowerForce = powerForce;
                         pos = render.Transform.position;
                         dir = render.Transform.forward;
                         timeLastRaycast = 10f;
@@ -155,6 +158,7 @@ namespace Battleships.Cannons
                         render.Hide();
                         moveTask?.Pause();
                         yield return null;
+                        startPowerForce = powerForce;
                         pos = render.Transform.position;
                         dir = render.Transform.forward;
                         timeLastRaycast = 10f;
