@@ -77,6 +77,8 @@ namespace Battleships.Cannons
             {
                 view.Activate(parts, enemyPass);
                 commander.Unpause();
+                if (reloading != null && !cannon.IsCharged)
+                    reloading.Unpause();
             }
 
         }
@@ -114,7 +116,7 @@ namespace Battleships.Cannons
                         if (sortsNeerEnemies.First().Transform != null)
                         {
                             aiming = new TaskManager.Task(Aiming(sortsNeerEnemies.First().Transform));
-                            aiming.Finished += (manual) => Fire();
+                            aiming.Finished += (manual) => { if (!manual) Fire(); };
                             yield return aiming.WaitFinished();
                         }
                     }
