@@ -102,7 +102,7 @@ namespace Battleships.Cannons
                         {
                             var sortsNeerEnemies = NearingAngleEnemy(view.PartObjects);
 
-                            if (sortsNeerEnemies.First().Transform != null)
+                            if (sortsNeerEnemies.Count > 0)
                             {
                                 target = sortsNeerEnemies.First();
                                 // Starting to track a target cancels any swing back to the rest
@@ -111,7 +111,7 @@ namespace Battleships.Cannons
                                 resetDirecton = null;
                                 aiming?.Stop();
                                 aiming = new TaskManager.Task(Aiming(target.Transform));
-                                aiming.Finished += (manual) => CanFire();
+                                aiming.Finished += (manual) => { if (!manual) CanFire(); };
                             }
 
                         }
@@ -199,6 +199,8 @@ namespace Battleships.Cannons
                 var targetPos = target.position;
                 targetPos.y = tower.render.Transform.position.y;
                 dirTarget = (targetPos - tower.render.Transform.position).normalized;
+                if (Mathf.Abs(Vector3.Angle(dirTarget, dirCannon)) <= data.accuracyAimingDegree)
+                    CanFire();
             }
         }
         #endregion
