@@ -84,6 +84,7 @@ namespace Battleships.Cannons
                 // Every hit on the Default layer up to maxDistanceFly is checked, and the first
                 // with a ReceiveImpact is used.
                 var obstacles = Physics.RaycastAll(ray, data.maxDistanceFly, LayerMask.GetMask("Default"));
+                Array.Sort(obstacles, (a, b) => a.distance.CompareTo(b.distance));
                 if (obstacles.Length > 0)
                 {
                     foreach (var item in obstacles)
