@@ -227,9 +227,15 @@ namespace Battleships.ColorZones
                     if (distance < radius01)
                     {
                       
-                        // Row-major index: row * sizeX + column. The (int) cast truncates toward
-                        // zero, so negative coordinates do not round down.
-                        int index = ((int)rectZone01.y + i) * settings.sizeX + ((int)rectZone01.x + j);
+                        // Row-major index: row * sizeX + column. FloorToInt rounds negative
+                        // coordinates down, and cells off the map are skipped.
+                        int row = Mathf.FloorToInt(rectZone01.y) + i;
+                        int col = Mathf.FloorToInt(rectZone01.x) + j;
+                        if (row < 0 || row >= settings.sizeY || col < 0 || col >= settings.sizeX)
+                        {
+                            continue;
+                        }
+                        int index = row * settings.sizeX + col;
                         pixelsR.Add(index);
                     }
                 }
