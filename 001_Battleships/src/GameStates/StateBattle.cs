@@ -191,6 +191,8 @@ namespace GameStates
             {
                 yield return new UpgraderShips.PreBattleAttackShips(this.Game, Fight, 2.5f,1.2f).Activate().WaitFinished();
             }
+            Fight.Player1.AttackShips = Fight.Player1.AttackShips.ConvertAll(x => x.ToLower());
+            Fight.Player2.AttackShips = Fight.Player2.AttackShips.ConvertAll(x => x.ToLower());
             // Every ship the enemy attacks with must exist in its fleet list, otherwise the
             // FindAll below would drop it; missing ones are added with empty slots and no unlock
             // cost.
