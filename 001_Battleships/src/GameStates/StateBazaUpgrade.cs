@@ -25,6 +25,7 @@ namespace GameStates
         private DownmenuRender downMenuRender;
         private Task tutorial;
         private bool onceClick;
+        private UnityEngine.Events.UnityAction<bool> muteListener;
 
         public StateBazaUpgrade(Game Game, TopMenuRender topMenuResource,
             DownmenuRender downMenuRender, ScrollerScreens scroller, Action loaded) : base(Game)
@@ -65,8 +66,11 @@ namespace GameStates
             this.bazaUpgrade?.Deactivate();
             this.bazaUpgrade?.Destroy();
             this.bazaUpgrade = null;
-            this.scroller = null;
-            this.downMenuRender = null;
+            if (this.muteListener != null)
+            {
+                this.downMenuRender.OpenBaza.onValueChanged.RemoveListener(this.muteListener);
+                this.muteListener = null;
+            }
 
             // Stopping the loader last lets the cleanup above run even if loading is still in
             // progress.
@@ -116,10 +120,11 @@ namespace GameStates
                     new Battleships.Baza.Baza(bazaStructure.GetComponent<Battleships.Baza.BazaUpgradeRenderSettings>().modelBaza,
                         this.Game.Store.bazaData, bazaSpawnData), this.Game.Store.bazaUpgradeData,this.Game.User.Info.Value);
 
-                this.downMenuRender.OpenBaza.onValueChanged.AddListener((isOpen)=>
+                this.muteListener = (isOpen)=>
                 {
                     this.bazaUpgrade.Mute(isOpen);
-                });
+                };
+                this.downMenuRender.OpenBaza.onValueChanged.AddListener(this.muteListener);
 
             }
 
@@ -271,7 +276,7 @@ namespace GameStates
                     this.Game.Advertisement.Load("UpgradeBaza", "REWARD");
                 }
 
-                if (this.Game.User.Info.Value.Stats.FightsWin > 2 && this.Game.Advertisement.IsCanShow("REWARD") &&
+                if (this.bazaUpgrade != null && this.Game.User.Info.Value.Stats.FightsWin > 2 && this.Game.Advertisement.IsCanShow("REWARD") &&
                     this.Game.RewardVideo != null && !this.Game.RewardVideo.IsRewardShow)
                 {
                     this.ShowButtonAds();
