@@ -240,13 +240,13 @@ namespace GameStates
             }
 
             // If the player is not in the loaded window, a row is appended one past the last row.
-            // With an empty list, renders.Last() throws.
+            // With an empty list, the row takes the first position after the window start.
             if (render2 == null)
             {
                 render2 = new LeaderboardRender.Row
                 {
                     namePlayer = Game.User.Info.Value.Name,
-                    position = renders.Last().position + 1,
+                    position = pos + renders.Count + 1,
                     score = Game.User.Info.Value.Experience,
                 };
                 renders.Add(render2);
