@@ -194,6 +194,13 @@ namespace GameStates
                                 userData = x;
                                 userData.id = r;
                             }
+                        }).OnError(e =>
+                        {
+                            Game.LoadForm.ShowMessage(
+                                Localization.instance.Get("NoInternet"));
+                            Logger.Log.Info("Error social link for the user");
+                            loading?.Stop();
+                            loading = new Task(LoadUserData());
                         }).Run();
                     else
                         userData = x;
