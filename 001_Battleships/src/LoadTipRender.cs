@@ -51,9 +51,9 @@ namespace Battleships
 
 
 
-			// A missing image key makes FirstOrDefault return null, and reading .image then
-			// throws.
-			var findImage = store.images.FirstOrDefault(x => x.key == tip.keyImageTip).image;
+			// A missing image key makes FirstOrDefault return null, and the picture is then
+			// left without a sprite.
+			var findImage = store.images.FirstOrDefault(x => x.key == tip.keyImageTip)?.image;
 			settings.picture.sprite = findImage;
 			
 			settings.text.AddValue(tip.keyTextTip, true);
