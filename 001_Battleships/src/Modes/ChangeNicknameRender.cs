@@ -35,8 +35,8 @@ namespace Battleships.Modes
 	    }
 
 		/// <summary>
-		/// Each call adds another confirm and value-changed listener without removing earlier ones,
-		/// so a second Open fires onConfirm once per past Open.
+		/// Each call replaces the confirm and value-changed listeners added by earlier calls,
+		/// so only the latest onConfirm fires.
 		/// </summary>
 		public void Open(string oldNickname, Action<string> onConfirm)
 	    {
@@ -48,6 +48,8 @@ namespace Battleships.Modes
 		    
 		    animator.SetTrigger("Open");
 		   
+		    settings.confirm.onClick.RemoveAllListeners();
+		    settings.input.onValueChanged.RemoveAllListeners();
 		    // Spaces are trimmed again here so the callback receives the same text the field
 		    // shows, even if it was typed after the last value change.
 		    settings.confirm.onClick.AddListener(()=>
