@@ -293,6 +293,7 @@ namespace Battleships.Modes
 		    render1.position.AddValue("");
 		    render1.friendMarker.gameObject.SetActive(false);
 		    menu1.GetComponent<Transform>().localScale = Vector3.one;
+		    RowsRender.Add(render1);
 	    }
 	    
 	    
@@ -327,7 +328,7 @@ namespace Battleships.Modes
 				    
 				    if (oneHundred != 0)
 					    countZero = oneHundred.ToString("000");
-				    return string.Format(first,score/1000000,oneThousand,countZero );
+				    return string.Format(first,score/1000000,oneThousand.ToString("000"),countZero );
 			    }
 		    }
 	    }
