@@ -77,7 +77,7 @@ namespace Battleships.Modes
 
         public void Hide()
         {
-            settings.gameObject.SetActive(true);
+            settings.gameObject.SetActive(false);
         }
 
         /// <summary>
