@@ -121,7 +121,7 @@ namespace Battleships.Modes
 
         public void Hide()
         {
-            settings.gameObject.SetActive(true);
+            settings.gameObject.SetActive(false);
         }
 
         public void SetSiblingIndex(int index = 50)
