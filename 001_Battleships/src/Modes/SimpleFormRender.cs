@@ -62,7 +62,7 @@ namespace Battleships.Modes
 
         public void Hide()
         {
-            anim.gameObject.SetActive(true);
+            anim.gameObject.SetActive(false);
         }
 
         public void SetSiblingIndex(int index = 50)
