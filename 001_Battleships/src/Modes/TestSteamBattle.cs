@@ -80,6 +80,7 @@ namespace Battleships.Modes
 
             data.player1 = sessionData.player1;
             data.player2 = sessionData.player2;
+            sessionData = data;
 
             // Update drives the controller only once loading has succeeded.
             controller = new StateBaseController();
