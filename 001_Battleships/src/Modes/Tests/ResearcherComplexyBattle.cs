@@ -327,10 +327,10 @@ namespace Battleships.Modes.Tests
                     this.report.maxTimeFight = usedTime;
                 }
 
-                // Ends after the last fight without collecting again; Report is not called from
-                // here.
+                // Ends after the last fight without collecting again, logging the report first.
                 if (test.iteration <= 0)
                 {
+                    Report();
                     yield break;
                 }
 
