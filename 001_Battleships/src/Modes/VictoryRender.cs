@@ -91,6 +91,7 @@ namespace Battleships.Modes
             {
                 close = Helpers.Timer.In(settings.closeDurationSec, () =>
                 {
+                    close = null;
                     onFinish?.Invoke();
                 });
             }
