@@ -40,8 +40,9 @@ namespace Battleships.Ships
             IsDrag     = false;
             // The position is restored both before and after OnPosDrop, so a handler that moves
             // the object still leaves it at its start position.
+            Vector3 dropPos = tr.position;
             tr.position = pos;
-            OnPosDrop?.Invoke(tr.position);
+            OnPosDrop?.Invoke(dropPos);
             tr.position = pos; 
         }
     }
