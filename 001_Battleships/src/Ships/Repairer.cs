@@ -141,9 +141,9 @@ namespace Battleships.Ships
                 }
 
                 // One cycle lasts about one second: with interval 0.25 there are 4 heals before
-                // the list is rebuilt. An interval above 2 rounds to 0 passes, so nothing is
-                // healed.
-                for (int i = 0; i < Mathf.RoundToInt(1 / data.interval); i++)
+                // the list is rebuilt. An interval of 2 or more still gives one pass, so that
+                // cycle lasts one interval.
+                for (int i = 0; i < Mathf.Max(1, Mathf.RoundToInt(1 / data.interval)); i++)
                 {
                     RepairTarget.ForEach(x =>
                     {
