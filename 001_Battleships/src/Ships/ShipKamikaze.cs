@@ -287,8 +287,9 @@ namespace Battleships.Ships {
                 render.Reset();
                 render.Spawn(() =>
                 {
-                    // No check for death during spawn: a boat killed mid-spawn still gets set to
-                    // Life and its captain started.
+                    // A boat killed mid-spawn stays dead and its captain is not started.
+                    if (state != State.Spawn)
+                        return;
                     state = State.Life;
                     capitan.Activate(Side);
                 });
