@@ -229,6 +229,7 @@ namespace Battleships.Ships {
                 render.Reset();
                 masterTowers.Activate(Side);
                 render.Spawn(() => {
+                                 if (this.state != State.Spawn) return;
                                  this.state = State.Life;
 
                                  this.capitan.Activate(Side, false);

@@ -207,7 +207,9 @@ namespace Battleships.Ships {
                 Health.Amount.Value = this.data.healthData.startAmount;
                 render.Reset();
                 render.Spawn(() => {
+                                 if (this.state != State.Spawn) return;
                                  this.state = State.Life;
+                                 if (!this.IsActive) return;
                                  this.capitan.Activate(Side);
                                  this.captureColony.Activate();
                              });

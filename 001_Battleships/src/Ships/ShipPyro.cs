@@ -203,6 +203,7 @@ namespace Battleships.Ships {
                 
                 render.Reset();
                 render.Spawn(() => {
+                                 if (this.state != State.Spawn) return;
                                  this.state = State.Life;
                                  // The second flag is false only when Kind is exactly "pyro", so
                                  // this kind gets the other captain mode.
