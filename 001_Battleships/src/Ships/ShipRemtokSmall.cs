@@ -290,6 +290,7 @@ namespace Battleships.Ships
                 render.Reset();
                 render.Spawn(() =>
                 {
+                    if (state != State.Spawn) return;
                     state = State.Life;
                     capitan.Activate(Side, Transform.position);
                     repairer.Activate(Side);
