@@ -106,9 +106,8 @@ namespace Battleships.Ships
 
 		public bool TheObstacleBlockMyForwardWay(System.Object entity)
 		{
-			// Unlike Calc, this adds the ship position to the offset before casting, so the
-			// direction passed to ContactObstacle differs.
-			Vector3 _dir = Transform.position + (TargetDirection.normalized * (data.sizeZBody * data.contactObstacle));
+			// Like Calc, this passes the offset from the ship as the direction to ContactObstacle.
+			Vector3 _dir = TargetDirection.normalized * (data.sizeZBody * data.contactObstacle);
 			// Compares by reference with the collider returned, so entity must be that collider.
 			return (entity == ContactObstacle(_dir));
 		}
