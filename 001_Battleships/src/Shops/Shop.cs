@@ -128,6 +128,7 @@ namespace Battleships.Shops
                             {
                                 game.Server.LoadDalyDealsBox(game.User.Info.Value.ID, s.ID).OnError(er =>
                                 {
+                                    this.render.FailBuyProduct();
 
                                 }).OnOk(reward =>
                                 {
