@@ -159,7 +159,7 @@ namespace Battleships.Shops
             settings?.textNextDeals.AddValue(Mathf.Max(0, 24 - DateTime.Now.Hour - 1).ToString(), (60 - DateTime.Now.Minute).ToString());
             (this.products)?.ForEach((x) =>
             {
-                if (!products.Exists((i) => i.IDview == x.ID))
+                if (!products.Exists((i) => i.IDview == x.IDview))
                 {
                     var re = items.FirstOrDefault((item) => item.ID == x.IDview);
                     items.Remove(re);
@@ -170,9 +170,7 @@ namespace Battleships.Shops
 
             products.ForEach((x) =>
             {
-                // Compares render ID (template id) against product ID, so when they differ a
-                // product may be instantiated again on later calls.
-                if (!items.Exists(i => i.ID == x.ID))
+                if (!items.Exists(i => i.ID == x.IDview))
                 {
                     var res = settings.items.FirstOrDefault(i => i.id == x.IDview);
                     if (res == null)
