@@ -69,13 +69,18 @@ namespace Battleships.UpgraderShips
         }
 
         /// <summary>
-        /// A win raises every counter for all three tracked kinds.
+        /// A win raises every counter for the three tracked kinds and for any other kind that
+        /// already has a record.
         /// </summary>
         public void SaveWin()
         {
             Save("shun");
             Save("frig");
             Save("kamikaze");
+            foreach (var kind in new[] { "pyro", "occupier", "linkor", "remtoksmall" })
+            {
+                if (PlayerPrefs.HasKey("CircleComplexy_" + kind)) Save(kind);
+            }
         }
 
         private void Save(string kindShip)
