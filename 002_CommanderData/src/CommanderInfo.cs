@@ -58,10 +58,14 @@ namespace CommanderData
             {
                 return JsonConvert.SerializeObject(this.Baza);
             }
-            // No empty check here, unlike the other *Json setters: a null or empty value goes
-            // straight to the deserializer.
+            // As in the other *Json setters, an empty stored value yields a new base rather than null.
             set
             {
+                if (string.IsNullOrEmpty(value))
+                {
+                    this.Baza = new BazaInfo();
+                    return;
+                }
                 this.Baza = JsonConvert.DeserializeObject<BazaInfo>(value);
             }
         }
