@@ -142,6 +142,10 @@ namespace CommanderData
             {
                 slot.countDetails--;
             }
+            else if(slot.currentRank == 0)
+            {
+                return false;
+            }
             else
             {
                 // With no parts in the current rank, it drops one rank and leaves that rank one
