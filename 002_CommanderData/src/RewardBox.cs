@@ -158,7 +158,7 @@ namespace CommanderData
             };
             // Every roll below comes from this one generator, so all counts and part picks in a
             // box share a single sequence.
-            Random rand = new Random(DateTime.Now.Second);
+            Random rand = new Random(Guid.NewGuid().GetHashCode());
             switch (type)
             {
                 case 0:
