@@ -23,17 +23,18 @@ namespace EffectSystem
         void OnEnable()
         {
             var canvasFinded = GameObject.Find(nameCanvas);
-            if (canvasFinded != null)
+            if (canvasFinded == null)
             {
-                canvas = canvasFinded.GetComponent<Canvas>();
+                canvas = null;
+                return;
             }
+            canvas = canvasFinded.GetComponent<Canvas>();
 
             ui = Instantiate(prefabUI);
             uiRect = ui.GetComponent<RectTransform>();
             if (!string.IsNullOrEmpty(nameAnchor))
             {
-                // Assumes the canvas was found; a missing nameCanvas makes canvasFinded null and
-                // this line throws.
+                // The canvas was found above, so canvasFinded is not null here.
                 var anchor = canvasFinded.GetComponent<RectTransform>().Find(nameAnchor);
                 ui.GetComponent<RectTransform>().SetParent(anchor);
             }
