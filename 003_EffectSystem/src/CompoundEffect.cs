@@ -77,9 +77,12 @@ namespace EffectSystem
 
         public override void Destroy()
         {
-            // Removes the notificator component from the parent, so other effects attached to the
-            // same parent lose their destroy callback too.
-            GameObject.Destroy(parentDestroyNotificator);
+            // Unsubscribes from the parent's shared notificator, leaving other effects attached to
+            // the same parent with their destroy callback.
+            if (parentDestroyNotificator != null)
+            {
+                parentDestroyNotificator.onDestroy -= OnParentDestroy;
+            }
 
             foreach (var item in Effects)
             {
@@ -102,8 +105,11 @@ namespace EffectSystem
 
             if (settings.lifeTime > 0f)
             {
-                // Replaces releaseTimer without disposing the old one, so executing again before
-                // release leaves the earlier timer running.
+                // Disposes any earlier timer before replacing releaseTimer.
+                if (releaseTimer != null)
+                {
+                    releaseTimer.Dispose();
+                }
                 releaseTimer = Observable.Timer(TimeSpan.FromSeconds(settings.lifeTime)).Subscribe(_ =>
                 {
                     Release();
@@ -123,6 +129,10 @@ namespace EffectSystem
 
             if (settings.lifeTime > 0f)
             {
+                if (releaseTimer != null)
+                {
+                    releaseTimer.Dispose();
+                }
                 releaseTimer = Observable.Timer(TimeSpan.FromSeconds(settings.lifeTime)).Subscribe(_ =>
                 {
                     Release();
@@ -140,6 +150,10 @@ namespace EffectSystem
 
             if (settings.lifeTime > 0f)
             {
+                if (releaseTimer != null)
+                {
+                    releaseTimer.Dispose();
+                }
                 releaseTimer = Observable.Timer(TimeSpan.FromSeconds(settings.lifeTime)).Subscribe(_ =>
                 {
                     Release();
@@ -164,6 +178,10 @@ namespace EffectSystem
 
             if (settings.lifeTime > 0f)
             {
+                if (releaseTimer != null)
+                {
+                    releaseTimer.Dispose();
+                }
                 releaseTimer = Observable.Timer(TimeSpan.FromSeconds(settings.lifeTime)).Subscribe(_ =>
                 {
                     Release();
