@@ -14,6 +14,7 @@ namespace EffectSystem
         
         protected DestroyNotificator parentDestroyNotificator;
         private Animation anim;
+        private float pausedSpeed = 1f;
 
         /// <summary>
         /// The delay applies only once per cycle: the timer calls back into Execute with this set,
@@ -140,6 +141,12 @@ namespace EffectSystem
 
             if (anim != null)
             {
+                // A clip stopped while paused gets its speed back for the next Execute.
+                AnimationState state = anim[settings.nameAnimation];
+                if (state != null && state.speed == 0f)
+                {
+                    state.speed = pausedSpeed;
+                }
                 // Stops only the named clip; other clips on the same Animation keep playing.
                 anim.Stop(settings.nameAnimation);
             }
@@ -196,9 +203,16 @@ namespace EffectSystem
         {
             if (anim != null)
             {
-                // Stop rewinds instead of freezing, so Resume restarts from the start of the
-                // default clip, not the named one.
-                anim.Stop();
+                // Freezes the named clip in place; Resume continues it from the same frame.
+                AnimationState state = anim[settings.nameAnimation];
+                if (state != null)
+                {
+                    if (state.speed != 0f)
+                    {
+                        pausedSpeed = state.speed;
+                    }
+                    state.speed = 0f;
+                }
             }
             base.Pause();
         }
@@ -207,7 +221,11 @@ namespace EffectSystem
         {
             if (anim != null)
             {
-                anim.Play();
+                AnimationState state = anim[settings.nameAnimation];
+                if (state != null)
+                {
+                    state.speed = pausedSpeed;
+                }
             }
             
             base.Resume();
