@@ -55,13 +55,13 @@ namespace EffectSystem
 
         public override void Execute(Vector3 pos, Quaternion rot)
         {
-            // The first call with a delay only arms a timer that calls the parameterless Execute;
+            // The first call with a delay only arms a timer that calls Execute again;
             // the flag makes that second call play instead of re-arming.
             if (settings.delay > 0 && !delayCompleted)
             {
-                // The delayed replay uses Execute(), so the pos and rot passed here are not used
+                // The delayed replay passes pos and rot on, so they are still used
                 // when a delay is set.
-                executeTimer = Observable.Timer(TimeSpan.FromSeconds(settings.delay)).Subscribe(x => { Execute(); });
+                executeTimer = Observable.Timer(TimeSpan.FromSeconds(settings.delay)).Subscribe(x => { Execute(pos, rot); });
                 delayCompleted = true;
             }
             else
@@ -88,8 +88,8 @@ namespace EffectSystem
         {
             if (settings.delay > 0 && !delayCompleted)
             {
-                // As in the positional overload, the delayed replay drops the parent argument.
-                executeTimer = Observable.Timer(TimeSpan.FromSeconds(settings.delay)).Subscribe(x => { Execute(); });
+                // As in the positional overload, the delayed replay keeps the parent argument.
+                executeTimer = Observable.Timer(TimeSpan.FromSeconds(settings.delay)).Subscribe(x => { Execute(parent); });
                 delayCompleted = true;
             }
             else
@@ -188,11 +188,10 @@ namespace EffectSystem
         }
 
         /// <summary>
-        /// A sound is started by name here, and the pause acts on the object it returns.
+        /// The pause acts on the sound started by Execute.
         /// </summary>
         public override void Pause()
         {
-            audioObj = SoundPlayer.PlaySound(settings.nameItemSound);
             if (audioObj != null)
                 if (audioObj.primaryAudioSource != null)
                     audioObj.Pause();
@@ -201,8 +200,7 @@ namespace EffectSystem
 
         public override void Resume()
         {
-            // A sound is started by name here, and the resume acts on the object it returns.
-            audioObj = SoundPlayer.PlaySound(settings.nameItemSound);
+            // The resume acts on the sound started by Execute.
             if (audioObj != null)
                 if (audioObj.primaryAudioSource != null)
                     audioObj.Play();
