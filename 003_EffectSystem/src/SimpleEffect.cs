@@ -147,6 +147,8 @@ namespace EffectSystem
                             // shows itself where it stands.
                             if (settings.prefab != null && settings.prefab != settings.anchor)
                             {
+                                if (!settings.UseTargetAttach)
+                                    Attach(settings.anchor);
                                 Execute(settings.anchor);
                                 return;
                             }
