@@ -76,10 +76,9 @@ namespace Assets
             var labelList = new List<Parameter>();
             foreach (var item in label)
             {
-                // Each value must be a boxed double, because unboxing an int or float to double
-                // throws InvalidCastException. A null label dictionary also throws here, since
-                // this overload has no null branch.
-                labelList.Add(new Parameter(item.Key, (double)item.Value));
+                // Each value is converted to double, so boxed ints and floats are accepted.
+                // A null label dictionary throws here, since this overload has no null branch.
+                labelList.Add(new Parameter(item.Key, System.Convert.ToDouble(item.Value)));
             }
             labelList.Add(new Parameter("CategoryEvent", category.ToString()));
             FirebaseAnalytics.LogEvent(action, labelList.ToArray());
