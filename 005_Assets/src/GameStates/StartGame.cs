@@ -66,9 +66,10 @@ namespace GameStates
 
 
             Debug.Log("Start Game");
-            // Destroy takes effect only after the current frame, so a duplicate still runs the
-            // rest of Start.
+            // Destroy takes effect only after the current frame, so a duplicate returns here
+            // instead of running the rest of Start.
             RemoveAllDuplicateGameManager();
+            if (FindObjectsOfType<StartGame>().Length > 1) return;
 
             if (Application.isEditor)
             {
@@ -314,14 +315,15 @@ namespace GameStates
         {
             AuthorizationID = TypeAuthorization.Facebook;
             ISocialPlatformExt platformExt = CreateSocialPlatform(string.Empty, string.Empty, AuthorizationID);
-            // Falls back to free only when no platform is set; otherwise the result is assigned
-            // even if it is null.
+            // Falls back to free only when no platform is set; an existing platform is kept if
+            // the result is null.
             if (game.SocialPlatform == null && platformExt == null)
             {
                 AuthFreeUser();
                 return;
             }
-            game.SocialPlatform = platformExt;
+            if (platformExt != null)
+                game.SocialPlatform = platformExt;
         }
 
         void Update()
