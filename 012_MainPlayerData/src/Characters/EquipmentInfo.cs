@@ -22,7 +22,7 @@ namespace MainPlayerData.Characters
             set
             {
                 if(value == "")
-                { presets = new EquipmentPreset[2]; }
+                { presets = new EquipmentInfo().presets; }
                 else
                 { presets = JsonConvert.DeserializeObject<EquipmentPreset[]>(value); }
             }
