@@ -124,6 +124,7 @@ namespace QuestSystem
             if (QuestSnapshot.Status == QuestStatus.None && Verification(QuestStatus.Issued))
             {
                 QuestSnapshot.Status = QuestStatus.Issued;
+                QuestSnapshot.Parameters.ForEach(p => p.Done = false);
                 return QuestStatus.Issued;
             }
 
@@ -143,9 +144,9 @@ namespace QuestSystem
                 {
                     hasConditions = true;
 
-                    // Done is stored on the shared parameter, not per condition, so once any stage
+                    // Done is stored on the shared parameter, not per condition, so once a stage
                     // marks a name done, later checks of that name under other stages pass without
-                    // comparing.
+                    // comparing; issuing the quest clears these marks.
                     var currentParameter = QuestSnapshot.Parameters.FirstOrDefault(c => c.Name == cond.Parameter.Name);
                     if (currentParameter != null)
                     {
