@@ -100,9 +100,8 @@ namespace QuestSystemUnity
 			var action_ = "Action." + action;
 
 			UnityEngine.Debug.Log(action_ + "." + data);
-			// Adds instead of merging, so a second call with the same action in one batch throws
-			// on the duplicate key.
-			actions.Add(action_, data);
+			// A second call with the same action in one batch replaces the earlier data.
+			actions[action_] = data;
 		}
 
 		public void CloseQuest(string idQuestSnapshot, System.Action<QuestSnapshot[]> callback)
