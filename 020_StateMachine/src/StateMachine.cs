@@ -80,23 +80,31 @@ namespace StateMachine
             index = transitionStack.Count;
             transitionStack.Add(stateId);
             
-            if (currentState != null)
+            try
             {
-                currentState.OnLeave();
+                if (currentState != null)
+                {
+                    currentState.OnLeave();
+                }
+                
+                // Throws KeyNotFoundException for an unregistered id, and this happens after the old
+                // state has already left.
+                var state = states[stateId];
+                currentState = state;
+                
+                onStateChanged();
+                
+                currentState.OnEnter();
             }
-            
-            // Throws KeyNotFoundException for an unregistered id, and this happens after the old
-            // state has already left.
-            var state = states[stateId];
-            currentState = state;
-            
-            onStateChanged();
-            
-            currentState.OnEnter();
-            
-            // Removing by saved index assumes nested Transit calls have already removed their own
-            // later entries.
-            transitionStack.RemoveAt(index);
+            finally
+            {
+                // Truncating at the saved index also drops any later entries that nested Transit
+                // calls left behind.
+                if (index < transitionStack.Count)
+                {
+                    transitionStack.RemoveRange(index, transitionStack.Count - index);
+                }
+            }
         }
         
         public void Terminate()
