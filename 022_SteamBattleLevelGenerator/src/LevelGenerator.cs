@@ -176,8 +176,8 @@ namespace SteamBattleLevelGenerator
             if (sumListObjectsCount != 0)
             {
                 // This column is half the row length plus complexity. A complexity large enough to
-                // push it past the last column throws.
-                int xColumn1 = (int)Math.Floor((float)(grid.cells[0].Length / 2)) + complexity;
+                // push it past the last column is held at the last column.
+                int xColumn1 = Math.Min((int)Math.Floor((float)(grid.cells[0].Length / 2)) + complexity, grid.cells[0].Length - 1);
 
                 // Seeding by the current second makes this row repeat for calls made within the
                 // same second.
