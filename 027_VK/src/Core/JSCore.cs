@@ -121,8 +121,8 @@ namespace VK.Core
                                         }
                                         VK.api(MethodName, Pars, function(data) 
                                         { 
-                                            if (data.response)
-                                                var resp = data.response.toXml('response', true);
+                                            if (data.response !== undefined)
+                                                var resp = (typeof data.response == 'object' && data.response != null) ? data.response.toXml('response', true) : '<response>' + String(data.response).toXml() + '</response>';
                                             else
                                                 var resp = data.error.toXml('error', false);
                                             SendMessage(GameObjName, Callback, resp); 
@@ -172,7 +172,7 @@ namespace VK.Core
         {
             return @"Object.prototype.toXml = function(t, nesting)
                     {
-                        var sa = new Array(''), se = new Array('');
+                        var sa = new Array(''), se = new Array(''), isArr = this instanceof Array;
                         if (!t) t = this._tagName || 'object';
                         for (var i in this) 
                             if (this.hasOwnProperty(i) && i.charAt(0) != '_') {
@@ -181,9 +181,9 @@ namespace VK.Core
                                     case 'undefined':
                                     case 'function':
                                     case 'unknown': break;
-                                    case 'object': if (v != null && nesting) se.push(v.toXml(i, true)); break;
+                                    case 'object': if (v != null && nesting) se.push(v.toXml(isArr ? null : i, true)); break;
                                     case 'string': v = v.toXml();
-                                    default: sa.push(' ' + i + '=""' + v + '""');
+                                    default: if (isArr) se.push('<item>' + v + '</item>'); else sa.push(' ' + i + '=""' + v + '""');
                                 }
                             }
                         var s = se.join('\r\n');
