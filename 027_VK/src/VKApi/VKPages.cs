@@ -37,9 +37,8 @@ namespace VK.VKApi {
 		/// <param name="callback"></param>
 		public static void PagesSaveAccess(int pid, int gid, Privacy2 view, Privacy2 edit, ResponseCallback callback) {
 			string tempStr = callback.Method.ToString().Remove(0, 5);
-			// The Privacy2 values are concatenated through their ToString(), which gives the enum
-			// member name, or the number if the value has no name.
-			string parameters = "pid" + ":" + pid + ";gid" + ":" + gid + ";view" + ":" + view + ";edit" + ":" + edit;
+			// The Privacy2 values are sent as their numeric values.
+			string parameters = "pid" + ":" + pid + ";gid" + ":" + gid + ";view" + ":" + (int)view + ";edit" + ":" + (int)edit;
 			JSCore.Api("pages.saveAccess", parameters, tempStr.Substring(0, tempStr.IndexOf('(')));
 		}
 		/// <summary>
