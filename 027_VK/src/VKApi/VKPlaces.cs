@@ -99,7 +99,7 @@ namespace VK.VKApi {
 			parameters += (timestamp.ToString() == ""||timestamp.ToString() == "-1") ? "" : ";timestamp" + ":" + timestamp;
 			parameters += (friends_only.ToString() == ""||friends_only.ToString() == "-1") ? "" : ";friends_only" + ":" + friends_only;
 			parameters += (need_places.ToString() == ""||need_places.ToString() == "-1") ? "" : ";need_places" + ":" + need_places;
-			JSCore.Api("places.getCheckins", parameters, tempStr.Substring(0, tempStr.IndexOf('(')));
+			JSCore.Api("places.getCheckins", parameters.TrimStart(';'), tempStr.Substring(0, tempStr.IndexOf('(')));
 		}
 		/// <summary>
 		/// Возвращает типы мест присутствия.
@@ -122,7 +122,7 @@ namespace VK.VKApi {
 			// Both arguments are optional strings. Passing "" for both sends no parameters.
 			string parameters = (need_full.ToString() == ""||need_full.ToString() == "-1") ? "" : "need_full" + ":" + need_full;
 			parameters += (code.ToString() == ""||code.ToString() == "-1") ? "" : ";code" + ":" + code;
-			JSCore.Api("places.getCountries", parameters, tempStr.Substring(0, tempStr.IndexOf('(')));
+			JSCore.Api("places.getCountries", parameters.TrimStart(';'), tempStr.Substring(0, tempStr.IndexOf('(')));
 		}
 		/// <summary>
 		/// Возвращает список городов.
