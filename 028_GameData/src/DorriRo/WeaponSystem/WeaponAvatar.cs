@@ -36,7 +36,7 @@ namespace DorriRo.WeaponSystem {
 			this.kind = kind;
 			
 			// Without a model, no audio source is created, so PlaySound does nothing; the
-			// SetActive(false) call at the end still needs a model.
+			// SetActive(false) call at the end is skipped.
 			if(modelInstance != null)
 			{
 				model = modelInstance;
@@ -52,13 +52,13 @@ namespace DorriRo.WeaponSystem {
 			}
 			
 			
-			var muzzle = HierarchyHelpers.FindGameObject(model, "Muzzle", true);
+			var muzzle = model != null ? HierarchyHelpers.FindGameObject(model, "Muzzle", true) : null;
 			if(muzzle != null)
 			{
 				muzzleTag = model != null ? muzzle.transform : null;
 			}
 			
-			var shell = HierarchyHelpers.FindGameObject(model, "Shell", true);
+			var shell = model != null ? HierarchyHelpers.FindGameObject(model, "Shell", true) : null;
 			Transform shellTag = null;
 			
 			if(shell != null)
@@ -123,7 +123,10 @@ namespace DorriRo.WeaponSystem {
 					Helpers.Logger.Log.Info("Shell not found in ");
 				}
 			}
-			model.SetActive(false);
+			if(model != null)
+			{
+				model.SetActive(false);
+			}
 		}
 
 		public virtual void ViewTo(Vector3 targetPosition)
