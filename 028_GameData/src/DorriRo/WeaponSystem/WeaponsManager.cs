@@ -31,6 +31,7 @@ namespace DorriRo.WeaponSystem
         private WeaponSlot currentSlot;
         private WeaponSlot nextSelectedSlot;
         private WeaponSlot previousSlot;
+        private bool reactivateCurrent;
 
         private WeaponModifierFactory modifierFactory = new WeaponModifierFactory();
         
@@ -147,10 +148,13 @@ namespace DorriRo.WeaponSystem
             if (currentWeapon == null)
                 return;
 
-            // Reselecting the current slot only reactivates it if it was deactivated; otherwise it
-            // is ignored.
+            // Reselecting the current slot cancels any pending switch and reactivates the weapon if
+            // it was deactivated; one still being put away for the switch is reactivated in Update.
             if (currentSlot == weaponSlot)
             {
+                reactivateCurrent = nextSelectedSlot != currentSlot && !currentWeapon.IsDeactivated;
+                nextSelectedSlot = currentSlot;
+                
                 if (currentWeapon.IsDeactivated)
                 {
                     onWeaponSlotChanged(currentSlot);
@@ -164,6 +168,7 @@ namespace DorriRo.WeaponSystem
             // true.
             currentWeapon.Deactivate();
 
+            reactivateCurrent = false;
             nextSelectedSlot = weaponSlot;
         }
   
@@ -200,6 +205,12 @@ namespace DorriRo.WeaponSystem
                         nextWeapon.Activate();
                     }
                 }
+            }
+            else if (reactivateCurrent && currentWeapon != null && currentWeapon.IsDeactivated)
+            {
+                reactivateCurrent = false;
+                onWeaponSlotChanged(currentSlot);
+                currentWeapon.Activate();
             }
         }
         
@@ -255,6 +266,7 @@ namespace DorriRo.WeaponSystem
         /// </summary>
         public void SynchronizeWeaponState(WeaponSlot weaponSlot, Common.Data.Weapons.WeaponInfo[] weaponsInfo)
         {
+            reactivateCurrent = false;
             if (currentSlot != weaponSlot)
             {
                 currentSlot = weaponSlot;
