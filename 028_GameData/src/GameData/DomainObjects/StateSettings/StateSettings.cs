@@ -77,7 +77,7 @@ namespace GameData.DomainObjects.StateSettings
 				var count = GetParentObjectsByFieldPath(this, ap.pathAsArray, ref tempPropInfo);
 				
 				var parentObj = tempPropInfo[count-1].parentValue;
-				fi.SetValue(parentObj, ap.obj);
+				fi.SetValue(parentObj, CloneValue(ap.obj));
 				// A boxed struct was modified, not the original, so the modified box is written
 				// back into its owner one level up. Only one level is written back.
 				if( !parentObj.GetType().IsPrimitive && parentObj.GetType().IsValueType )
@@ -89,6 +89,24 @@ namespace GameData.DomainObjects.StateSettings
 				
 				propertyUseFlags.SetPropertyUse(ap.path, true);
 			}
+		}
+		
+		private static readonly MethodInfo memberwiseCloneMethod =
+			typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
+		
+		private static object CloneValue(object value)
+		{
+			if(value == null || value is string || value is UnityEngine.Object || value.GetType().IsPrimitive)
+				return value;
+			var copy = memberwiseCloneMethod.Invoke(value, null);
+			if(copy is Array)
+				return copy;
+			foreach(var f in copy.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+			{
+				if(!f.FieldType.IsPrimitive)
+					f.SetValue(copy, CloneValue(f.GetValue(copy)));
+			}
+			return copy;
 		}
 		
 		class ParentPropInfo
