@@ -93,8 +93,8 @@ namespace WeaponSystem.Surface
                 ParticleSystem ps = effect.GetComponent<ParticleSystem>();
                 if (ps != null)
                 {
-                    // Emits a burst on every show, so reused effects play again.
-                    ps.Emit(ps.particleCount);
+                    // Plays the system on every show, so reused effects play again.
+                    ps.Play();
                 }
                 else
                 {
