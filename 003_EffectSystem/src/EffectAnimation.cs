@@ -70,6 +70,8 @@ namespace EffectSystem
                 IsPlaying = true;
             }
 
+            if (releaseTimer != null)
+                releaseTimer.Dispose();
             if (settings.lifeTime > 0f)
             {
                 // Lifetime counts from playback, not from the call. With delay 0.5 and lifeTime 2,
@@ -99,6 +101,8 @@ namespace EffectSystem
                 IsPlaying = true;
             }
 
+            if (releaseTimer != null)
+                releaseTimer.Dispose();
             if (settings.lifeTime > 0f)
             {
                 releaseTimer = Observable.Timer(TimeSpan.FromSeconds(settings.lifeTime)).Subscribe(_ =>
@@ -126,6 +130,8 @@ namespace EffectSystem
                 IsPlaying = true;
             }
 
+            if (releaseTimer != null)
+                releaseTimer.Dispose();
             if (settings.lifeTime > 0f)
             {
                 releaseTimer = Observable.Timer(TimeSpan.FromSeconds(settings.lifeTime)).Subscribe(_ =>

@@ -88,6 +88,8 @@ namespace EffectSystem
 				IsPlaying = true;
 			}
 			
+			if (releaseTimer != null)
+				releaseTimer.Dispose();
 			if (settings.lifeTime > 0f)
 			{
 				releaseTimer = Observable.Timer(TimeSpan.FromSeconds(settings.lifeTime)).Subscribe(_ =>

@@ -76,6 +76,8 @@ namespace EffectSystem
                 }
 
 
+                if (releaseTimer != null)
+                    releaseTimer.Dispose();
                 // A lifetime of zero or less sets no release timer, so the sound is only released
                 // by Stop, Release or the parent being destroyed.
                 if (settings.lifeTime > 0)
@@ -104,6 +106,8 @@ namespace EffectSystem
                 }
 
 
+                if (releaseTimer != null)
+                    releaseTimer.Dispose();
                 if (settings.lifeTime > 0)
                     releaseTimer = Observable.Timer(TimeSpan.FromSeconds(settings.lifeTime))
                         .Subscribe(x => { Release(); });
@@ -127,6 +131,8 @@ namespace EffectSystem
                 }
 
 
+                if (releaseTimer != null)
+                    releaseTimer.Dispose();
                 if (settings.lifeTime > 0)
                     releaseTimer = Observable.Timer(TimeSpan.FromSeconds(settings.lifeTime))
                         .Subscribe(x => { Release(); });

@@ -81,6 +81,8 @@ namespace EffectSystem
                 IsPlaying = true;
             }
 
+            if (releaseTimer != null)
+                releaseTimer.Dispose();
             // The lifetime timer is armed even when gameObject is null, so Release still runs.
             if (settings.lifeTime > 0)
                 releaseTimer = Observable.Timer(TimeSpan.FromSeconds(settings.lifeTime))
@@ -113,6 +115,8 @@ namespace EffectSystem
                 IsPlaying = true;
             }
 
+            if (releaseTimer != null)
+                releaseTimer.Dispose();
             if (settings.lifeTime > 0)
                 releaseTimer = Observable.Timer(TimeSpan.FromSeconds(settings.lifeTime))
                     .Subscribe(x => { Release(); });
@@ -151,6 +155,8 @@ namespace EffectSystem
                         particle.Emit();
                     }
 
+                    if (releaseTimer != null)
+                        releaseTimer.Dispose();
                     // Unlike the other overloads, no timer is armed when gameObject is null.
                     if (settings.lifeTime > 0)
                         releaseTimer = Observable.Timer(TimeSpan.FromSeconds(settings.lifeTime))

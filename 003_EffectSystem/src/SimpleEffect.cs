@@ -88,6 +88,8 @@ namespace EffectSystem
                 IsPlaying = true;
             }
 
+            if (releaseTimer != null)
+                releaseTimer.Dispose();
             if (settings.lifeTime > 0)
                 releaseTimer = Observable.Timer(TimeSpan.FromSeconds(settings.lifeTime))
                     .Subscribe(x => { Release(); });
@@ -120,6 +122,8 @@ namespace EffectSystem
                 IsPlaying = true;
             }
 
+            if (releaseTimer != null)
+                releaseTimer.Dispose();
             if (settings.lifeTime > 0)
                 releaseTimer = Observable.Timer(TimeSpan.FromSeconds(settings.lifeTime))
                     .Subscribe(x => { Release(); });
@@ -170,6 +174,8 @@ namespace EffectSystem
                     gameObject.SetActive(true);
                     IsPlaying = true;
 
+                    if (releaseTimer != null)
+                        releaseTimer.Dispose();
                     if (settings.lifeTime > 0)
                         releaseTimer = Observable.Timer(TimeSpan.FromSeconds(settings.lifeTime))
                             .Subscribe(x => { Release(); });

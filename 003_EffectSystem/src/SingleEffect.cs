@@ -127,6 +127,8 @@ namespace EffectSystem
                 }
             }
 
+            if (releaseTimer != null)
+                releaseTimer.Dispose();
             // Runs even when the prefab was null, so an effect with no object still releases
             // itself on time.
             if (settings.lifeTime > 0)
@@ -163,6 +165,8 @@ namespace EffectSystem
                 }
             }
 
+            if (releaseTimer != null)
+                releaseTimer.Dispose();
             if (settings.lifeTime > 0)
             {
                 releaseTimer = Observable.Timer(TimeSpan.FromSeconds(settings.lifeTime))
