@@ -29,6 +29,9 @@ public class CommanderDataTests
 
 		Assert.True(utils.UnsetupPart(part, unit));
 		Assert.Equal((0, 2, 2), (unit.speed.currentRank, unit.speed.countDetails, part.Count));
+		var none = new PartShipData { ID = "speed", Count = 0 };
+		Assert.False(utils.UnsetupPart(none, Unit("shun")));
+		Assert.Equal(0, none.Count);
 		Assert.Equal((400, 200, 0), (utils.CostSetupPart("speed"), utils.CostSetupPart("attack"), utils.CostSetupPart("hull")));
 		Assert.Equal((5, 20, -1), (utils.MaxRankForSlot("shun", "rotate"), utils.MaxRankForSlot("shun", "defence"), utils.MaxRankForSlot("shun", "hull")));
 	}
@@ -107,8 +110,9 @@ public class CommanderDataTests
 		Assert.Equal(7, copy.Stats.FightsWin);
 		Assert.Equal(new List<string> { "frig" }, copy.AttackShips);
 
-		var empty = new CommanderInfo { FleetJson = "", PartsShipJson = null, StatsJson = "", AttackJson = "", DalyDealsJson = "" };
+		var empty = new CommanderInfo { FleetJson = "", PartsShipJson = null, StatsJson = "", AttackJson = "", DalyDealsJson = "", BazaJson = null };
 		Assert.NotNull(empty.Fleet);
+		Assert.NotNull(empty.Baza);
 		Assert.Empty(empty.PartsShip);
 		Assert.Equal(0, empty.Stats.FightsWin);
 		Assert.Empty(empty.DalyDeals.deals);

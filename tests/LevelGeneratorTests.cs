@@ -30,5 +30,7 @@ public class LevelGeneratorTests
 		var level = new Generator().Generate(10, 10, 0, 4);
 		Assert.All(level.cells.Select(Read).Where(c => c != null), c => Assert.Equal("Colony", Assert.IsType<ColonyPlaceData>(c).type));
 		Assert.All(new Generator().Generate(10, 10, 0, 0).cells, c => Assert.Equal("", c.content));
+		// A complexity past the middle of a row puts the colonies in its last column.
+		Assert.Equal(2, new Generator().Generate(10, 4, 3, 2).cells.Count(c => c.content != ""));
 	}
 }

@@ -49,6 +49,7 @@ public class PlayerDataTests
 		Assert.Equal(Enum.GetValues(typeof(EquipmentSlotType)).Length, EquipmentPreset.slotCount);
 		equipment.presets = null;
 		Assert.Equal("", equipment.Presets);
+		Assert.Equal(0, new EquipmentInfo { Presets = "" }.CurrentPreset.Weapon2);
 	}
 
 	[Fact]

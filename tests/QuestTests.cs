@@ -29,6 +29,16 @@ public class QuestTests
 		Assert.Equal(QuestStatus.Issued, quest.UpdateParameter("unknown", 1));
 		Assert.Equal(QuestStatus.Completed, quest.UpdateParameter("kills", 1));
 		Assert.Equal("6", quest.QuestSnapshot.Parameters.Find(p => p.Name == "kills").Amount);
+
+		// Issue and completion rules on one parameter: issuing does not complete the quest.
+		var same = new Quest("u4", new QuestData { QuestDataID = "q2", QuestConditions = new List<Condition>
+		{
+			Rule(QuestStatus.Issued, ExpressionType.GreaterThan, "kills", "Integer", "0"),
+			Rule(QuestStatus.Completed, ExpressionType.GreaterThan, "kills", "Integer", "9"),
+		} });
+		Assert.Equal(QuestStatus.Issued, same.UpdateParameter("kills", 1));
+		Assert.Equal(QuestStatus.Issued, same.UpdateParameter("kills", 1));
+		Assert.Equal(QuestStatus.Completed, same.UpdateParameter("kills", 9));
 	}
 
 	[Fact]

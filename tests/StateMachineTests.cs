@@ -46,8 +46,10 @@ public class StateMachineTests
 		var sm = new StateMachine<string>();
 		var loop = new State { Id = "loop", log = log };
 		loop.onEnter = () => sm.Transit("loop");
+		var failing = new State { Id = "failing", log = log, onEnter = () => throw new InvalidOperationException() };
 		sm.AddState(new State { Id = "start", log = log });
 		sm.AddState(loop);
+		sm.AddState(failing);
 		sm.Update();
 		var error = Assert.Throws<Exception>(() => sm.Transit("loop"));
 		Assert.Contains("recursion", error.Message);
@@ -55,5 +57,10 @@ public class StateMachineTests
 		sm.Transit("loop");
 		Assert.Equal("loop", sm.CurrentStateId);
 		Assert.Throws<KeyNotFoundException>(() => sm.Transit("missing"));
+		// A state whose enter threw can be entered again once it no longer throws.
+		Assert.Throws<InvalidOperationException>(() => sm.Transit("failing"));
+		failing.onEnter = null;
+		sm.Transit("failing");
+		Assert.Equal("failing", sm.CurrentStateId);
 	}
 }
