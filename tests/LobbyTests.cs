@@ -298,6 +298,9 @@ public class LobbyTests : IDisposable
 			rows.Take(10).Select(r => (r.position.text, r.namePlayer.text, r.score.text, r.attack.gameObject.activeSelf, r.friendMarker.gameObject.activeSelf)));
 		var screen = Shown<LobbyRenderSettings>().Single();
 		Assert.Equal("Rival1", screen.startFight.GetComponentInChildren<Text>().text);
+		// With no board rows loaded, the player's own row is the first.
+		Assert.Single(StateLeaderboads.Rows(StartedGame.Of(start), new List<FlagStats>(), 0, out var own));
+		Assert.Equal(1, own.position);
 
 		rows[2].changedNickname.onClick.Invoke();
 		var rename = Shown<ChangeNicknameSettings>().Single();

@@ -386,6 +386,17 @@ public class ShipTests : IDisposable
 		Assert.Equal(Vector3.zero, ship.Transform.position);
 		EngineLoop.RunFor(0.2f);
 		Assert.True(ship.Transform == null);
+
+		// A pooled kamikaze killed while spawning stays where it died.
+		var kamikaze = Kamikaze(Vector3.zero);
+		kamikaze.onRelease += () => { };
+		var enemy = Shun(new Vector3(0, 0, 4), Side.Second, 0);
+		enemy.Activate();
+		kamikaze.Activate();
+		EngineLoop.RunFor(0.5f);
+		kamikaze.Die();
+		EngineLoop.RunFor(4);
+		Assert.Equal((100, Vector3.zero), (enemy.HealthAmount, kamikaze.Transform.position));
 	}
 
 	[Fact]
@@ -465,6 +476,11 @@ public class ShipTests : IDisposable
 		EngineLoop.RunFor(1.2f);
 		Assert.InRange(Vector3.Angle(rs.baseCannonSettings.transform.forward, new Vector3(4, 0, 2)), 0, 3);
 		Assert.InRange(ship.HealthAmount, 78, 82);
+		// Taken out of play while reloading, the cannon reloads and fires again once back.
+		cannon.Deactivate();
+		cannon.Activate(Side.Second);
+		EngineLoop.RunFor(1.2f);
+		Assert.InRange(ship.HealthAmount, 56, 64);
 		root.GetComponentInChildren<ReceiveImpact>().onImpact(new ReceiveImpact.ImpactData { mass = 50 });
 		Assert.Null(ObjectCollect.Get(x => x == cannon));
 		EngineLoop.RunFor(1.1f);

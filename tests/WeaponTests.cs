@@ -218,6 +218,11 @@ public class WeaponTests
 		EngineLoop.RunFor(0.5f);
 		Assert.Equal((WeaponSlot.Primary, WeaponStateType.Ready, WeaponStateType.Deactivated), (m.CurrentSlot, p.State, s.State));
 		Assert.Equal(new[] { WeaponSlot.Primary, WeaponSlot.Secondary, WeaponSlot.Primary }, slots);
+		// Taking the current weapon again while it is being put away keeps it.
+		m.SelectWeapon(WeaponSlot.Secondary);
+		m.SelectWeapon(WeaponSlot.Primary);
+		EngineLoop.RunFor(0.5f);
+		Assert.Equal((WeaponSlot.Primary, WeaponStateType.Ready, false), (m.CurrentSlot, p.State, m.IsWeaponSelection));
 	}
 
 	[Fact]
