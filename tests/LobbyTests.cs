@@ -353,6 +353,11 @@ public class LobbyTests : IDisposable
 			s.modeData = new BattleShipsMode.BattleShipsModeData();
 			s.bazaUpgradeData.upgrades.Add(new Battleships.Baza.UpgradeInfoData { id = "cannon2", requiredExp = me.Experience });
 			Screen(s, "NewCannon", typeof(NewShipSettings), typeof(Animator));
+			// The loading screen's tip names a picture that its store does not hold.
+			var loading = s.screens.Find(x => x.name == "Loading2").prefab;
+			loading.AddComponent<Battleships.StoreImagesTip>();
+			Make("tip", typeof(Battleships.TipSimpleSettings)).transform.SetParent(loading.transform);
+			s.loadingTips.Add(new Battleships.LoadTipRender.LoadTipRenderData { keyTextTip = "Tip.Sail", keyImageTip = "missing", maxExpirence = int.MaxValue });
 		}).game;
 		Shown<LobbyRenderSettings>().Single().startFight.onClick.Invoke();
 		Assert.True(Pump(() => Shown<AttackRenderSettings>().Any()));
