@@ -367,8 +367,9 @@ public class LobbyTests : IDisposable
 		var fight = ((StateBattle)game.StateControllerGame.State).Fight;
 		Assert.Equal((me.ID, board[1].ID, 1), (fight.Player1ID, fight.Player2ID, me.Stats.FightsStart));
 
-		// The battle scene is J1's: the fight is left as the victory screen leaves a won fight whose
-		// result the server has not taken yet, and the battle's way back to the lobby is taken.
+		// The battle itself is run by BattleTests: the fight is left as the victory screen leaves a
+		// won fight whose result the server has not taken yet, and the battle's way back to the
+		// lobby is taken.
 		game.User.lastFight = new ResultBattle { idFight = fight.ID, idWinner = me.ID, expFight = fight.RewardExp };
 		PlayerPrefs.SetString("DontSaveResultFight", JsonUtility.ToJson(game.User.lastFight));
 		int exp = me.Experience, gold = me.MoneyPoint;
