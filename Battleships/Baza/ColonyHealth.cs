@@ -118,16 +118,7 @@ namespace Battleships.Baza
         
             RegenerationHealth = new RegeneratorHealth(data.regenData);
             MyTeam = new Team(data.side);
-			// When no building is left on the colony's side, the colony takes the side of the
-			// building that changed last.
-			buildings.ForEach(x => x.Team.Side.Subscribe((s) =>
-			{
-				onChangedSideBuilding?.Invoke(x.NumPlace);
-				if (!buildings.Exists(t => t.Team.Side.Value == MyTeam.Side.Value))
-				{
-					MyTeam.Side.SetValueAndForceNotify(s);
-				}
-			}));
+			buildings.ForEach(FollowSide);
 
 			// Only colonies that take raids listen for landings.
 			if (isDisaster)
@@ -264,6 +255,22 @@ namespace Battleships.Baza
 		/// <summary>
 		/// Any building already at this place is destroyed and replaced.
 		/// </summary>
+		/// <summary>
+		/// When no building is left on the colony's side, the colony takes the side of the
+		/// building that changed last.
+		/// </summary>
+		private void FollowSide(Building x)
+		{
+			x.Team.Side.Subscribe((s) =>
+			{
+				onChangedSideBuilding?.Invoke(x.NumPlace);
+				if (!buildings.Exists(t => t.Team.Side.Value == MyTeam.Side.Value))
+				{
+					MyTeam.Side.SetValueAndForceNotify(s);
+				}
+			});
+		}
+
 		public void AddBuilding(int numPlace, string nameKey)
 		{
 			var currBuild = buildings.FirstOrDefault(x => x.NumPlace == numPlace);
@@ -297,14 +304,7 @@ namespace Battleships.Baza
 			var render = new BuildingRender(settings, data.side);
 			var building = new Building(render, data.side, buildingSettings, numPlace);
 			buildings.Add(building);
-			building.Team.Side.Subscribe((s) =>
-			{
-				onChangedSideBuilding?.Invoke(building.NumPlace);
-				if (!buildings.Exists(t => t.Team.Side.Value == MyTeam.Side.Value))
-				{
-					MyTeam.Side.SetValueAndForceNotify(s);
-				}
-			});
+			FollowSide(building);
 			building.Activate();
 		}
 
