@@ -253,9 +253,6 @@ namespace Battleships.Baza
 		}
 
 		/// <summary>
-		/// Any building already at this place is destroyed and replaced.
-		/// </summary>
-		/// <summary>
 		/// When no building is left on the colony's side, the colony takes the side of the
 		/// building that changed last.
 		/// </summary>
@@ -271,6 +268,9 @@ namespace Battleships.Baza
 			});
 		}
 
+		/// <summary>
+		/// Any building already at this place is destroyed and replaced.
+		/// </summary>
 		public void AddBuilding(int numPlace, string nameKey)
 		{
 			var currBuild = buildings.FirstOrDefault(x => x.NumPlace == numPlace);
