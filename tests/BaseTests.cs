@@ -451,16 +451,22 @@ public class BaseTests
 		LocalServer.Start();
 		string id = NewProfile(new Battleships.ServerAPI.ServerAPI(LocalServer.Url)).ID;
 		var onServer = GameServer.PlayerController.Profiles[id];
+		var tip = Go("Tip", null).AddComponent<Battleships.Tip>();
+		tip.tag = "Tip.CompleteBuild";
 		var state = EnterBase(prefabs, id);
 		try
 		{
+			// The new player's tutorial starts on the next frame, and each of its tips a frame after the step before.
+			EngineLoop.RunFor(0.1f);
 			Click(1);
+			EngineLoop.RunFor(0.1f);
 			var info = Shown<UpgradeInfoSettngs>();
 			info.buttonBuild.onClick.Invoke();
 			Assert.True(LocalServer.Pump(() => onServer.Stats.BazaUpgradesStart == 1));
 			var structure = onServer.Baza.Structures.Single();
 			Assert.Equal((1, "building1"), (structure.place, structure.upgrade.id));
-			EngineLoop.RunFor(1.1f);
+			// The tutorial's boost tip comes 1.5 seconds into the build.
+			EngineLoop.RunFor(1.6f);
 			Assert.True(Visible(info.buttonBoostBuild) && info.makeBuild.activeSelf);
 			Assert.Null(Shown<CompleteBuildSettings>());
 
@@ -470,9 +476,13 @@ public class BaseTests
 			Assert.Null(structure.upgrade);
 			Assert.True(At(1).normalBuildingModel.activeSelf);
 			Assert.Equal("Name.building1", Shown<CompleteBuildSettings>().name.text);
+			// The new player's tutorial ends on the completed build's tip, which the next place picked hides.
+			Assert.True(LocalServer.Pump(() => tip.gameObject.activeSelf));
 			Shown<CompleteBuildSettings>().buttonOk.onClick.Invoke();
 			Assert.Null(Shown<CompleteBuildSettings>());
 			Assert.NotNull(GameObject.Find("Select(Clone)"));
+			Click(2);
+			Assert.False(tip.gameObject.activeSelf);
 		}
 		finally
 		{

@@ -324,7 +324,8 @@ namespace GameStates
 
         /// <summary>
         /// Each tutorial step shows a tip, waits for one event from the screen, then unsubscribes
-        /// before moving on. Dragging stays disabled until the last step.
+        /// before moving on; the last tip hides when a place is next selected. Dragging stays
+        /// disabled until the last step.
         /// </summary>
         IEnumerator Tutorial()
         {
@@ -396,6 +397,7 @@ namespace GameStates
                 StoreTips.Hide("Tip.CompleteBuild");
                 tipStatus = true;
             };
+            this.bazaUpgrade.onSelectPlace += action;
 
             tipStatus = false;
             this.bazaUpgrade.View.Draggable = true;
