@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Linq.Expressions;
 
@@ -92,14 +93,14 @@ namespace QuestSystem
                     currentQuestParameter.Amount = ammount.ToString();
                     break;
                 case "Single":
-                    float valueF = Convert.ToSingle(currentQuestParameter.Amount);
-                    // The sum is stored through ToString with the current culture, so reading it
-                    // back depends on that culture's decimal separator.
-                    currentQuestParameter.Amount = (valueF + Convert.ToSingle(ammount)).ToString();
+                    float valueF = Convert.ToSingle(currentQuestParameter.Amount, CultureInfo.InvariantCulture);
+                    // The sum is stored with the invariant culture's dot, as the quest data writes
+                    // its amounts.
+                    currentQuestParameter.Amount = (valueF + Convert.ToSingle(ammount, CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
                     break;
                 case "Double":
-                    double valueD = Convert.ToDouble(currentQuestParameter.Amount);
-                    currentQuestParameter.Amount = (valueD + Convert.ToDouble(ammount)).ToString();
+                    double valueD = Convert.ToDouble(currentQuestParameter.Amount, CultureInfo.InvariantCulture);
+                    currentQuestParameter.Amount = (valueD + Convert.ToDouble(ammount, CultureInfo.InvariantCulture)).ToString(CultureInfo.InvariantCulture);
                     break;
             }
 
@@ -166,14 +167,14 @@ namespace QuestSystem
                                 currentParameter.Done = IsCondition(cond.Expr, currentParameter.Amount, cond.Parameter.Amount);
                                 break;
                             case "Single":
-                                var currentParaFloat = Convert.ToSingle(currentParameter.Amount);
-                                var condParaFloat = Convert.ToSingle(cond.Parameter.Amount);
+                                var currentParaFloat = Convert.ToSingle(currentParameter.Amount, CultureInfo.InvariantCulture);
+                                var condParaFloat = Convert.ToSingle(cond.Parameter.Amount, CultureInfo.InvariantCulture);
 
                                 currentParameter.Done = IsCondition(cond.Expr, currentParaFloat, condParaFloat);
                                 break;
                             case "Double":
-                                var currentParaDouble = Convert.ToDouble(currentParameter.Amount);
-                                var condParaDouble = Convert.ToDouble(cond.Parameter.Amount);
+                                var currentParaDouble = Convert.ToDouble(currentParameter.Amount, CultureInfo.InvariantCulture);
+                                var condParaDouble = Convert.ToDouble(cond.Parameter.Amount, CultureInfo.InvariantCulture);
 
                                 currentParameter.Done = IsCondition(cond.Expr, currentParaDouble, condParaDouble);
                                 break;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq.Expressions;
 using QuestSystem;
 using Xunit;
@@ -48,6 +49,21 @@ public class QuestTests
 		quest.UpdateParameter("map", "harbour");
 		Assert.Equal(QuestStatus.Issued, quest.UpdateParameter("deaths", 1.0));
 		Assert.Equal(QuestStatus.Failed, quest.UpdateParameter("deaths", 1.0));
+
+		// A device whose culture writes decimals with a comma reads the data's "1.5" as 1.5 too.
+		var culture = CultureInfo.CurrentCulture;
+		try
+		{
+			CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+			var german = new Quest("u4", Data());
+			german.UpdateParameter("map", "harbour");
+			Assert.Equal(QuestStatus.Issued, german.UpdateParameter("deaths", 0.5));
+			Assert.Equal(QuestStatus.Failed, german.UpdateParameter("deaths", 1.5));
+		}
+		finally
+		{
+			CultureInfo.CurrentCulture = culture;
+		}
 
 		var closed = new Quest("u2", Data());
 		closed.UpdateParameter("map", "harbour");
