@@ -403,4 +403,17 @@ public class BattleTests
 		Assert.Equal(new Vector3(5, 0, -2), GameObject.Find("MinePlace").transform.position);
 		Assert.Equal(4, UnityEngine.Object.FindObjectsOfType<Transform>().Count(t => t.name.EndsWith("Place")));
 	}
+
+	[Fact]
+	public void ARandomAnimationSeedsItsChoiceFromTheTimeAndNotWithZero()
+	{
+		EngineLoop.Reset();
+		EngineLoop.RunFor(1);
+		UnityEngine.Random.InitState(0);
+		float fromZero = UnityEngine.Random.value;
+		new GameObject("Flag", typeof(Animation), typeof(Battleships.Effects.RandomAnimation));
+		// Its task starts on the next frame, where it seeds the random source.
+		EngineLoop.Frame();
+		Assert.NotEqual(fromZero, UnityEngine.Random.value);
+	}
 }

@@ -34,9 +34,9 @@ namespace Battleships.Effects
 
         private IEnumerator RandomChoice()
         {
-            // Dividing by 10000 makes the seed 0 for almost any realistic session time, so each
-            // run gets the same sequence.
-            Random.InitState((int)(Time.realtimeSinceStartup / 10000f));
+            // The seed is the session time in tenths of a millisecond, so each enable gets its
+            // own sequence.
+            Random.InitState((int)(Time.realtimeSinceStartup * 10000f));
             while (true)
             {
                 // Waiting one frame first means Start has already assigned anim before the first
