@@ -376,6 +376,17 @@ public class BattleTests
 		Assert.Equal(20, player.People.Counter.Amount.Value);
 		Buy(8.9f, -2);
 		Assert.Equal((2, 2), (bought.Count, player.StatisticsFight.shipCreate));
+
+		// Crew spent while the slot is dragged: the drag goes on, and the slot's button hides once it ends.
+		var drag = UnityEngine.Object.FindObjectsOfType<SlotShipSettings>().Single(x => x.name == "slot(Clone)").GetComponentInChildren<DragHandler>(true);
+		player.People.Counter.Amount.Value = 30;
+		EngineLoop.Frame();
+		drag.OnBeginDrag(null);
+		player.People.Counter.Amount.Value = 5;
+		Assert.True(drag.transform.parent.gameObject.activeSelf);
+		drag.OnEndDrag(null);
+		player.People.Counter.Amount.Value = 6;
+		Assert.False(drag.transform.parent.gameObject.activeSelf);
 		mode.Destroy();
 	}
 

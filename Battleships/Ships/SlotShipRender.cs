@@ -272,7 +272,8 @@ namespace Battleships.Ships
         
         /// <summary>
         /// Transitions fire only when crossing the threshold, tracked by stateActive; the button is
-        /// not toggled during a drag so an active drag is not cut off.
+        /// not toggled during a drag so an active drag is not cut off, and a shortfall found then
+        /// hides it at the next call after the drag.
         /// </summary>
         public void SetResource(float amount01)
         {      
@@ -280,13 +281,13 @@ namespace Battleships.Ships
             {
                 if (stateActive)
                 {
-                    stateActive = false;
                     binding.icon.gameObject.SetActive(true);
                     binding.noMany.gameObject.SetActive(true);
                     binding.resourcesProgress.gameObject.SetActive(true);
 
                     if (dragObj.IsDrag == false)
                     {
+                        stateActive = false;
                         binding.button.gameObject.SetActive(false);
                         buttonImage.SetActive(false);   
                     }                
