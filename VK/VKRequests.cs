@@ -45,11 +45,11 @@ public class VKRequests : MonoBehaviour
 	{
 		var args = new SortedDictionary<string, string>(StringComparer.Ordinal) { { "api_id", apiId }, { "format", format.ToString() }, { "method", method }, { "v", "3.0" } };
 		if (!string.IsNullOrEmpty(testMode)) args["test_mode"] = testMode;
-		// Only the first ':' of a pair separates, as in the page's script.
+		// Only the first ':' of a pair separates, and an escaped ';' or '%' comes back, as in the page's script.
 		foreach (string pair in Params.Split(new[] { ';' }, StringSplitOptions.RemoveEmptyEntries))
 		{
 			int colon = pair.IndexOf(':');
-			args[colon < 0 ? pair : pair.Substring(0, colon)] = colon < 0 ? "" : pair.Substring(colon + 1);
+			args[colon < 0 ? pair : pair.Substring(0, colon)] = colon < 0 ? "" : pair.Substring(colon + 1).Replace("%3B", ";").Replace("%25", "%");
 		}
 		// VK signs a call from the page as md5(viewer_id + the name=value pairs sorted by name + secret); sid goes beside it.
 		string sig = Convert.ToHexStringLower(MD5.HashData(Encoding.UTF8.GetBytes(viewerId + string.Concat(args.Select(p => p.Key + "=" + p.Value)) + secret)));

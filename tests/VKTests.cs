@@ -43,6 +43,8 @@ public class VKTests
 
 			JSApi.ResizeWindow(800, 600);
 			Assert.Equal(new[] { "resizeWindow", "800", "600" }, Page.Calls[0]);
+			JSApi.SetTitle("Sea, ships and battles, online");
+			Assert.Equal(new[] { "setTitle", "Sea, ships and battles, online" }, Page.Calls[1]);
 			JSEvents.OnApplicationAdded(probe.OnAdded);
 			Page.Fire("onApplicationAdded");
 			Assert.Equal("undefined", probe.added);
@@ -64,6 +66,11 @@ public class VKTests
 		VKWall.GetPhotoUploadServer(probe.OnWall);
 		Assert.True(Pump(() => error != null));
 		Assert.Contains("<error_code>3</error_code>", error);
+		// A text with ';' reaches VK whole, as one argument.
+		error = null;
+		VKWall.SavePost(1, "", "", "photo1", "", "", "Ready; we sail at 12:30", probe.OnWall);
+		Assert.True(Pump(() => error != null));
+		Assert.Contains("<value>Ready; we sail at 12:30</value>", error);
 
 		error = null;
 		requests.Init("http://localhost:21625/api.php", "5000001", "1", RequestFormat.XML, "wrong", "", "5e6f7a8b9c");

@@ -37,21 +37,21 @@ namespace VK.Core
         }
 
         /// <summary>
-        /// Defines and immediately calls a helper that splits Params on commas. Split never yields
-        /// zero items, so an empty string lands in the one-item case.
+        /// Defines and immediately calls a helper that hands each of Params on as one argument,
+        /// commas and all. An empty string is still one argument.
         /// </summary>
-        public static void CallMethod(string methodName, string Params)
+        public static void CallMethod(string methodName, params string[] Params)
         {
             Application.ExternalEval(@"function VKCallMethod(MethodName, Params) 
                                     {  
-                                        ParArray = Params.split(',');
+                                        ParArray = Params;
                                         switch (ParArray.length)
                                         {
                                             case 0:
                                                 VK.callMethod(MethodName);
                                                 break;
                                             case 1:
-                                                VK.callMethod(MethodName, Params);
+                                                VK.callMethod(MethodName, ParArray[0]);
                                                 break;
                                             case 2:
                                                 VK.callMethod(MethodName, ParArray[0], ParArray[1]);
@@ -60,7 +60,7 @@ namespace VK.Core
                                     }
                                     " + "VKCallMethod(MethodName, Params)"
                                      .Replace("MethodName", Quote(methodName))
-                                     .Replace("Params", Quote(Params)));
+                                     .Replace("Params", "[" + string.Join(", ", System.Array.ConvertAll(Params, Quote)) + "]"));
         }
 
         /// <summary>
@@ -101,7 +101,8 @@ namespace VK.Core
 
         /// <summary>
         /// Params has the form "key:value;key:value". Only the first colon separates, so
-        /// "time:12:30" gives time = "12:30". The reply reaches the callback as XML rooted at
+        /// "time:12:30" gives time = "12:30"; a value written with Escape gets its ';' and '%'
+        /// back. The reply reaches the callback as XML rooted at
         /// &lt;response&gt; with nesting, or at &lt;error&gt; without it.
         /// </summary>
         public static void Api(string methodName, string Params, string callback)
@@ -118,6 +119,8 @@ namespace VK.Core
                                             Pars[KVArr[0]] = KVArr[1];
                                             for (var q = 2; q < KVArr.length; q++)
                                                 Pars[KVArr[0]] += ':' + KVArr[q];
+                                            if (Pars[KVArr[0]] !== undefined)
+                                                Pars[KVArr[0]] = Pars[KVArr[0]].replace(/%3B/g, ';').replace(/%25/g, '%');
                                         }
                                         VK.api(MethodName, Pars, function(data) 
                                         { 
@@ -133,6 +136,15 @@ namespace VK.Core
                                      .Replace("MethodName", Quote(methodName))
                                      .Replace("Params", Quote(Params))
                                      .Replace("Callback", Quote(callback)) + ObjToXml());
+        }
+
+        /// <summary>
+        /// Writes a text value for Api's Params: '%' and ';' go as "%25" and "%3B", so a ';' in
+        /// the text does not end its pair. Null is written as empty.
+        /// </summary>
+        public static string Escape(string value)
+        {
+            return (value ?? "").Replace("%", "%25").Replace(";", "%3B");
         }
 
         /// <summary>

@@ -104,9 +104,9 @@ namespace VK.JSApi
         /// <param name="height">New height of the window.</param>
         public static void ResizeWindow(int width, int height)
         {
-            // Both values go as one "width,height" text. For example, 800 and 600 become
-            // "800,600".
-            JSCore.CallMethod("resizeWindow", width + "," + height);
+            // Both values go as arguments of their own. For example, 800 and 600 become "800"
+            // and "600".
+            JSCore.CallMethod("resizeWindow", width.ToString(), height.ToString());
         }
 
         /// <summary>
@@ -119,8 +119,8 @@ namespace VK.JSApi
         /// </param>
         public static void ScrollWindow(int top, int speed)
         {
-            // This uses the same comma packing: top 100 and speed 0 become "100,0".
-            JSCore.CallMethod("scrollWindow", top + "," + speed);
+            // This passes the two values the same way: top 100 and speed 0 become "100" and "0".
+            JSCore.CallMethod("scrollWindow", top.ToString(), speed.ToString());
         }
 
         /// <summary>
@@ -130,7 +130,7 @@ namespace VK.JSApi
         /// <param name="title">Application title.</param>
         public static void SetTitle(string title)
         {
-            // The title is passed through unescaped as the single argument.
+            // The title is passed as the single argument, commas and all.
             JSCore.CallMethod("setTitle", title);
         }
 

@@ -47,11 +47,10 @@ namespace VK.VKApi
 		// http://vk.com/developers.php?o=-1&p=putVariable
 		public static void PutVariable(int key, string value, int user_id, int session, ResponseCallback callback)
 		{
-			// The value is joined in raw, so a ';' or ':' inside it becomes part of the
-			// separators.
+			// The value is escaped, so a ';' inside it stays part of the value.
 			var method_name = callback.Method.ToString().Remove(0, 5);
 			var args = "key:" + key +
-				";value:" + value +
+				";value:" + JSCore.Escape(value) +
 				(user_id.ToString() == "" || user_id.ToString() == "-1" ? "" : ";user_id:" + user_id) +
 				(session.ToString() == "" || session.ToString() == "-1" ? "" : ";session:" + session);
 
@@ -97,10 +96,9 @@ namespace VK.VKApi
 		// http://vk.com/developers.php?o=-1&p=sendMessage
 		public static void SendMessage(string message, int session, ResponseCallback callback)
 		{
-			// The message text is joined without escaping, so separators inside it change the
-			// parsed arguments.
+			// The message text is escaped, so separators inside it stay part of the text.
 			var method_name = callback.Method.ToString().Remove(0, 5);
-			var args = "message:" + message +
+			var args = "message:" + JSCore.Escape(message) +
 				(session.ToString() == "" || session.ToString() == "-1" ? "" : ";session:" + session);
 
 			JSCore.Api("sendMessage", args, method_name.Substring(0, method_name.IndexOf('(')));
@@ -135,9 +133,9 @@ namespace VK.VKApi
 		// http://vk.com/developers.php?o=-1&p=setNameInMenu
 		public static void SetNameInMenu(string name, ResponseCallback callback)
 		{
-			// The name goes out unescaped after "name:".
+			// The name goes out escaped after "name:".
 			var method_name = callback.Method.ToString().Remove(0, 5);
-			var args = "name:" + name;
+			var args = "name:" + JSCore.Escape(name);
 
 			JSCore.Api("setNameInMenu", args, method_name.Substring(0, method_name.IndexOf('(')));
 		}

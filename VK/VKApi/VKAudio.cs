@@ -68,8 +68,8 @@ namespace VK.VKApi
 			var args = "server:" + server +
 				";audio:" + audio +
 				";hash:" + hash +
-				(artist.ToString() == "" || artist.ToString() == "-1" ? "" : ";artist:" + artist) +
-				(title.ToString() == "" || title.ToString() == "-1" ? "" : ";title:" + title);
+				(artist.ToString() == "" || artist.ToString() == "-1" ? "" : ";artist:" + JSCore.Escape(artist)) +
+				(title.ToString() == "" || title.ToString() == "-1" ? "" : ";title:" + JSCore.Escape(title));
 
 			JSCore.Api("audio.save", args, method_name.Substring(0, method_name.IndexOf('(')));
 		}
@@ -81,9 +81,9 @@ namespace VK.VKApi
 			// q is always sent. sort goes out as its enum name and is skipped only if that name
 			// prints as "-1".
 			var method_name = callback.Method.ToString().Remove(0, 5);
-			var args = "q:" + q +
+			var args = "q:" + JSCore.Escape(q) +
 				(sort.ToString() == "" || sort.ToString() == "-1" ? "" : ";sort:" + sort) +
-				(lyrics.ToString() == "" || lyrics.ToString() == "-1" ? "" : ";lyrics:" + lyrics) +
+				(lyrics.ToString() == "" || lyrics.ToString() == "-1" ? "" : ";lyrics:" + JSCore.Escape(lyrics)) +
 				(count.ToString() == "" || count.ToString() == "-1" ? "" : ";count:" + count) +
 				(offset.ToString() == "" || offset.ToString() == "-1" ? "" : ";offset:" + offset);
 
@@ -130,9 +130,9 @@ namespace VK.VKApi
 			var method_name = callback.Method.ToString().Remove(0, 5);
 			var args = "aid:" + aid +
 				";oid:" + oid +
-				";artist:" + artist +
-				";title:" + title +
-				";text:" + text +
+				";artist:" + JSCore.Escape(artist) +
+				";title:" + JSCore.Escape(title) +
+				";text:" + JSCore.Escape(text) +
 				";no_search:" + no_search;
 
 			JSCore.Api("audio.edit", args, method_name.Substring(0, method_name.IndexOf('(')));

@@ -14,13 +14,13 @@ namespace VK.VKApi
 		// http://vk.com/developers.php?o=-1&p=execute
 		public static void Execute(string api_id, string sig, string v, string code, string format, int test_mode, ResponseCallback callback)
 		{
-			// The code text is joined in unescaped, so any ';' or ':' inside it splits the
+			// The code text is escaped, so the ';' between its statements does not split the
 			// argument string.
 			var method_name = callback.Method.ToString().Remove(0, 5);
 			var args = "api_id:" + api_id +
 				";sig:" + sig +
 				";v:" + v +
-				";code:" + code +
+				";code:" + JSCore.Escape(code) +
 				(format.ToString() == "" || format.ToString() == "-1" ? "" : ";format:" + format) +
 				(test_mode.ToString() == "" || test_mode.ToString() == "-1" ? "" : ";test_mode:" + test_mode);
 

@@ -56,8 +56,8 @@ namespace VK.VKApi
 		{
 			// title and text are always sent raw. The privacy values go out as enum names.
 			var method_name = callback.Method.ToString().Remove(0, 5);
-			var args = "title:" + title +
-				";text:" + text +
+			var args = "title:" + JSCore.Escape(title) +
+				";text:" + JSCore.Escape(text) +
 				(privacy.ToString() == "" || privacy.ToString() == "-1" ? "" : ";privacy:" + privacy) +
 				(comment_privacy.ToString() == "" || comment_privacy.ToString() == "-1" ? "" : ";comment_privacy:" + comment_privacy);
 
@@ -71,8 +71,8 @@ namespace VK.VKApi
 			// Same as NotesAdd, with nid always sent first.
 			var method_name = callback.Method.ToString().Remove(0, 5);
 			var args = "nid:" + nid +
-				";title:" + title +
-				";text:" + text +
+				";title:" + JSCore.Escape(title) +
+				";text:" + JSCore.Escape(text) +
 				(privacy.ToString() == "" || privacy.ToString() == "-1" ? "" : ";privacy:" + privacy) +
 				(comment_privacy.ToString() == "" || comment_privacy.ToString() == "-1" ? "" : ";comment_privacy:" + comment_privacy);
 
@@ -114,7 +114,7 @@ namespace VK.VKApi
 			var args = "nid:" + nid +
 				(owner_id.ToString() == "" || owner_id.ToString() == "-1" ? "" : ";owner_id:" + owner_id) +
 				(reply_to.ToString() == "" || reply_to.ToString() == "-1" ? "" : ";reply_to:" + reply_to) +
-				";message:" + message;
+				";message:" + JSCore.Escape(message);
 
 			JSCore.Api("notes.createComment", args, method_name.Substring(0, method_name.IndexOf('(')));
 		}
@@ -127,7 +127,7 @@ namespace VK.VKApi
 			var method_name = callback.Method.ToString().Remove(0, 5);
 			var args = "cid:" + cid +
 				(owner_id.ToString() == "" || owner_id.ToString() == "-1" ? "" : ";owner_id:" + owner_id) +
-				";message:" + message;
+				";message:" + JSCore.Escape(message);
 
 			JSCore.Api("notes.editComment", args, method_name.Substring(0, method_name.IndexOf('(')));
 		}

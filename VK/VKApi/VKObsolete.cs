@@ -56,9 +56,9 @@ namespace VK.VKApi
 		// http://vk.com/developers.php?o=-1&p=activity.set
 		public static void activityset(string text, ResponseCallback callback)
 		{
-			// The text goes out unescaped.
+			// The text goes out escaped.
 			var method_name = callback.Method.ToString().Remove(0, 5);
-			var args = "text:" + text;
+			var args = "text:" + JSCore.Escape(text);
 
 			JSCore.Api("activity.set", args, method_name.Substring(0, method_name.IndexOf('(')));
 		}

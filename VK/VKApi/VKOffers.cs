@@ -14,8 +14,8 @@ namespace VK.VKApi {
 			// prints as "Void ".
 			string tempStr = callback.Method.ToString().Remove(0, 5);
 			// Parameters travel as one string: ':' joins a key to its value and ';' separates
-			// pairs. The value goes in exactly as passed.
-			string parameters = "message" + ":" + message;
+			// pairs. The value is escaped, so a ';' inside it stays part of the message.
+			string parameters = "message" + ":" + JSCore.Escape(message);
 			// The text before '(' is the bare method name, e.g. "OnVkResponse". The bridge reports
 			// the result to the callback by this name. If there is no '(', IndexOf returns -1 and
 			// Substring throws ArgumentOutOfRangeException.
@@ -64,7 +64,7 @@ namespace VK.VKApi {
 			var parameters = (count.ToString() == ""||count.ToString() == "-1") ? "" : "count" + ":" + count;
 			// Every key after the first is prefixed with ';' so the pairs stay separated. A null
 			// string argument throws on ToString().
-			parameters += (text.ToString() == ""||text.ToString() == "-1") ? "" : ";text" + ":" + text;
+			parameters += (text.ToString() == ""||text.ToString() == "-1") ? "" : ";text" + ":" + JSCore.Escape(text);
 			parameters += (age_from.ToString() == ""||age_from.ToString() == "-1") ? "" : ";age_from" + ":" + age_from;
 			parameters += (age_to.ToString() == ""||age_to.ToString() == "-1") ? "" : ";age_to" + ":" + age_to;
 			parameters += (city.ToString() == ""||city.ToString() == "-1") ? "" : ";city" + ":" + city;
@@ -83,13 +83,13 @@ namespace VK.VKApi {
 			parameters += (district.ToString() == ""||district.ToString() == "-1") ? "" : ";district" + ":" + district;
 			parameters += (station.ToString() == ""||station.ToString() == "-1") ? "" : ";station" + ":" + station;
 			parameters += (group.ToString() == ""||group.ToString() == "-1") ? "" : ";group" + ":" + group;
-			parameters += (company.ToString() == ""||company.ToString() == "-1") ? "" : ";company" + ":" + company;
-			parameters += (position.ToString() == ""||position.ToString() == "-1") ? "" : ";position" + ":" + position;
-			parameters += (religion.ToString() == ""||religion.ToString() == "-1") ? "" : ";religion" + ":" + religion;
-			parameters += (interests.ToString() == ""||interests.ToString() == "-1") ? "" : ";interests" + ":" + interests;
+			parameters += (company.ToString() == ""||company.ToString() == "-1") ? "" : ";company" + ":" + JSCore.Escape(company);
+			parameters += (position.ToString() == ""||position.ToString() == "-1") ? "" : ";position" + ":" + JSCore.Escape(position);
+			parameters += (religion.ToString() == ""||religion.ToString() == "-1") ? "" : ";religion" + ":" + JSCore.Escape(religion);
+			parameters += (interests.ToString() == ""||interests.ToString() == "-1") ? "" : ";interests" + ":" + JSCore.Escape(interests);
 			// The order of keys follows the parameter list. For example, count = 5, sex = 1 and
 			// everything else omitted gives "count:5;sex:1".
-			parameters += (name.ToString() == ""||name.ToString() == "-1") ? "" : ";name" + ":" + name;
+			parameters += (name.ToString() == ""||name.ToString() == "-1") ? "" : ";name" + ":" + JSCore.Escape(name);
 			JSCore.Api("offers.search", parameters, tempStr.Substring(0, tempStr.IndexOf('(')));
 		}
 		/// <summary>

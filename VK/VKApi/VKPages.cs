@@ -23,9 +23,9 @@ namespace VK.VKApi {
 		/// <param name="callback"></param>
 		public static void PagesSave(string pid, int gid, string Text, ResponseCallback callback) {
 			string tempStr = callback.Method.ToString().Remove(0, 5);
-			// The key is written as "Text" with a capital T, exactly as it stands. Text is not
-			// escaped, so a ';' inside it would split the pair.
-			string parameters = "pid" + ":" + pid + ";gid" + ":" + gid + ";Text" + ":" + Text;
+			// The key is written as "Text" with a capital T, exactly as it stands. Text is
+			// escaped, so a ';' inside it does not split the pair.
+			string parameters = "pid" + ":" + pid + ";gid" + ":" + gid + ";Text" + ":" + JSCore.Escape(Text);
 			JSCore.Api("pages.save", parameters, tempStr.Substring(0, tempStr.IndexOf('(')));
 		}
 		/// <summary>

@@ -53,7 +53,7 @@ namespace VK.VKApi {
 			string tempStr = callback.Method.ToString().Remove(0, 5);
 			// Privacy.Default leaves the key out. Other values are sent as their enum member name
 			// via ToString(), not as a number.
-			string parameters = "title" + ":" + title + (privacy == Privacy.Default ? "" : ";privacy" + ":" + privacy.ToString()) + (comment_privacy == Privacy.Default ? "" : ";comment_privacy" + ":" + comment_privacy.ToString()) + (description == "" ? "" : ";description" + ":" + description);
+			string parameters = "title" + ":" + JSCore.Escape(title) + (privacy == Privacy.Default ? "" : ";privacy" + ":" + privacy.ToString()) + (comment_privacy == Privacy.Default ? "" : ";comment_privacy" + ":" + comment_privacy.ToString()) + (description == "" ? "" : ";description" + ":" + JSCore.Escape(description));
 			JSCore.Api("photos.createAlbum", parameters, tempStr.Substring(0, tempStr.IndexOf('(')));
 		}
 		/// <summary>
@@ -68,7 +68,7 @@ namespace VK.VKApi {
 		public static void EditAlbum(int aid, string title, Privacy privacy, Privacy comment_privacy, string description, ResponseCallback callback) {
 			string tempStr = callback.Method.ToString().Remove(0, 5);
 			// The same as CreateAlbum, with aid placed before title.
-			string parameters = "aid" + ":" + aid + ";title" + ":" + title + (privacy == Privacy.Default ? "" : ";privacy" + ":" + privacy.ToString()) + (comment_privacy == Privacy.Default ? "" : ";comment_privacy" + ":" + comment_privacy.ToString()) + (description == "" ? "" : ";description" + ":" + description);
+			string parameters = "aid" + ":" + aid + ";title" + ":" + JSCore.Escape(title) + (privacy == Privacy.Default ? "" : ";privacy" + ":" + privacy.ToString()) + (comment_privacy == Privacy.Default ? "" : ";comment_privacy" + ":" + comment_privacy.ToString()) + (description == "" ? "" : ";description" + ":" + JSCore.Escape(description));
 			JSCore.Api("photos.editAlbum", parameters, tempStr.Substring(0, tempStr.IndexOf('(')));
 		}
 		/// <summary>
@@ -133,7 +133,7 @@ namespace VK.VKApi {
 		public static void Edit(int uid, int pid, string caption, ResponseCallback callback) {
 			string tempStr = callback.Method.ToString().Remove(0, 5);
 			// caption is dropped only when it equals "". uid and pid are always sent.
-			string parameters = "uid" + ":" + uid + ";pid" + ":" + pid + (caption == "" ? "" : ";caption" + ":" + caption);
+			string parameters = "uid" + ":" + uid + ";pid" + ":" + pid + (caption == "" ? "" : ";caption" + ":" + JSCore.Escape(caption));
 			JSCore.Api("photos.edit", parameters, tempStr.Substring(0, tempStr.IndexOf('(')));
 		}
 		/// <summary>

@@ -17,11 +17,11 @@ namespace VK.VKApi {
 			string tempStr = callback.Method.ToString().Remove(0, 5);
 			// title, latitude, longitude and type are required. country, city and address follow
 			// and are omitted by -1 or "".
-			string parameters = "title" + ":" + title + ";latitude" + ":" + latitude + ";longitude" + ":" + longitude + ";type" + ":" + type;
+			string parameters = "title" + ":" + JSCore.Escape(title) + ";latitude" + ":" + latitude + ";longitude" + ":" + longitude + ";type" + ":" + type;
 			parameters += (country.ToString() == ""||country.ToString() == "-1") ? "" : ";country" + ":" + country;
 			parameters += (city.ToString() == ""||city.ToString() == "-1") ? "" : ";city" + ":" + city;
 			// address is a string, so both "" and the literal text "-1" drop it.
-			parameters += (address.ToString() == ""||address.ToString() == "-1") ? "" : ";address" + ":" + address;
+			parameters += (address.ToString() == ""||address.ToString() == "-1") ? "" : ";address" + ":" + JSCore.Escape(address);
 			JSCore.Api("places.add", parameters, tempStr.Substring(0, tempStr.IndexOf('(')));
 		}
 		/// <summary>
@@ -48,7 +48,7 @@ namespace VK.VKApi {
 			// latitude and longitude are always sent, even when they are -1, because they have no
 			// omit check.
 			string parameters = "latitude" + ":" + latitude + ";longitude" + ":" + longitude;
-			parameters += (q.ToString() == ""||q.ToString() == "-1") ? "" : ";q" + ":" + q;
+			parameters += (q.ToString() == ""||q.ToString() == "-1") ? "" : ";q" + ":" + JSCore.Escape(q);
 			// radius is an enum, so ToString() gives the member name. A RadiusType value of -1
 			// with no member name prints "-1" and is omitted.
 			parameters += (radius.ToString() == ""||radius.ToString() == "-1") ? "" : ";radius" + ":" + radius;
@@ -66,7 +66,7 @@ namespace VK.VKApi {
 			string tempStr = callback.Method.ToString().Remove(0, 5);
 			// place_id is always first and required. The rest use the -1 / "" omit rule.
 			string parameters = "place_id" + ":" + place_id;
-			parameters += (text.ToString() == ""||text.ToString() == "-1") ? "" : ";text" + ":" + text;
+			parameters += (text.ToString() == ""||text.ToString() == "-1") ? "" : ";text" + ":" + JSCore.Escape(text);
 			parameters += (latitude.ToString() == ""||latitude.ToString() == "-1") ? "" : ";latitude" + ":" + latitude;
 			// A coordinate of exactly -1 cannot be sent, because -1 means "omit".
 			parameters += (longitude.ToString() == ""||longitude.ToString() == "-1") ? "" : ";longitude" + ":" + longitude;
@@ -133,7 +133,7 @@ namespace VK.VKApi {
 		public static void PlacesGetCities(int country, string q, ResponseCallback callback) {
 			string tempStr = callback.Method.ToString().Remove(0, 5);
 			// country is always sent. q is appended only when it is neither "" nor "-1".
-			string parameters = "country" + ":" + country + ((q.ToString() == ""||q.ToString() == "-1") ? "" : ";q" + ":" + q);
+			string parameters = "country" + ":" + country + ((q.ToString() == ""||q.ToString() == "-1") ? "" : ";q" + ":" + JSCore.Escape(q));
 			JSCore.Api("places.getCities", parameters, tempStr.Substring(0, tempStr.IndexOf('(')));
 		}
 		/// <summary>

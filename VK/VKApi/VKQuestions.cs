@@ -35,8 +35,8 @@ namespace VK.VKApi {
 		/// <param name="callback"></param>
 		public static void QuestionsEdit(int qid, string text, int type, ResponseCallback callback) {
 			string tempStr = callback.Method.ToString().Remove(0, 5);
-			// All three values are required. text is inserted as-is, with no separator escaping.
-			string parameters = "qid" + ":" + qid + ";text" + ":" + text + ";type" + ":" + type;
+			// All three values are required. text is escaped, so a ';' inside it stays in it.
+			string parameters = "qid" + ":" + qid + ";text" + ":" + JSCore.Escape(text) + ";type" + ":" + type;
 			JSCore.Api("questions.edit", parameters, tempStr.Substring(0, tempStr.IndexOf('(')));
 		}
 		/// <summary>
@@ -48,7 +48,7 @@ namespace VK.VKApi {
 		public static void QuestionsAdd(string text, int type, ResponseCallback callback) {
 			string tempStr = callback.Method.ToString().Remove(0, 5);
 			// text and type are both required.
-			string parameters = "text" + ":" + text + ";type" + ":" + type;
+			string parameters = "text" + ":" + JSCore.Escape(text) + ";type" + ":" + type;
 			JSCore.Api("questions.add", parameters, tempStr.Substring(0, tempStr.IndexOf('(')));
 		}
 		/// <summary>
@@ -75,7 +75,7 @@ namespace VK.VKApi {
 		/// <param name="callback"></param>
 		public static void QuestionsSearch(string text, QSortType2 sort, int type, int need_profiles, NameCase name_case, int count, int offset, ResponseCallback callback) {
 			string tempStr = callback.Method.ToString().Remove(0, 5);
-			var parameters = (text.ToString() == ""||text.ToString() == "-1") ? "" : "text" + ":" + text;
+			var parameters = (text.ToString() == ""||text.ToString() == "-1") ? "" : "text" + ":" + JSCore.Escape(text);
 			parameters += (sort.ToString() == ""||sort.ToString() == "-1") ? "" : ";sort" + ":" + sort;
 			// type = -1 leaves the key out, while 0 is sent.
 			parameters += (type.ToString() == ""||type.ToString() == "-1") ? "" : ";type" + ":" + type;
@@ -145,7 +145,7 @@ namespace VK.VKApi {
 		public static void QuestionsAddAnswer(int uid, int qid, string text, ResponseCallback callback) {
 			string tempStr = callback.Method.ToString().Remove(0, 5);
 			// uid, qid and text are all required and are sent as given.
-			string parameters = "uid" + ":" + uid + ";qid" + ":" + qid + ";text" + ":" + text;
+			string parameters = "uid" + ":" + uid + ";qid" + ":" + qid + ";text" + ":" + JSCore.Escape(text);
 			JSCore.Api("questions.addAnswer", parameters, tempStr.Substring(0, tempStr.IndexOf('(')));
 		}
 		/// <summary>

@@ -12,10 +12,9 @@ namespace VK.VKApi
             // to leave "OnResult". Only the callback's method name goes to JSCore, never the
             // delegate itself.
             string str = callback.Method.ToString().Remove(0, 5);
-            // Parameters travel as one "key:value;key:value" string. A value that itself contains
-            // ';' or ':' changes how the pairs split, so callers must keep those characters out of
-            // message and uids.
-            string _params = "timestamp:" + timestamp + ";random:" + random + ";uids:" + uids + ";message:" + message;
+            // Parameters travel as one "key:value;key:value" string. The message is escaped, but a
+            // ';' inside uids changes how the pairs split, so callers must keep it out of uids.
+            string _params = "timestamp:" + timestamp + ";random:" + random + ";uids:" + uids + ";message:" + JSCore.Escape(message);
             // If the method text holds no '(', IndexOf returns -1 and Substring throws
             // ArgumentOutOfRangeException before any call is made.
             JSCore.Api("secure.sendNotification", _params, str.Substring(0, str.IndexOf('(')));
@@ -25,7 +24,7 @@ namespace VK.VKApi
         {
             string str = callback.Method.ToString().Remove(0, 5);
             // Every field here is mandatory and is always sent, even when status is empty.
-            string _params = "timestamp:" + timestamp + ";random:" + random + ";uid:" + uid + ";status:" + status;
+            string _params = "timestamp:" + timestamp + ";random:" + random + ";uid:" + uid + ";status:" + JSCore.Escape(status);
             JSCore.Api("secure.saveAppStatus", _params, str.Substring(0, str.IndexOf('(')));
         }
 
@@ -84,7 +83,7 @@ namespace VK.VKApi
             // uid and rate are always sent. Only message is optional, and it must not be null
             // because ToString() is called on it.
             string _params = "timestamp:" + timestamp + ";random:" + random + ";uid:" + uid + ";rate:" + rate +
-                (message.ToString() == "" || message.ToString() == "-1" ? "" : ";message:" + message);
+                (message.ToString() == "" || message.ToString() == "-1" ? "" : ";message:" + JSCore.Escape(message));
             JSCore.Api("secure.addRating", _params, str.Substring(0, str.IndexOf('(')));
         }
 
@@ -114,7 +113,7 @@ namespace VK.VKApi
             string str = callback.Method.ToString().Remove(0, 5);
             // message must avoid ';' and ':' because the value is packed into the same delimited
             // string.
-            string _params = "timestamp:" + timestamp + ";random:" + random + ";uid:" + uid + ";message:" + message;
+            string _params = "timestamp:" + timestamp + ";random:" + random + ";uid:" + uid + ";message:" + JSCore.Escape(message);
             JSCore.Api("secure.sendSMSNotification", _params, str.Substring(0, str.IndexOf('(')));
         }
 
@@ -135,9 +134,9 @@ namespace VK.VKApi
             string str = callback.Method.ToString().Remove(0, 5);
             // The first seven fields are always sent. The string fields locale, description and
             // format must be non-null, since each one is tested through ToString().
-            string _params = "api_id:" + api_id + ";sig:" + sig + ";v:" + v + ";timestamp:" + timestamp + ";random:" + random + ";key:" + key + ";value:" + value +
+            string _params = "api_id:" + api_id + ";sig:" + sig + ";v:" + v + ";timestamp:" + timestamp + ";random:" + random + ";key:" + key + ";value:" + JSCore.Escape(value) +
                 (locale.ToString() == "" || locale.ToString() == "-1" ? "" : ";locale:" + locale) +
-                (description.ToString() == "" || description.ToString() == "-1" ? "" : ";description:" + description) +
+                (description.ToString() == "" || description.ToString() == "-1" ? "" : ";description:" + JSCore.Escape(description)) +
                 (format.ToString() == "" || format.ToString() == "-1" ? "" : ";format:" + format) +
                 (test_mode.ToString() == "" || test_mode.ToString() == "-1" ? "" : ";test_mode:" + test_mode);
             JSCore.Api("secure.setLanguageValue", _params, str.Substring(0, str.IndexOf('(')));

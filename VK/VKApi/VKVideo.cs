@@ -44,7 +44,7 @@ namespace VK.VKApi
         {
             string str = callback.Method.ToString().Remove(0, 5);
             // vid, oid, name and desc are always sent. name and desc must avoid ';' and ':'.
-            string _params = "vid:" + vid + ";oid:" + oid + ";name:" + name + ";desc:" + desc +
+            string _params = "vid:" + vid + ";oid:" + oid + ";name:" + JSCore.Escape(name) + ";desc:" + JSCore.Escape(desc) +
                 (format.ToString() == "" || format.ToString() == "-1" ? "" : ";format:" + format) +
                 (test_mode.ToString() == "" || test_mode.ToString() == "-1" ? "" : ";test_mode:" + test_mode);
             JSCore.Api("video.edit", _params, str.Substring(0, str.IndexOf('(')));
@@ -92,7 +92,7 @@ namespace VK.VKApi
             string str = callback.Method.ToString().Remove(0, 5);
             // q is always sent, even when empty. sort is an enum and is tested by its printed
             // name.
-            string _params = "q:" + q +
+            string _params = "q:" + JSCore.Escape(q) +
                 (sort.ToString() == "" || sort.ToString() == "-1" ? "" : (";sort:" + sort)) +
                 (hd.ToString() == "" || hd.ToString() == "-1" ? "" : (";hd:" + hd)) +
                 (count.ToString() == "" || count.ToString() == "-1" ? "" : (";count:" + count)) +
@@ -146,7 +146,7 @@ namespace VK.VKApi
         {
             string str = callback.Method.ToString().Remove(0, 5);
             // message is always appended last, even when empty.
-            string _params = "vid:" + vid + (owner_id.ToString() == "" || owner_id.ToString() == "-1" ? "" : (";owner_id:" + owner_id)) + ";message:" + message;
+            string _params = "vid:" + vid + (owner_id.ToString() == "" || owner_id.ToString() == "-1" ? "" : (";owner_id:" + owner_id)) + ";message:" + JSCore.Escape(message);
             JSCore.Api("video.createComment", _params, str.Substring(0, str.IndexOf('(')));
         }
 
@@ -161,7 +161,7 @@ namespace VK.VKApi
             string str = callback.Method.ToString().Remove(0, 5);
             // When owner_id is -1, the string begins with ";cid:". cid is a string here, unlike in
             // VideoDeleteComment.
-            string _params = (owner_id.ToString() == "" || owner_id.ToString() == "-1" ? "" : ("owner_id:" + owner_id)) + (";cid:" + cid) + (";message:" + message);
+            string _params = (owner_id.ToString() == "" || owner_id.ToString() == "-1" ? "" : ("owner_id:" + owner_id)) + (";cid:" + cid) + (";message:" + JSCore.Escape(message));
             JSCore.Api("video.editComment", _params, str.Substring(0, str.IndexOf('(')));
         }
 
@@ -233,7 +233,7 @@ namespace VK.VKApi
             string str = callback.Method.ToString().Remove(0, 5);
             // name and description must be non-null because ToString() is called on each. A gid of
             // -1 places the video on the current user's page.
-            string _params = (name.ToString() == "" || name.ToString() == "-1" ? "" : "name:" + name) + (description.ToString() == "" || description.ToString() == "-1" ? "" : ";description:" + description) +
+            string _params = (name.ToString() == "" || name.ToString() == "-1" ? "" : "name:" + JSCore.Escape(name)) + (description.ToString() == "" || description.ToString() == "-1" ? "" : ";description:" + JSCore.Escape(description)) +
                 (gid.ToString() == "" || gid.ToString() == "-1" ? "" : (";gid:" + gid));
             JSCore.Api("video.save", _params, str.Substring(0, str.IndexOf('(')));
         }

@@ -40,7 +40,7 @@ namespace VK.VKApi
             // wall_id is always sent. Each string field is omitted only when it equals "", so null
             // is not treated the same as "".
             string _params = "wall_id:" + wall_id + (post_id == "" ? "" : (";post_id:" + post_id)) + (server == "" ? "" : (";server:" + server)) +
-                ";photo:" + photo + (hash == "" ? "" : (";hash:" + hash)) + (photo_id == "" ? "" : (";photo_id:" + photo_id)) + (message == "" ? "" : (";message:" + message));
+                ";photo:" + photo + (hash == "" ? "" : (";hash:" + hash)) + (photo_id == "" ? "" : (";photo_id:" + photo_id)) + (message == "" ? "" : (";message:" + JSCore.Escape(message)));
             JSCore.Api("wall.savePost", _params, str.Substring(0, str.IndexOf('(')));
         }
     }

@@ -78,10 +78,9 @@ namespace VKPage
 			}
 			else if (script.Contains("VKCallMethod('"))
 			{
-				// The script's switch calls VK.callMethod only for one or two comma-separated arguments.
+				// The script's switch calls VK.callMethod only for no, one or two arguments.
 				var a = Literals(script, "VKCallMethod('");
-				string[] args = a[1].Split(',');
-				if (args.Length <= 2) Calls.Add(new[] { a[0] }.Concat(args).ToArray());
+				if (a.Count <= 3) Calls.Add(a.ToArray());
 			}
 			else if (script.Contains("VKSMPB('")) Calls.Add(new[] { "showMerchantPaymentBox", Literals(script, "VKSMPB('")[0] });
 			else if (script.Contains("VK.addCallback(")) callbacks[Literals(script, "VK.addCallback(")[0]] = to;
